@@ -1,5 +1,3 @@
-using Client.Game.Scripts.New_Backet;
-using Client.Game.Scripts.Patterns;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -55,7 +53,7 @@ public class UpgradeWindow : MonoBehaviour
 
         string activePattern = PlayerPrefs.GetString("active_pattern");
         
-        PatternUpgradeInfo.Param[] sav = SaveToJsonUpgrade.GetElementByUID(activePattern);
+        var sav = SaveToJsonUpgrade.GetElementByUID(activePattern);
 
         foreach (var savParam in sav)
         {

@@ -241,19 +241,7 @@ public class friend_card : MonoBehaviour
 
 	public Sprite CreateSpriteFromTexture (Texture2D tex)
 	{
-		Sprite newSprite = null;
-		if (tex != null) {
-			{
-				int width = tex.width;
-				int height = tex.height;
-
-				newSprite = Sprite.Create (tex, new Rect (0, 0, width, height), 0.5f * Vector2.one, (width + height) / 2f);
-				newSprite.name = "AutoSprite";
-			}
-
-			return newSprite;
-		}
-		return newSprite;
+		return mt.CreateSpriteFromTexture (tex);
 	}
 
 	void Update ()

@@ -114,7 +114,7 @@ public class inappingame : MonoBehaviour
 							text.text = "0 " + loc.get ("hits") + "\n" + loc.get ("free");
 							Invoke ("onFreeHints", 0.6f);
 
-							Timer.timer timerS = Timer.Instance.GetTimer ("freeHints");
+							timerS = Timer.Instance.GetTimer ("freeHints");
 							if (timerS != null)
 							{
 								if (timerS.isEnded)

@@ -1227,7 +1227,7 @@ public class main : MonoBehaviour
             {
                 if (go.GetComponent<fishka>().player == mt.eplayer.player2)
                 {
-                    go.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, ai, 0);
+                    go.GetComponent<manager_skin>().SetSkin(manager_skin.etype.easy, ai, 0, "");
                     if (mt.mode == gameModes.emodes.ai)
                     {
                         manager_position mp = go.GetComponent<manager_position>();

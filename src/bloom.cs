@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Свечение премиум-скинов (включается manager_skin)
+public class bloom : MonoBehaviour
+{
+}

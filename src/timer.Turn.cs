@@ -1,0 +1,14 @@
+using UnityEngine;
+
+// Время хода вышло: передаём ход (файл не timer.cs: MSBuild путает его с Timer.cs)
+public class timer : MonoBehaviour
+{
+	public void Turn()
+	{
+		main m = GetComponent<main>();
+		if (m == null)
+			m = mt.mscript;
+		if (m != null)
+			m.Turn();
+	}
+}

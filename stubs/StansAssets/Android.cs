@@ -1,0 +1,93 @@
+// Stand-in for Stan's Assets Android Native bits (activity results, local notifications, native message, +1 button), written from the game's callers (not the vendor's code).
+using System;
+using System.Collections.Generic;
+using SA.Common.Models;
+using SA.Common.Pattern;
+using UnityEngine;
+
+/// <summary>Android activity result codes (the plugin's own spelling).</summary>
+public enum AdroidActivityResultCodes
+{
+    RESULT_OK = -1,
+    RESULT_CANCELED = 0,
+    RESULT_FIRST_USER = 1
+}
+
+/// <summary>Outcome of an Android activity; succeeded when code is RESULT_OK.</summary>
+public class AndroidActivityResult : Result
+{
+    public AndroidActivityResult(AdroidActivityResultCodes code)
+        : base(code == AdroidActivityResultCodes.RESULT_OK ? null : new Error((int)code, "Activity result " + code))
+    {
+        this.code = code;
+    }
+
+    public AdroidActivityResultCodes code { get; }
+}
+
+public class AndroidNotificationBuilder
+{
+    public AndroidNotificationBuilder(int id, string title, string message, int time)
+    {
+        Id = id;
+        Title = title;
+        Message = message;
+        Time = time;
+    }
+
+    public int Id { get; }
+    public string Title { get; }
+    public string Message { get; }
+    /// <summary>Delay in seconds.</summary>
+    public int Time { get; }
+}
+
+/// <summary>Keeps the scheduled notifications instead of handing them to Android.</summary>
+public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
+{
+    public readonly List<AndroidNotificationBuilder> Scheduled = new List<AndroidNotificationBuilder>();
+
+    public int ScheduleLocalNotification(AndroidNotificationBuilder builder)
+    {
+        Scheduled.Add(builder);
+        return builder.Id;
+    }
+}
+
+/// <summary>Native Android dialog: nothing to show here, it is logged.</summary>
+public class AndroidMessage
+{
+    public string title;
+    public string message;
+
+    public static AndroidMessage Create(string title, string message)
+    {
+        Debug.Log("[Android message] " + title + ": " + message);
+        return new AndroidMessage { title = title, message = message };
+    }
+}
+
+public enum AN_PlusBtnSize
+{
+    SIZE_SMALL,
+    SIZE_MEDIUM,
+    SIZE_TALL,
+    SIZE_STANDARD
+}
+
+public enum AN_PlusBtnAnnotation
+{
+    ANNOTATION_NONE,
+    ANNOTATION_INLINE,
+    ANNOTATION_BUBBLE
+}
+
+/// <summary>Google +1 button overlay; with no device overlay it is never clicked.</summary>
+public class AN_PlusButton
+{
+    public AN_PlusButton(string url, AN_PlusBtnSize size, AN_PlusBtnAnnotation annotation) { }
+
+    public event Action ButtonClicked;
+
+    public void SetPosition(int x, int y) { }
+}

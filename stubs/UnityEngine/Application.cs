@@ -1,0 +1,23 @@
+// Stand-in for Unity's UnityEngine.Application (written from the game's callers, not Unity's code).
+namespace UnityEngine
+{
+    public static class Application
+    {
+        // Same as SceneManager.LoadScene: inside a frame the load happens at the end of that frame, outside at once.
+        public static void LoadLevel(string name) { Runtime.LoadScene(name); }
+
+        public static string loadedLevelName { get { return Runtime.sceneName; } }
+
+        public static bool isPlaying { get { return true; } }
+
+        // The host may set it (the player's device language); English by default.
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
+        public static void OpenURL(string url) { }
+
+        // Sends OnApplicationQuit to the scripts; the process goes on.
+        public static void Quit() { Runtime.CallEveryScript("OnApplicationQuit", null); }
+
+        internal static void Reset() { systemLanguage = SystemLanguage.English; }
+    }
+}
