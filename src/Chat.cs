@@ -27,21 +27,4 @@ public static class Chat
 			return new List<Message>(messages);
 		}
 	}
-
-	public static void AddMessage(Message message)
-	{
-		lock (messages)
-		{
-			messages.Add(message);
-		}
-		if (OnReciveMessage != null) OnReciveMessage(message);
-	}
-
-	public static void Clear()
-	{
-		lock (messages)
-		{
-			messages.Clear();
-		}
-	}
 }

@@ -23,13 +23,4 @@ public static class PhotoСache
 		}
 		// otherwise asked from the server (no connection yet)
 	}
-
-	public static void SetPhoto(string login, Sprite sp)
-	{
-		Photo photo = new Photo();
-		photo.UserLogin = login;
-		photo.UserSp = sp;
-		photos[login] = photo;
-		if (OnLoadSprite != null) OnLoadSprite(photo);
-	}
 }

@@ -20,11 +20,6 @@ public class billing_manager : MonoBehaviour
 		avatar_01
 	}
 
-	public static bool IsPaid(SKU sku)
-	{
-		return false;
-	}
-
 	public static void GetFunny()
 	{
 	}

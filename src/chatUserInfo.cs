@@ -15,12 +15,6 @@ public class chatUserInfo : MonoBehaviour
 		show = true;
 	}
 
-	public void Close()
-	{
-		show = false;
-		chatIn.activeButton = true;
-	}
-
 	void OnDestroy()
 	{
 		show = false;

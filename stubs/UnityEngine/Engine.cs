@@ -167,6 +167,7 @@ namespace UnityEngine
         private static object Placeholder(Type ft, string fieldName, GameObject owner, int depth, bool asset, List<Component> built)
         {
             if (ft == typeof(string)) return "";
+            if (ft == typeof(Gradient) || ft == typeof(AnimationCurve)) return Activator.CreateInstance(ft);
             if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
             if (ft == typeof(GameObject))
@@ -281,6 +282,10 @@ namespace UnityEngine
             Application.Reset();
             SceneManagement.SceneManager.Reset();
             PlayerPrefs.Reset();
+            Random.Reset(0);
+            AudioListener.volume = 1f;
+            Advertisements.Advertisement.testReady = false;
+            global::ServiceStandIns.Reset();
             Errors.Clear();
             spot = 0;
         }

@@ -14,15 +14,10 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 4;
 
         public static bool autoSimulation { get; set; } = true;
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        // Zero by default in the stand-in (Unity's is (0,-9.81)): the table is seen from above and no game file sets
+        // gravity or gravityScale, so the pieces must not fall.
+        public static Vector2 gravity { get; set; } = new Vector2(0f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
-
-        // The world step (bodies, contacts, trigger/collision messages). A no-op for now; Engine.Frame calls it
-        // when autoSimulation is on, and a game's own Simulation may call it when it is off.
-        public static bool Simulate(float step)
-        {
-            return true;
-        }
 
         // ---- colliders ----
 
@@ -204,8 +199,10 @@ namespace UnityEngine
         internal static void Reset()
         {
             autoSimulation = true;
-            gravity = new Vector2(0f, -9.81f);
+            gravity = new Vector2(0f, 0f);
             queriesHitTriggers = true;
+            touching.Clear();
+            overlapping.Clear();
         }
     }
 }
