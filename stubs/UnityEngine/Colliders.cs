@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine 2D physics types: Collider2D, CircleCollider2D, BoxCollider2D, Rigidbody2D,
-// Collision2D, ContactPoint2D, RaycastHit2D (written from the game's callers, not Unity's code).
+// Collision2D, ContactPoint2D, RaycastHit2D, PhysicsMaterial2D (written from the game's callers, not Unity's code).
 // Data and geometry only; the world step lives in Physics2D.Simulate.
 using System;
 
@@ -18,10 +18,21 @@ namespace UnityEngine
         Impulse = 1
     }
 
+    // Only bounciness is used by the step (no friction there).
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness;
+        public float friction = 0.4f;
+
+        public PhysicsMaterial2D() { }
+        public PhysicsMaterial2D(string name) { this.name = name; }
+    }
+
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;   // unset: the step bounces with Physics2D.DefaultBounciness (0.8)
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
