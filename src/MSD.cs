@@ -5,25 +5,26 @@ public class MSD : MonoBehaviour
 {
 	public static MSD Instance;
 
-	public Sprite[] mainSp;
-	public Sprite[] mainSh;
-	public Sprite[] Easy;
-	public Sprite[] Flags;
-	public Sprite[] PremiumS1;
-	public Sprite[] PremiumS2;
-	public Sprite[] PseudoS1;
-	public Sprite[] PseudoS2;
-	public Sprite[] S3dS1;
-	public Sprite[] S3dS2;
-	public Sprite[] PrizeHeader;
-	public Sprite[] PrizeDown;
+	// семейства скинов: число скинов и цены; картинки — пустые заготовки (спрайты задаёт сцена)
+	public Sprite[] mainSp = Blank(6);
+	public Sprite[] mainSh = Blank(6);
+	public Sprite[] Easy = Blank(20);
+	public Sprite[] Flags = Blank(30);
+	public Sprite[] PremiumS1 = Blank(10);
+	public Sprite[] PremiumS2 = Blank(10);
+	public Sprite[] PseudoS1 = Blank(10);
+	public Sprite[] PseudoS2 = Blank(10);
+	public Sprite[] S3dS1 = Blank(10);
+	public Sprite[] S3dS2 = Blank(10);
+	public Sprite[] PrizeHeader = Blank(5);
+	public Sprite[] PrizeDown = Blank(5);
 
-	public int[] CoinsEasy;
-	public int[] CoinsFlags;
-	public int[] CoinsPremium;
-	public int[] CoinsPseudo;
-	public int[] CoinsS3dS1;
-	public int[] CoinsMainSp;
+	public int[] CoinsEasy = Price(20, 500);
+	public int[] CoinsFlags = Price(30, 1000);
+	public int[] CoinsPremium = Price(10, 5000);
+	public int[] CoinsPseudo = Price(10, 3000);
+	public int[] CoinsS3dS1 = Price(10, 10000);
+	public int[] CoinsMainSp = new int[] { 0, 500, 1000, 2000, 3000, 5000 };
 	public int kvant = 1;
 
 	public Sprite PhotoNormal;
@@ -31,6 +32,22 @@ public class MSD : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
+	}
+
+	static Sprite[] Blank(int n)
+	{
+		Sprite[] s = new Sprite[n];
+		for (int i = 0; i < n; i++)
+			s[i] = new Sprite();
+		return s;
+	}
+
+	static int[] Price(int n, int coins)
+	{
+		int[] p = new int[n];
+		for (int i = 0; i < n; i++)
+			p[i] = coins;
+		return p;
 	}
 
 	// фото-скин хранится в PlayerPrefs строкой base64 (PNG)
