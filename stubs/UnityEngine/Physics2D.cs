@@ -484,21 +484,6 @@ namespace UnityEngine
 
         // ---- CircleCast ----
 
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction)
-        {
-            return First(Cast(origin, radius, direction, float.PositiveInfinity, DefaultRaycastLayers));
-        }
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance)
-        {
-            return First(Cast(origin, radius, direction, distance, DefaultRaycastLayers));
-        }
-
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
-        {
-            return First(Cast(origin, radius, direction, distance, layerMask));
-        }
-
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction)
         {
             return Cast(origin, radius, direction, float.PositiveInfinity, DefaultRaycastLayers);
@@ -516,26 +501,9 @@ namespace UnityEngine
 
         // ---- Overlap ----
 
-        public static Collider2D OverlapPoint(Vector2 point)
-        {
-            return OverlapPoint(point, DefaultRaycastLayers);
-        }
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-        {
-            List<Collider2D> l = CollidersAt(point, layerMask);
-            return l.Count > 0 ? l[0] : null;
-        }
-
         public static Collider2D[] OverlapPointAll(Vector2 point)
         {
             return CollidersAt(point, DefaultRaycastLayers).ToArray();
-        }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius)
-        {
-            List<Collider2D> l = OverlapList(point, radius, DefaultRaycastLayers);
-            return l.Count > 0 ? l[0] : null;
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)

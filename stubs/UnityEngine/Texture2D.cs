@@ -73,19 +73,6 @@ namespace UnityEngine
                 Array.Copy(colors, j * blockWidth, pixels, (y + j) * w + x, blockWidth);
         }
 
-        public Color32[] GetPixels32()
-        {
-            var result = new Color32[pixels.Length];
-            for (int i = 0; i < pixels.Length; i++) result[i] = pixels[i];
-            return result;
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length < w * h) throw new ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < w * h; i++) pixels[i] = colors[i];
-        }
-
         // Changes the size; the pixels become blank (Unity leaves them undefined).
         public bool Resize(int width, int height)
         {
@@ -137,15 +124,6 @@ namespace UnityEngine
             using (var ms = new MemoryStream())
             {
                 new ImageWriter().WritePng(TopDownRgba(), w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms);
-                return ms.ToArray();
-            }
-        }
-
-        public byte[] EncodeToJPG(int quality = 75)
-        {
-            using (var ms = new MemoryStream())
-            {
-                new ImageWriter().WriteJpg(TopDownRgba(), w, h, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, ms, quality);
                 return ms.ToArray();
             }
         }
