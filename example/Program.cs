@@ -59,16 +59,10 @@ static class Program
 		return m.endgame && Engine.Errors.Count == 0 ? 0 : 1;
 	}
 
-	// the game-mode menu: one AI button (free to open offline, 100 coins stake, first to 3 goals)
+	// the game-mode menu: one AI button
 	static void BuildGameModes()
 	{
-		aiButton = Engine.Spawn<gameModes>("ai");
-		aiButton.modes = gameModes.emodes.ai;
-		aiButton.scene = "game";
-		aiButton.goals = 3;
-		aiButton.money = 100;
-		aiButton.isFree = true;
-		aiButton.inappofferprfab = null;
+		aiButton = Match.ModeButton(gameModes.emodes.ai);
 	}
 }
 
@@ -76,6 +70,19 @@ static class Program
 public static class Match
 {
 	public const float PieceRadius = 0.55f, BallRadius = 0.4f;
+
+	// A button of the game-mode menu for this mode (free to open offline, 100 coins stake, first to 3 goals) that opens "game".
+	public static gameModes ModeButton(gameModes.emodes mode)
+	{
+		gameModes button = Engine.Spawn<gameModes>(mode.ToString());
+		button.modes = mode;
+		button.scene = "game";
+		button.goals = 3;
+		button.money = 100;
+		button.isFree = true;
+		button.inappofferprfab = null;
+		return button;
+	}
 
 	// Builds what the scene holds. The rink's centre is (0, -0.5); player1 plays from the left (x < 0) at "vorota2"
 	// on the right, player2 from the right at "vorota1" on the left.
@@ -127,6 +134,8 @@ public static class Match
 		KickButtons kb = Engine.Spawn<KickButtons>("KickButtons");
 		kb.normal.gameObject.AddComponent<BoxCollider2D>();
 		kb.back.gameObject.AddComponent<BoxCollider2D>();
+		kb.normal.transform.SetParent(kb.content.transform, true);   // the buttons are on the panel KickButtons shows and hides
+		kb.back.transform.SetParent(kb.content.transform, true);
 
 		// the puck
 		ball puck = Engine.Spawn<ball>("ball");
