@@ -125,12 +125,15 @@ public static class Match
 		bar.star = star;
 		bar.pickUpStarPref = flying;
 		bar.starsObj = new SpriteRenderer[] { Sr("star1"), Sr("star2"), Sr("star3") };
+		foreach (SpriteRenderer s in bar.starsObj) s.color = Color.black;   // unlit until taken
 		bar.p1 = new Vector3(-6f, -4f, 0f);
 		bar.p2 = new Vector3(6f, -4f, 0f);
 		bar.p3 = new Vector3(-6f, 3f, 0f);
 
 		HintSystem hint = Engine.Spawn<HintSystem>("HintSystem");
 		hint.layer = Physics2D.DefaultRaycastLayers;
+		hint.objCircle = new GameObject("objCircle");                      // the circle drawn at the contact point
+		hint.objCircle.transform.SetParent(hint.rootCircle.transform, false);
 		KickButtons kb = Engine.Spawn<KickButtons>("KickButtons");
 		kb.normal.gameObject.AddComponent<BoxCollider2D>();
 		kb.back.gameObject.AddComponent<BoxCollider2D>();
@@ -179,6 +182,8 @@ public static class Match
 		m.ball = b;
 		m.b_pricel.AddComponent<Animator>();
 		m.EndLevel.starBar.stars = new SpriteRenderer[] { Sr("endstar1"), Sr("endstar2"), Sr("endstar3") };
+		m.time1 = Countdown("time1");
+		m.time2 = Countdown("time2");
 		m.ai = m.gameObject.AddComponent<AI>();
 		m.ai.enabled = false;
 		m.gameObject.AddComponent<timer>();
@@ -218,6 +223,16 @@ public static class Match
 		g.AddComponent<SpriteRenderer>();
 		g.transform.SetParent(parent.transform, false);
 		return g;
+	}
+
+	// a side's turn countdown, its text on a child that EnabTimer shows and hides
+	static TimerInGame Countdown(string name)
+	{
+		TimerInGame t = new GameObject(name).AddComponent<TimerInGame>();
+		t.text = new GameObject("text").AddComponent<TextMesh>();
+		t.text.transform.SetParent(t.transform, false);
+		t.text.gameObject.SetActive(false);
+		return t;
 	}
 
 	static SpriteRenderer Sr(string name)

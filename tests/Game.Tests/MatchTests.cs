@@ -147,6 +147,12 @@ public class MatchTests
         fishka piece = Piece("player1_1");
         Vector2 p = Pos(piece);
 
+        // the countdown of the side whose turn it is shows the seconds left, the other side's is hidden
+        Engine.Run(1f);
+        Assert.True(m.time1.text.gameObject.activeInHierarchy);
+        Assert.Equal(Mathf.CeilToInt(turnTime - 1f).ToString(), m.time1.text.text);
+        Assert.False(m.time2.text.gameObject.activeInHierarchy);
+
         // too short: no kick, the turn stays
         Engine.Drag(p, p + new Vector2(0.1f, -0.1f));
         Assert.Equal(0, mt.countkick);
@@ -242,6 +248,10 @@ public class MatchTests
         Assert.True(hint.line.gameObject.activeSelf);
         Assert.True(hint.line2.gameObject.activeSelf);
         Assert.True(hint.rootCircle.activeSelf);
+        // the path's first line ends at the contact circle, next to the puck it hits
+        Assert.Equal(hint.rootCircle.transform.position, hint.line.GetPosition(1));
+        float contact = Vector2.Distance(hint.line.GetPosition(1), mt.mscript.ball.transform.position);
+        Assert.InRange(contact, Match.PieceRadius + Match.BallRadius - 0.1f, Match.PieceRadius + Match.BallRadius + 0.1f);
         Engine.Release(p);
         Assert.Empty(Engine.Errors);
     }
@@ -281,6 +291,7 @@ public class MatchTests
         GameObject star = GameObject.FindGameObjectsWithTag("star").Single(s => s.activeInHierarchy);
         star.transform.position = new Vector3(2f, -0.5f, 0f);     // where player1_3's shot sends the puck
         int exp = mt.total_exp;
+        Assert.Equal(Color.black, starBar.instance.starsObj[0].color);
         fishka piece = Piece("player1_3");
         Engine.Drag(Pos(piece), Pos(piece) + new Vector2(-1.5f, 0f));
 
