@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Окно ввода промо-кода
+// Окно ввода промо-кода: введённый код сверяется с кодами кнопки gift, верный код даёт подарок один раз
 public class codeEnter : MonoBehaviour
 {
 	public TextMesh title;
@@ -8,7 +8,8 @@ public class codeEnter : MonoBehaviour
 	public GameObject ok;
 	public GameObject cancel;
 
-	public string value = string.Empty;
+	public string value = string.Empty; // введённый код (его задаёт клавиатура)
+	public PrizeGiftItem prize = new PrizeGiftItem(PrizeGiftItem.EType.Coins, 1000);
 
 	public void SetWin()
 	{
@@ -23,15 +24,32 @@ public class codeEnter : MonoBehaviour
 		Destroy(gameObject);
 	}
 
+	// верный и ещё не использованный код: подарок (как у PrizeGiftSystem) в окне "Gift", иначе отказ в окне
+	void Check()
+	{
+		gift box = FindObjectOfType<gift>();
+		string c = value.Trim();
+		if (box == null || c == string.Empty || (c != box.code1 && c != box.code2 && c != box.code3) || Prefs.GetBool("code_" + c))
+		{
+			title.text = loc.get("wrongcode");
+			return;
+		}
+		Prefs.SetBool("code_" + c, true);
+		prize.GetPrize();
+		Close();
+		win w = ((GameObject)Instantiate(Resources.Load("Gift"), Vector3.zero, Quaternion.identity)).GetComponent<win>();
+		w.SetWin(loc.get("getBonus"), "+" + prize.count);
+	}
+
 	void Update()
 	{
 		if (Input.GetMouseButtonDown(0))
 		{
 			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
-			if (hit.collider != null && (hit.collider.gameObject == ok || hit.collider.gameObject == cancel))
-			{
+			if (hit.collider != null && hit.collider.gameObject == ok)
+				Check();
+			else if (hit.collider != null && hit.collider.gameObject == cancel)
 				Close();
-			}
 		}
 	}
 }

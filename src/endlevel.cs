@@ -112,7 +112,7 @@ public class endlevel : MonoBehaviour
         }
         if (res == win.eresult.cancel)
         {
-            Prefs.SetBool("reatemeyes", false);
+            Prefs.SetBool("reatemeyes", true);
         }
     }
 	public void SetLoser(){

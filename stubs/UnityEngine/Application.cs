@@ -13,11 +13,14 @@ namespace UnityEngine
         // The host may set it (the player's device language); English by default.
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
-        public static void OpenURL(string url) { }
+        // The last page opened (the store page the player was sent to); tests may read it.
+        public static string openedURL;
+
+        public static void OpenURL(string url) { openedURL = url; }
 
         // Sends OnApplicationQuit to the scripts; the process goes on.
         public static void Quit() { Runtime.CallEveryScript("OnApplicationQuit", null); }
 
-        internal static void Reset() { systemLanguage = SystemLanguage.English; }
+        internal static void Reset() { systemLanguage = SystemLanguage.English; openedURL = null; }
     }
 }
