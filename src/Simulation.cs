@@ -42,7 +42,8 @@ public class Simulation : MonoBehaviour
 				bodies.Add(go);
 		}
 		keyStep = 0;
-		isRecord = keys == null && isKickedByServer;
+		ball b = mt.mscript.ball.GetComponent<ball>();
+		isRecord = keys == null && isKickedByServer && !b.isTutorial && !b.isLocalGame;	// туториал и мини-игра: триггеры ball
 		if (keys == null)
 		{
 			this.keys = new Dictionary<string, List<Key>>();

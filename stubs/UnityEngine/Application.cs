@@ -15,9 +15,11 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { }
 
-        // Sends OnApplicationQuit to the scripts; the process goes on.
-        public static void Quit() { Runtime.CallEveryScript("OnApplicationQuit", null); }
+        // Sends OnApplicationQuit to the scripts and records the call (the host may end); the process goes on.
+        public static void Quit() { quitCalled = true; Runtime.CallEveryScript("OnApplicationQuit", null); }
 
-        internal static void Reset() { systemLanguage = SystemLanguage.English; }
+        public static bool quitCalled { get; private set; }
+
+        internal static void Reset() { systemLanguage = SystemLanguage.English; quitCalled = false; }
     }
 }

@@ -34,7 +34,7 @@ namespace UnityEngine
         //  3. dynamic bodies slower than RestSpeed stop;
         //  4. messages, after the step: OnCollisionEnter2D for solid pairs that began touching, then
         //     OnTriggerEnter2D / OnTriggerStay2D (every step while overlapping, the first one included) /
-        //     OnTriggerExit2D for trigger pairs, to both sides with the other side's collider (or a Collision2D whose
+        //     OnTriggerExit2D (not for a destroyed collider) for trigger pairs, to both sides with the other side's collider (or a Collision2D whose
         //     collider is the other one and whose contacts[0].normal points toward the receiver). A message goes to
         //     the collider's object, and to its body's object too when that is another one.
         // Everything runs in creation order with no randomness, so the same start and kicks give the same end.
@@ -190,8 +190,8 @@ namespace UnityEngine
                 Send(p.a, "OnTriggerStay2D", p.b.col);
                 Send(p.b, "OnTriggerStay2D", p.a.col);
             }
-            foreach (Pair p in lastOverlapping)
-                if (!Has(nowOverlapping, p)) { Send(p.a, "OnTriggerExit2D", p.b.col); Send(p.b, "OnTriggerExit2D", p.a.col); }
+            foreach (Pair p in lastOverlapping)   // none for a destroyed collider: its components can no longer be read
+                if (!Has(nowOverlapping, p) && !p.a.col.destroyed && !p.b.col.destroyed) { Send(p.a, "OnTriggerExit2D", p.b.col); Send(p.b, "OnTriggerExit2D", p.a.col); }
             return true;
         }
 
