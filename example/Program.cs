@@ -1,6 +1,8 @@
 // The host's part for a match, as Unity's player and the scene files would do it: on SceneManager.sceneLoaded it
-// builds the scene with Engine.Spawn, opens the match from the AI button of gameModes, plays player1's turns with
-// drags at the puck (the AI plays player2) until the match ends, and prints the result.
+// builds the scene with Engine.Spawn. The game starts at "logo", whose object holding fox logs in as a guest to the
+// in-process game server and opens "main_menu"; the host then opens "GameModes", the match from the AI button of
+// gameModes, plays player1's turns with drags at the puck (the AI plays player2) until the match ends, and prints
+// the result.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,9 +22,14 @@ static class Program
 
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
+			if (scene.name == "logo") Engine.Spawn<fox>("fox");   // the object that holds fox, kept across scenes
 			if (scene.name == "GameModes") BuildGameModes();
 			if (scene.name == "game") Match.Build();
 		};
+		SceneManager.LoadScene("logo");
+		Engine.Run(0.2f);
+		Console.WriteLine("logged in: " + mt.user1.name + " as " + mt.user1.login + " (" + mt.provider + "), online " + mt.online + ", scene " + SceneManager.GetActiveScene().name);
+		if (!mt.online || SceneManager.GetActiveScene().name != "main_menu") return 1;
 		SceneManager.LoadScene("GameModes");
 
 		int coins0 = mt.money, exp0 = mt.total_exp;

@@ -1,6 +1,8 @@
 using UnityEngine;
+using Sfs2X.Entities.Data;
 
-// Popup with a user's profile, opened from the chat, the match and the championship lists.
+// Popup with a user's profile, opened from the chat, the match and the championship lists: the caller sets the name and
+// login, SetUserInfo asks the server for the rest of the profile and the photo; the close button hides it.
 public class chatUserInfo : MonoBehaviour
 {
 	public static bool show;
@@ -8,15 +10,68 @@ public class chatUserInfo : MonoBehaviour
 	public TextMesh NameUser;
 	public string login;
 	public GameObject battleBidButton;
+	public TextMesh level;
+	public TextMesh likes;
+	public TextMesh wins;
+	public SpriteRenderer photo;
+	public Sprite noPhoto;
+	public GameObject close;
 
 	public void SetUserInfo()
 	{
-		// the profile of `login` is asked from the server (no connection yet)
 		show = true;
+		photo.sprite = noPhoto;
+		level.text = likes.text = wins.text = string.Empty;
+		if (mt.fox != null)
+		{
+			mt.fox.OnGetUserInfo -= OnGetUserInfo;
+			mt.fox.OnGetUserInfo += OnGetUserInfo;
+		}
+		PhotoСache.OnLoadSprite -= OnLoadSprite;
+		PhotoСache.OnLoadSprite += OnLoadSprite;
+		SFSObject prm = new SFSObject();
+		prm.PutUtfString("login", login);
+		fox.Send("getUser", prm);
+		PhotoСache.GetPhoto(login);
+	}
+
+	void OnGetUserInfo(SFSObject user)
+	{
+		if (user.GetUtfString("login") != login || user.GetUtfString("name") == null)
+			return;
+		NameUser.text = user.GetUtfString("name");
+		level.text = (mt.Get_next_exp(user.GetInt("exp")) / 100 - 1).ToString(); // the level that total XP gives
+		likes.text = user.GetInt("likes").ToString();
+		wins.text = user.GetInt("wins") + " / " + user.GetInt("countgames");
+	}
+
+	void OnLoadSprite(PhotoСache.Photo p)
+	{
+		if (p.UserLogin != login)
+			return;
+		PhotoСache.OnLoadSprite -= OnLoadSprite;
+		if (p.UserSp != null)
+			photo.sprite = p.UserSp;
+	}
+
+	void Update()
+	{
+		if (show && Input.GetMouseButtonDown(0))
+		{
+			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
+			if (hit.collider != null && hit.collider.gameObject == close)
+			{
+				show = false;
+				GetComponent<Animator>().SetTrigger("close");
+			}
+		}
 	}
 
 	void OnDestroy()
 	{
 		show = false;
+		PhotoСache.OnLoadSprite -= OnLoadSprite;
+		if (mt.fox != null)
+			mt.fox.OnGetUserInfo -= OnGetUserInfo;
 	}
 }

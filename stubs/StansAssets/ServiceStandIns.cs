@@ -15,5 +15,6 @@ public static class ServiceStandIns
         SPFacebook.ResetStandIn();
         SA.Common.Util.IdFactory.ResetStandIn();
         com.playGenesis.VkUnityPlugin.VkApi.ResetStandIn();
+        Sfs2X.GameServer.Reset();
     }
 }
