@@ -158,7 +158,7 @@ namespace Sfs2X
         /// <summary>Every request of every client comes here.</summary>
         internal void Handle(SmartFox c, IRequest request)
         {
-            Profile u = Clients[c];
+            if (!Clients.TryGetValue(c, out Profile u)) return;   // connected to a server since replaced
             UpdateChamps();
             switch (request)
             {
