@@ -13,4 +13,15 @@ public class PatternUpgradeElement : MonoBehaviour
 			new PatternUpgradeInfo.Param { type = PatternUpgradeInfo.Param.etype.Time }
 		}
 	};
+
+	// нажатие на карточку открывает окно улучшений с этой карточкой
+	void Update()
+	{
+		if (Input.GetMouseButtonDown(0) && !mt.cliclLock && UpgradeWindow.Instance != null)
+		{
+			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
+			if (hit.collider != null && hit.collider.gameObject == gameObject)
+				UpgradeWindow.Instance.Show(this);
+		}
+	}
 }

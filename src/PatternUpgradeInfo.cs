@@ -42,7 +42,20 @@ public class PatternUpgradeInfo
 		}
 	}
 
+	// карточка снова показывает значения дизайна (из upgrades, как UpgradeWindow.Show)
 	public void Update()
 	{
+		foreach (Param saved in SaveToJsonUpgrade.GetElementByUID(UnityEngine.PlayerPrefs.GetString("active_pattern")))
+		{
+			foreach (Param p in paramsUpgrade)
+			{
+				if (p.type == saved.type)
+				{
+					p.min = saved.min;
+					p.max = saved.max;
+					p.cur = saved.cur;
+				}
+			}
+		}
 	}
 }
