@@ -20,6 +20,7 @@ public class CardInaap : MonoBehaviour {
             {
                 if (hit.collider.gameObject == buttonInapp)
                 {
+                    iosBilling.BuyProduct(skuIOS.ToString());
                 }
             }
         }

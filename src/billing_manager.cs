@@ -1,6 +1,7 @@
 using UnityEngine;
 
 // Покупки Google Play. Без магазина покупка не проходит (не оплачено).
+// Get*: купленный пакет отмечается в Prefs "inapp_" + SKU (его читает CardInaap)
 public class billing_manager : MonoBehaviour
 {
 	public enum SKU
@@ -22,18 +23,22 @@ public class billing_manager : MonoBehaviour
 
 	public static void GetFunny()
 	{
+		Prefs.SetBool("inapp_" + SKU.funnypack, true);
 	}
 
 	public static void GetPremium()
 	{
+		Prefs.SetBool("inapp_" + SKU.premiumpack, true);
 	}
 
 	public static void GetStartUp()
 	{
+		Prefs.SetBool("inapp_" + SKU.startuppack, true);
 	}
 
 	public static void GetAllPack()
 	{
+		Prefs.SetBool("inapp_" + SKU.totalpack, true);
 	}
 
 	public static void openOK()

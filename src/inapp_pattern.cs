@@ -27,6 +27,7 @@ public class inapp_pattern : MonoBehaviour {
             {
                 if (hit.collider.gameObject == button)
                 {
+                    iosBilling.BuyProduct(skuIOS.ToString());
                 }
             }
         }

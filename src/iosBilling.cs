@@ -43,6 +43,10 @@ public class iosBilling : MonoBehaviour {
         SA.Common.Pattern.Singleton<PaymentManager>.Instance.LoadStore(false);
     }
 
+    void OnDestroy() {
+        PaymentManager.OnTransactionComplete -= OnTransactionComplete;
+    }
+
     void OnStoreKitInitComplete(Result result)
     {
         PaymentManager.OnStoreKitInitComplete -= OnStoreKitInitComplete;

@@ -24,6 +24,7 @@ namespace SA.IOSNative.StoreKit
             OnStoreKitInitComplete = null;
             OnTransactionComplete = null;
             succeedNextPurchase = false;
+            IOSNativePopUpManager.lastMessage = null;
         }
 
         public readonly List<string> ProductIds = new List<string>();
@@ -76,11 +77,15 @@ namespace SA.IOSNative.StoreKit
     }
 }
 
-/// <summary>Native iOS alert: nothing to show here, it is logged.</summary>
+/// <summary>Native iOS alert: nothing to show here, it is logged and kept as the last alert shown.</summary>
 public static class IOSNativePopUpManager
 {
+    /// <summary>Title and message of the last alert shown (null before any).</summary>
+    public static string[] lastMessage;
+
     public static void showMessage(string title, string message)
     {
+        lastMessage = new[] { title, message };
         Debug.Log("[iOS alert] " + title + ": " + message);
     }
 }
