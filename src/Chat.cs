@@ -27,4 +27,14 @@ public static class Chat
 			return new List<Message>(messages);
 		}
 	}
+
+	// a message the server relayed (fox): kept, then handed to the open chats
+	public static void AddMessage(Message message)
+	{
+		lock (messages)
+		{
+			messages.Add(message);
+		}
+		if (OnReciveMessage != null) OnReciveMessage(message);
+	}
 }

@@ -62,6 +62,7 @@ public class chatUserInfo : MonoBehaviour
 			if (hit.collider != null && hit.collider.gameObject == close)
 			{
 				show = false;
+				chatIn.activeButton = true; // the chat takes taps again
 				GetComponent<Animator>().SetTrigger("close");
 			}
 		}

@@ -187,6 +187,19 @@ public class fox : MonoBehaviour
 			case "setPref": Prefs.Instance.RemovePref(prm.GetInt("id")); break;
 			case "getPhoto": PhotoСache.SetPhoto(prm.GetUtfString("login"), prm.GetByteArray("photo").Bytes); break;
 			case "getUser": if (OnGetUserInfo != null) OnGetUserInfo(prm); break;
+			case "chat":
+				Chat.AddMessage(new Chat.Message { id = prm.GetUtfString("id"), text = prm.GetUtfString("text"), login = prm.GetUtfString("login"),
+					name = prm.GetUtfString("name"), time = prm.GetUtfString("time"), lang = prm.GetUtfString("lang"), level = prm.GetInt("level"),
+					likes = prm.GetInt("likes"), isBid = prm.GetBool("isBid") });
+				break;
+			case "getUsersOnline":
+				UserList.Clear();
+				foreach (SFSObject u in prm.GetSFSArray("users"))
+					UserList.Add(new Users { Name = u.GetUtfString("login"), id = u.GetInt("id"), online = u.GetBool("online") });
+				if (OnGetUsersOnline != null) OnGetUsersOnline();
+				break;
+			case "invite": Invited(prm); break;
+			case "dismissInvite": if (lobby.Instance != null) lobby.Instance.DismissInvite(); break;
 			case "getLocation": if (OnLocation != null) OnLocation(prm); break;
 			case "getLidersChampOfEnd": if (OnGetLidersChampOfEnd != null) OnGetLidersChampOfEnd(prm); break;
 			case "pushButtonChamp": if (OnPushButtonChamp != null) OnPushButtonChamp(prm); break;
@@ -237,6 +250,9 @@ public class fox : MonoBehaviour
 
 	public static void AddLikeToUser(string login)
 	{
+		SFSObject prm = new SFSObject();
+		prm.PutUtfString("login", login);
+		Send("addLike", prm);
 	}
 
 	public static void ChangeName(string name)
@@ -266,16 +282,58 @@ public class fox : MonoBehaviour
 		return Convert.FromBase64String(data);
 	}
 
+	// answered with UserList (login, id, online) and OnGetUsersOnline
 	public static void GetUsersOnline(string[] users)
 	{
+		SFSObject prm = new SFSObject();
+		prm.PutUtfStringArray("users", users);
+		Send("getUsersOnline", prm);
 	}
 
+	// a challenge to an online friend; this player waits for the friend in the match scene's lobby
 	public static void SendInvite(int userId, gameModes.emodes mode)
 	{
+		if (Instance == null || !isLogin) return;
+		SFSObject prm = new SFSObject();
+		prm.PutInt("id", userId);
+		prm.PutInt("mode", (int)mode);
+		Send("invite", prm);
+		LeaveRoom();
+		mt.mode = mode;
+		mt.noFind = true;
+		Application.LoadLevel("game");
 	}
 
+	// a friend's challenge: accepted, this player goes to the match; the answer goes back to the friend
+	void Invited(SFSObject prm)
+	{
+		string login = prm.GetUtfString("login");
+		gameModes.emodes mode = (gameModes.emodes)prm.GetInt("mode");
+		win w = ((GameObject)Instantiate(Resources.Load("yesno"), Vector3.zero, Quaternion.identity)).GetComponent<win>();
+		w.SetWin(loc.get("invitation"), "<color=red>" + prm.GetUtfString("name") + "</color>\n" + loc.get("invitationfull"));
+		w.OnResult += res =>
+		{
+			SFSObject answer = new SFSObject();
+			answer.PutUtfString("login", login);
+			answer.PutBool("accept", res == win.eresult.ok);
+			Send("answerInvite", answer);
+			if (res != win.eresult.ok) return;
+			LeaveRoom();
+			mt.mode = mode;
+			mt.noFind = true;
+			Application.LoadLevel("game");
+		};
+	}
+
+	// the global chat: the server hands the message to everyone online (Chat)
 	public static void SendToChat(string text, string idChat)
 	{
+		SFSObject prm = new SFSObject();
+		prm.PutUtfString("text", text);
+		prm.PutUtfString("id", idChat);
+		prm.PutUtfString("lang", loc.default_language.ToString());
+		prm.PutInt("level", mt.user1.level);
+		Send("chat", prm);
 	}
 
 	public static void GetScoreChamp(int idChamp)

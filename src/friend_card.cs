@@ -241,7 +241,19 @@ public class friend_card : MonoBehaviour
 
 	public Sprite CreateSpriteFromTexture (Texture2D tex)
 	{
-		return mt.CreateSpriteFromTexture (tex);
+		Sprite newSprite = null;
+		if (tex != null) {
+			{
+				int width = tex.width;
+				int height = tex.height;
+
+				newSprite = Sprite.Create (tex, new Rect (0, 0, width, height), 0.5f * Vector2.one, (width + height) / 2f);
+				newSprite.name = "AutoSprite";
+			}
+
+			return newSprite;
+		}
+		return newSprite;
 	}
 
 	void Update ()

@@ -52,7 +52,7 @@ public static class mt
 	public static bool kick, motion, findVel, endTurn, AI;
 	public static int countkick;
 	public static int scoreP1, scoreP2, sP1, sP2;
-	public static string sName = string.Empty;
+	public static string sName { get { return user2.name; } } // the opponent's name, for the Facebook post
 	public static int maxGoals;
 	public static int bid, bidScore, bidXP;
 	public static bool noFind, isHint, NoHints;

@@ -91,6 +91,7 @@ namespace Sfs2X
                 ["addGameStat"] = (c, u, p) => u.Games.Add(p),
                 ["getPhoto"] = (c, u, p) => Reply(c, "getPhoto", Obj("login", p.GetUtfString("login"), "photo", Find(p.GetUtfString("login"))?.Photo ?? new byte[0])),
                 ["getUser"] = GetUser,
+                ["chat"] = ToChat, ["addLike"] = AddLike, ["getUsersOnline"] = UsersOnline, ["invite"] = Invite, ["answerInvite"] = AnswerInvite,
                 ["getLocation"] = (c, u, p) => Reply(c, "getLocation", Obj("iso", Iso, "country", CountryName)),
                 ["getScoreChamp"] = GetScoreChamp,
                 ["startChamp"] = StartChamp,

@@ -4,15 +4,19 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using SA.Common.Pattern;
 
-/// <summary>Facebook sign-in stand-in: not logged in unless a host or test sets LocalUser (and LocalFriends).
-/// Answers come one frame after the call; dialogs (invites) end as cancelled.</summary>
+/// <summary>Facebook sign-in stand-in: the device's account is LocalUser (none unless a host or test sets it, with its
+/// LocalFriends); Login signs it in. Answers come one frame after the call. The request dialog sends to the friends
+/// the player ticks (InvitePicks); none ticked: cancelled.</summary>
 public class SPFacebook : Singleton<SPFacebook>
 {
     /// <summary>Host/test hook: the signed-in user. Null: not logged in.</summary>
     public static FB_UserInfo LocalUser;
 
-    /// <summary>Host/test hook: the signed-in user's friends, handed out by LoadFrientdsInfo.</summary>
+    /// <summary>Host/test hook: the user's friends; LoadFrientdsInfo hands out those who play the game (Installed).</summary>
     public static readonly List<FB_UserInfo> LocalFriends = new List<FB_UserInfo>();
+
+    /// <summary>Host/test hook: the friends' ids the player ticks in the next request dialog.</summary>
+    public static readonly List<string> InvitePicks = new List<string>();
 
     public static event Action<FB_LoginResult> OnAuthCompleteAction;
     public static event Action<FB_Result> OnFriendsDataRequestCompleteAction;
@@ -22,12 +26,13 @@ public class SPFacebook : Singleton<SPFacebook>
     {
         LocalUser = null;
         LocalFriends.Clear();
+        InvitePicks.Clear();
         OnAuthCompleteAction = null;
         OnFriendsDataRequestCompleteAction = null;
         OnAppRequestCompleteAction = null;
     }
 
-    public bool IsLoggedIn => LocalUser != null;
+    public bool IsLoggedIn { get; private set; }
     public List<FB_UserInfo> friendsList { get; } = new List<FB_UserInfo>();
     public SP_FB_API FB { get; } = new SP_FB_API();
 
@@ -36,10 +41,14 @@ public class SPFacebook : Singleton<SPFacebook>
 
     public void Login(params string[] scopes)
     {
-        var result = IsLoggedIn
+        var result = LocalUser != null
             ? new FB_LoginResult(new JObject { ["id"] = LocalUser.Id, ["name"] = LocalUser.Name }.ToString(Newtonsoft.Json.Formatting.None), null)
             : new FB_LoginResult(null, "User cancelled login");
-        Later(() => OnAuthCompleteAction?.Invoke(result));
+        Later(() =>
+        {
+            IsLoggedIn = result.IsSucceeded;
+            OnAuthCompleteAction?.Invoke(result);
+        });
     }
 
     public void LoadFrientdsInfo(int limit)
@@ -56,6 +65,7 @@ public class SPFacebook : Singleton<SPFacebook>
             foreach (var f in LocalFriends)
             {
                 if (friendsList.Count >= limit) break;
+                if (!f.Installed) continue;
                 friendsList.Add(f);
                 data.Add(new JObject
                 {
@@ -69,16 +79,26 @@ public class SPFacebook : Singleton<SPFacebook>
         Later(() => OnFriendsDataRequestCompleteAction?.Invoke(result));
     }
 
-    /// <summary>The invite dialog: no one picks friends here, so it ends as cancelled.</summary>
+    /// <summary>The request dialog: sent to the friends given in `to`, else to those the player ticks (InvitePicks).</summary>
     public void SendInvite(string title, string message, string data = "", string[] to = null)
     {
-        var result = new FB_AppRequestResult(null, "User cancelled the request dialog", new List<string>());
+        var ids = new List<string>(to ?? InvitePicks.ToArray());
+        InvitePicks.Clear();
+        ids.RemoveAll(id => !LocalFriends.Exists(f => f.Id == id));
+        var result = !IsLoggedIn ? new FB_AppRequestResult(null, "User is not logged in", null)
+            : ids.Count == 0 ? new FB_AppRequestResult(null, "User cancelled the request dialog", null)
+            : new FB_AppRequestResult(new JObject { ["request"] = "1", ["to"] = new JArray(ids) }.ToString(Newtonsoft.Json.Formatting.None), null, ids);
         Later(() => OnAppRequestCompleteAction?.Invoke(result));
     }
 
     public void FeedShare(string toId = "", string link = "", string linkName = "", string linkCaption = "", string linkDescription = "",
         string picture = "", string actionName = "", string actionLink = "", string reference = "")
     {
+        if (!IsLoggedIn)
+        {
+            Login();   // the share dialog asks to sign in first; nothing is posted
+            return;
+        }
         FeedShares.Add(new[] { toId, link, linkName, linkCaption, linkDescription, picture, actionName, actionLink, reference });
     }
 }
@@ -86,13 +106,13 @@ public class SPFacebook : Singleton<SPFacebook>
 /// <summary>The Facebook SDK calls behind SPFacebook.FB.</summary>
 public class SP_FB_API
 {
-    /// <summary>objectId of each AppRequest (fire-and-forget), in order.</summary>
+    /// <summary>objectId of each AppRequest sent while signed in (fire-and-forget), in order.</summary>
     public readonly List<string> AppRequests = new List<string>();
 
     public void AppRequest(string message, FB_RequestActionType actionType, string objectId, List<object> filters = null,
         string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "")
     {
-        AppRequests.Add(objectId);
+        if (SPFacebook.Instance.IsLoggedIn) AppRequests.Add(objectId);
     }
 }
 
@@ -137,6 +157,8 @@ public class FB_UserInfo
 
     public string Id { get; }
     public string Name { get; }
+    /// <summary>Plays the game (has signed in to it).</summary>
+    public bool Installed { get; set; }
 
     /// <summary>The Graph API picture address for this user.</summary>
     public string GetProfileUrl(FB_ProfileImageSize size) => "https://graph.facebook.com/" + Id + "/picture?type=" + size;

@@ -6,8 +6,10 @@ using UnityEngine;
 
 namespace com.playGenesis.VkUnityPlugin
 {
-    /// <summary>The plugin's scene component. There is no VK service behind it: Call answers one frame later with
-    /// ei set to a "not logged in" error, unless LocalResponses holds a reply for the method.</summary>
+    /// <summary>The plugin's scene component. The VK service behind it is this stand-in's state: the signed-in user
+    /// (currentToken.user_id, none by default), the user's friends and the communities the user is a member of. Call
+    /// answers one frame later from that state (groups.isMember, groups.join, apps.sendRequest); not signed in, or
+    /// another method: ei is set.</summary>
     public class VkApi : MonoBehaviour
     {
         static VkApi instance;
@@ -26,18 +28,22 @@ namespace com.playGenesis.VkUnityPlugin
         /// <summary>The signed-in user's token; a host or test sets user_id/access_token. Default: not logged in.</summary>
         public static VKToken currentToken = new VKToken();
 
-        /// <summary>Host/test hook: raw JSON reply per VK method name (the part of the url before '?'),
-        /// e.g. LocalResponses["groups.isMember"] = "{\"response\":1}". A method with no entry fails (not logged in).</summary>
-        public static readonly Dictionary<string, string> LocalResponses = new Dictionary<string, string>();
+        /// <summary>Host/test hook: the signed-in user's friends (user ids).</summary>
+        public static readonly List<string> Friends = new List<string>();
 
-        /// <summary>The urls passed to Call on this component, in order.</summary>
-        public readonly List<string> CallLog = new List<string>();
+        /// <summary>Host/test hook: the communities (group ids) the signed-in user is a member of; groups.join adds one.</summary>
+        public static readonly HashSet<string> Groups = new HashSet<string>();
+
+        /// <summary>The app requests sent (apps.sendRequest): "user_id:type", in order.</summary>
+        public static readonly List<string> Requests = new List<string>();
 
         internal static void ResetStandIn()
         {
             instance = null;
             currentToken = new VKToken();
-            LocalResponses.Clear();
+            Friends.Clear();
+            Groups.Clear();
+            Requests.Clear();
         }
 
         void Awake()
@@ -47,19 +53,42 @@ namespace com.playGenesis.VkUnityPlugin
 
         public void Call(string methodUrl, Action<VkResponseRaw, object[]> callback, object[] args)
         {
-            CallLog.Add(methodUrl);
-            string method = methodUrl.Split('?')[0];
+            string[] parts = methodUrl.Split('?');
+            var q = new Dictionary<string, string>();
+            if (parts.Length > 1)
+                foreach (string kv in parts[1].Split('&'))
+                {
+                    int i = kv.IndexOf('=');
+                    if (i > 0) q[kv.Substring(0, i)] = kv.Substring(i + 1);
+                }
+            q.TryGetValue("group_id", out string group);
+            q.TryGetValue("user_id", out string user);
             var response = new VkResponseRaw();
-            if (LocalResponses.TryGetValue(method, out var text))
+            if (currentToken.user_id == "") Fail(response, 5, "User authorization failed: not logged in.");
+            else if (parts[0] == "groups.isMember" && group != null)
+                response.text = "{\"response\":" + (user == currentToken.user_id && Groups.Contains(group) ? 1 : 0) + "}";
+            else if (parts[0] == "groups.join" && group != null)
             {
-                response.text = text;
+                Groups.Add(group);
+                response.text = "{\"response\":1}";
             }
-            else
+            else if (parts[0] == "apps.sendRequest" && user != null)
             {
-                response.ei = new VkError { error_code = 5, error_msg = "User authorization failed: not logged in." };
-                response.text = "{\"error\":{\"error_code\":5,\"error_msg\":\"User authorization failed: not logged in.\"}}";
+                if (!Friends.Contains(user)) Fail(response, 15, "Access denied: not a friend.");
+                else
+                {
+                    Requests.Add(user + ":" + (q.TryGetValue("type", out string type) ? type : ""));
+                    response.text = "{\"response\":" + Requests.Count + "}";
+                }
             }
+            else Fail(response, 3, "Unknown method passed.");
             if (callback != null) StartCoroutine(Answer(callback, response, args));
+        }
+
+        static void Fail(VkResponseRaw response, int code, string message)
+        {
+            response.ei = new VkError { error_code = code, error_msg = message };
+            response.text = "{\"error\":{\"error_code\":" + code + ",\"error_msg\":\"" + message + "\"}}";
         }
 
         IEnumerator Answer(Action<VkResponseRaw, object[]> callback, VkResponseRaw response, object[] args)
