@@ -153,7 +153,8 @@ public static class Match
 		b.tag = "ball";
 		Body(b, rink, Vector2.zero, BallRadius, 0.5f, 1.2f);
 		b.AddComponent<Velocity>();
-		b.AddComponent<id_stream>().id = "ball";
+		id_stream bs = b.AddComponent<id_stream>();
+		bs.id = bs.rid = "ball";
 		NoChildColliders(b);
 
 		// the pieces, four a side; manager_position puts them in the chosen formation (tag = the piece's tag in positions.xml)
@@ -176,7 +177,8 @@ public static class Match
 				f.noramlCircle = new Sprite();
 				f.gcs = new Gradient();
 				id_stream ids = go.AddComponent<id_stream>();
-				ids.id = ids.rid = side + "_" + i;
+				ids.id = side + "_" + i;
+				ids.rid = (side == mt.eplayer.player1 ? mt.eplayer.player2 : mt.eplayer.player1) + "_" + i;   // its id on the opponent's side
 				go.AddComponent<manager_position>().tag = (i + 1).ToString();
 				go.SetActive(true);
 				NoChildColliders(go);
@@ -194,6 +196,7 @@ public static class Match
 		m.ai = m.gameObject.AddComponent<AI>();
 		m.ai.enabled = false;
 		m.gameObject.AddComponent<timer>();
+		m.gameObject.AddComponent<streaming>();
 
 		ControlManager cm = Engine.Spawn<ControlManager>("ControlManager");
 		cm.players = pieces;

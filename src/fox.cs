@@ -182,6 +182,7 @@ public class fox : MonoBehaviour
 	void OnExtension(BaseEvent e)
 	{
 		SFSObject prm = (SFSObject)e.Params["params"];
+		streaming.OnServer((string)e.Params["cmd"], prm); // the match room: opponent found, its messages, it left
 		switch ((string)e.Params["cmd"])
 		{
 			case "setPref": Prefs.Instance.RemovePref(prm.GetInt("id")); break;

@@ -9,6 +9,10 @@ public class timer : MonoBehaviour
 		if (m == null)
 			m = mt.mscript;
 		if (m != null)
+		{
+			if (mt.player == mt.eplayer.player1)
+				streaming.AddActionMacro("setEndTurnEvent:force:");	// у соперника ход тоже переходит
 			m.Turn();
+		}
 	}
 }

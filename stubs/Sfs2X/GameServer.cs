@@ -101,6 +101,7 @@ namespace Sfs2X
                     foreach (SmartFox o in Online) if (o != c) Reply(o, "pushButtonChamp", Obj("button", p.GetInt("button"), "login", u.Login, "photo", u.Photo));
                 },
             };
+            AddRoomHandlers();
         }
 
         /// <summary>Server time in seconds: the game's clock plus the time a test has let pass.</summary>
@@ -214,6 +215,7 @@ namespace Sfs2X
 
         void LeaveRoom(SmartFox c)
         {
+            RoomLeft(c);
             Room room = c.LastJoinedRoom;
             if (room == null) return;
             room.UserList.RemoveAll(x => x.Id == c.MySelf.Id);

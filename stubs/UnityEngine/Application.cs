@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.Application (written from the game's callers, not Unity's code).
 namespace UnityEngine
 {
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
     public static class Application
     {
         // Same as SceneManager.LoadScene: inside a frame the load happens at the end of that frame, outside at once.
@@ -23,6 +25,12 @@ namespace UnityEngine
 
         public static bool quitCalled { get; private set; }
 
-        internal static void Reset() { systemLanguage = SystemLanguage.English; openedURL = null; quitCalled = false; }
+        // Raised for every Debug.Log/LogWarning/LogError/LogException and print, whether or not they are printed.
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+
+        internal static void Log(string message, LogType type) { if (logMessageReceived != null) logMessageReceived(message, "", type); }
+
+        internal static void Reset() { systemLanguage = SystemLanguage.English; openedURL = null; quitCalled = false; logMessageReceived = null; }
     }
 }

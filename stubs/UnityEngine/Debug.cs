@@ -10,6 +10,7 @@ namespace UnityEngine
 
         private static void Write(string kind, object message)
         {
+            Application.Log(message == null ? "Null" : message.ToString(), kind == "" ? LogType.Log : kind == "[warning] " ? LogType.Warning : kind == "[error] " ? LogType.Error : LogType.Exception);
             if (!LogEnabled) return;
             Console.WriteLine(kind + (message == null ? "Null" : message.ToString()));
         }

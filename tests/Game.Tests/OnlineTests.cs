@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Online matches ("[online]"): the game, logged in to the server stand-in, plays Bob, a second SmartFox client driven
+// from the test as a second game would be: he sends and answers streaming's packets, from his own end of the rink (his
+// pieces are player1_*, his positions the mirror of ours through the rink's centre).
+public class OnlineTests
+{
+	static GameServer Server => GameServer.Instance;
+	static gameModes button;
+	static Opponent bob;
+
+	public class Opponent : MonoBehaviour
+	{
+		public SmartFox c = new SmartFox();
+		public List<SFSObject> got = new List<SFSObject>();
+		public bool silent;
+
+		void Update()
+		{
+			if (!silent) c.ProcessEvents();
+		}
+
+		public void Send(params object[] kv) => c.Send(new ExtensionRequest("roomMsg", GameServer.Obj(kv)));
+		public void Macro(string m) => Send("cmd", "macro", "m", m);
+		public void Find(gameModes.emodes mode, int bid, int score = 0) => c.Send(new ExtensionRequest("findMatch", GameServer.Obj("mode", mode.ToString(), "bid", bid, "score", score)));
+		public List<string> Macros => got.Where(p => p.GetUtfString("cmd") == "macro").Select(p => p.GetUtfString("m")).ToList();
+		public SFSObject Last(string cmd) => got.Last(p => p.GetUtfString("cmd") == cmd);
+
+		// his turn: the bodies (his ids) go in a straight line to where he sends them, then the end of his turn
+		public void Turn(params (string id, Vector2 to)[] moves)
+		{
+			SFSObject keys = new SFSObject(), at = new SFSObject();
+			foreach (id_stream g in mt.mscript.gos)
+			{
+				Vector2 from = -(Vector2)g.transform.localPosition, to = from;
+				foreach (var m in moves) if (m.id == g.rid) to = m.to;
+				float[] k = new float[84];
+				for (int i = 0; i < 21; i++)
+				{
+					Vector2 p = Vector2.Lerp(from, to, i / 20f);
+					k[i * 4] = p.x; k[i * 4 + 1] = p.y; k[i * 4 + 3] = 1f;
+				}
+				keys.PutFloatArray(g.rid, k);
+				at.PutFloatArray(g.rid, new[] { to.x, to.y });
+			}
+			Send("cmd", "kick", "keys", keys);
+			Send("cmd", "macro", "m", "setEndTurnEvent:", "at", at);
+		}
+	}
+
+	// Bob logged in: he answers pings and, when paired, sends his profile (level 3, easy skin 2, formation 1)
+	static Opponent Bob()
+	{
+		Opponent o = new GameObject("bob").AddComponent<Opponent>();
+		Object.DontDestroyOnLoad(o.gameObject);
+		o.c.Connect("localhost", 9933);
+		o.c.Send(new LoginRequest("bob", "", "MiniHockey", GameServer.Obj("name", "Bob")));
+		o.c.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e =>
+		{
+			SFSObject p = (SFSObject)e.Params["params"];
+			string cmd = (string)e.Params["cmd"];
+			if (cmd == "matchFound")
+			{
+				SFSObject at = new SFSObject();
+				for (int i = 0; i < 4; i++) at.PutFloatArray("player1_" + i, new float[2]);
+				SFSObject u = GameServer.Obj("cmd", "user", "name", "Bob", "level", 3, "skin", "easy", "num", 2, "base", 0, "pattern", "", "n", 1, "at", at);
+				u.PutIntArray("card", new[] { 0, 0, 0 });
+				o.c.Send(new ExtensionRequest("roomMsg", u));
+			}
+			if (cmd != "roomMsg") return;
+			o.got.Add(p);
+			if (p.GetUtfString("cmd") == "ping") o.c.Send(new ExtensionRequest("roomMsg", GameServer.Obj("cmd", "pong", "time", 0)));
+		});
+		return o;
+	}
+
+	// Logged in with 5000 coins, the game opens a match from the mode's button (online, stake 100, first to `goals`);
+	// Bob asked for the same before (he moves first) or after.
+	static main Play(gameModes.emodes mode, bool bobFirst = true, int goals = 1)
+	{
+		Engine.Reset();
+		mt.user1.name = "Player";
+		mt.user1.ico = null;
+		Prefs.SetInt("money", 5000);
+		Prefs.SetBool("TutorialFromFirstGame", true, true);
+		mt.LoadUserStat();
+		mt.cliclLock = mt.isFirstLaunch = false;
+		mt.scoreP1 = mt.scoreP2 = 0;
+		SceneManager.sceneLoaded += (s, m) =>
+		{
+			if (s.name == "logo") Engine.Spawn<fox>("fox");
+			if (s.name == "GameModes")
+			{
+				button = Match.ModeButton(mode);
+				button.isOnline = true;
+				button.goals = goals;
+			}
+			if (s.name == "game") Scene();
+		};
+		SceneManager.LoadScene("logo");
+		Engine.Run(0.2f);
+		bob = Bob();
+		if (bobFirst) bob.Find(mode, 100);
+		SceneManager.LoadScene("GameModes");
+		Engine.Tap(button.button);
+		Engine.Run(0.5f);
+		if (!bobFirst) bob.Find(mode, 100);
+		Engine.Run(0.2f);
+		Assert.Equal("game", SceneManager.GetActiveScene().name);
+		return mt.mscript;
+	}
+
+	// the match scene with the views these jobs show
+	static void Scene()
+	{
+		Match.Build();
+		main m = mt.mscript = Object.FindObjectOfType<main>();
+		m.lobb.gameObject.AddComponent<Animator>();
+		m.EndLevel.button.AddComponent<Animator>();
+		m.EndLevel.but_addFriend.AddComponent<Animator>();
+	}
+
+	static bool Until(Func<bool> done, float seconds)
+	{
+		float end = Time.time + seconds;
+		while (!done() && Time.time < end) Engine.Frame();
+		return done();
+	}
+
+	static id_stream Body(string id) => mt.mscript.gos.First(g => g.id == id);
+	static Vector2 Local(id_stream g) => g.transform.localPosition;
+	static bool Quiet() => !mt.kick && !mt.motion && !mt.mscript.goal && !Simulation.Instance.isPlay && mt.mscript.teleportPositions.Count == 0;
+
+	[Fact]
+	public void QuickMatchAgainstAnotherPlayerTurnsBothWaysAndPaysTheWinner()
+	{
+		main m = Play(gameModes.emodes.blitz);
+
+		// found: the lobby shows Bob, the stake is taken, Bob (who waited) moves first; he has our profile
+		Assert.Equal("Bob", m.lobb.userName2.text);
+		Assert.Equal("3", m.lobb.userLevel2.text);
+		Assert.Same(MSD.Instance.Easy[2], m.lobb.fskin2.sprite);
+		Assert.Equal(4900, mt.money);
+		Assert.Equal(mt.eplayer.player2, mt.player);
+		Assert.Equal("Player", bob.Last("user").GetUtfString("name"));
+
+		// his turn: his piece forward and the puck before our goal... his end positions are ours, mirrored
+		bob.Turn(("player1_0", new Vector2(-2f, 2f)), ("ball", new Vector2(-6f, 0.5f)));
+		Assert.True(Until(() => mt.player == mt.eplayer.player1 && Quiet(), 5f));
+		Assert.Equal(new Vector2(2f, -2f), Local(Body("player2_0")));
+		Assert.Equal(new Vector2(6f, -0.5f), Local(Body("ball")));
+
+		// ours at his goal, his turns pass, until a goal ends the match
+		Engine.Run(3f);
+		float end = Time.time + 60f;
+		while (!m.endgame && Time.time < end)
+		{
+			if (mt.player == mt.eplayer.player1 && Quiet()) Match.Shoot(mt.eplayer.player1, "vorota2");
+			if (mt.player == mt.eplayer.player2 && Quiet()) bob.Turn();
+			Until(() => !Quiet() || m.endgame, 1f);
+			Until(() => Quiet() || m.endgame, 20f);
+		}
+		Assert.Equal(1, mt.scoreP1);
+		Assert.Equal(5100, mt.money);
+		Assert.Equal(loc.get("winner"), m.EndLevel.text.text);
+		Assert.Equal("bob", Server.Find(mt.user1.login).Games.Last().GetUtfString("login2"));
+		// Bob got our kick (in our frame): the puck ends in his goal
+		float[] puck = bob.Last("kick").GetSFSObject("keys").GetFloatArray("ball");
+		Assert.True(-puck[puck.Length - 4] < -8.2f);
+		Assert.Empty(Engine.Errors);
+	}
+}
