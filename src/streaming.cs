@@ -188,6 +188,7 @@ public class streaming : MonoBehaviour
 		}
 		m.mini_skin2.SetSkin(mt.user2.typeskin, mt.user2.numskin);
 		m.errorConnect = main.eErrorConnect.None;
+		mt.countkick = 0;
 		lastKeys = Simulation.Instance.keys;
 		m.SetIco2();
 		Start(m, first ? mt.eplayer.player1 : mt.eplayer.player2);

@@ -37,8 +37,8 @@ public class OnlineTests
 		public List<string> Macros => got.Where(p => p.GetUtfString("cmd") == "macro").Select(p => p.GetUtfString("m")).ToList();
 		public SFSObject Last(string cmd) => got.Last(p => p.GetUtfString("cmd") == cmd);
 
-		// his turn: the bodies (his ids) go in a straight line to where he sends them, then the end of his turn
-		public void Turn(params (string id, Vector2 to)[] moves)
+		// his turn: the bodies (his ids) go in a straight line to where he sends them, then the end of his turn (none after a goal)
+		public void Turn(bool end, params (string id, Vector2 to)[] moves)
 		{
 			SFSObject keys = new SFSObject(), at = new SFSObject();
 			foreach (id_stream g in mt.mscript.gos)
@@ -55,7 +55,7 @@ public class OnlineTests
 				at.PutFloatArray(g.rid, new[] { to.x, to.y });
 			}
 			Send("cmd", "kick", "keys", keys);
-			Send("cmd", "macro", "m", "setEndTurnEvent:", "at", at);
+			if (end) Send("cmd", "macro", "m", "setEndTurnEvent:", "at", at);
 		}
 	}
 
@@ -129,6 +129,25 @@ public class OnlineTests
 		m.lobb.gameObject.AddComponent<Animator>();
 		m.EndLevel.button.AddComponent<Animator>();
 		m.EndLevel.but_addFriend.AddComponent<Animator>();
+		foreach (bids b in new[] { m.bids, m.champbids })
+		{
+			for (int i = 0; i < 6; i++)
+			{
+				b.lines.Add(new GameObject("line" + i, typeof(SpriteRenderer)));
+				b.lines[i].transform.position = new Vector3(0f, 30f + i, 0f);
+				b.texts.Add(new GameObject("bid" + i, typeof(TextMesh)));
+			}
+			b.addButton.AddComponent<Animator>();
+			b.playButton.AddComponent<Animator>();
+		}
+		foreach (SpriteRenderer f in new[] { m.matc.focus1, m.matc.focus2, m.matc.focus3 }) f.gameObject.AddComponent<Animator>();
+		m.matc.playBtn.AddComponent<Animator>();
+		card_champ[] cards = { m.matc.card14 = Engine.Spawn<card_champ>("card14"), m.matc.card12 = Engine.Spawn<card_champ>("card12"), m.matc.card11 = Engine.Spawn<card_champ>("card11") };
+		foreach (card_champ card in cards)
+		{
+			card.win1.SetActive(false);
+			card.win2.SetActive(false);
+		}
 	}
 
 	static bool Until(Func<bool> done, float seconds)
@@ -156,7 +175,7 @@ public class OnlineTests
 		Assert.Equal("Player", bob.Last("user").GetUtfString("name"));
 
 		// his turn: his piece forward and the puck before our goal... his end positions are ours, mirrored
-		bob.Turn(("player1_0", new Vector2(-2f, 2f)), ("ball", new Vector2(-6f, 0.5f)));
+		bob.Turn(true, ("player1_0", new Vector2(-2f, 2f)), ("ball", new Vector2(-6f, 0.5f)));
 		Assert.True(Until(() => mt.player == mt.eplayer.player1 && Quiet(), 5f));
 		Assert.Equal(new Vector2(2f, -2f), Local(Body("player2_0")));
 		Assert.Equal(new Vector2(6f, -0.5f), Local(Body("ball")));
@@ -167,7 +186,7 @@ public class OnlineTests
 		while (!m.endgame && Time.time < end)
 		{
 			if (mt.player == mt.eplayer.player1 && Quiet()) Match.Shoot(mt.eplayer.player1, "vorota2");
-			if (mt.player == mt.eplayer.player2 && Quiet()) bob.Turn();
+			if (mt.player == mt.eplayer.player2 && Quiet()) bob.Turn(true);
 			Until(() => !Quiet() || m.endgame, 1f);
 			Until(() => Quiet() || m.endgame, 20f);
 		}
@@ -178,6 +197,97 @@ public class OnlineTests
 		// Bob got our kick (in our frame): the puck ends in his goal
 		float[] puck = bob.Last("kick").GetSFSObject("keys").GetFloatArray("ball");
 		Assert.True(-puck[puck.Length - 4] < -8.2f);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void BidsAreExchangedAndClosedOrEndWhenTheOpponentLeaves()
+	{
+		main m = Play(gameModes.emodes.blitzBids, bobFirst: false);
+		Engine.Run(2.5f);
+		bids b = m.bids;
+		Assert.True(b.gameObject.activeSelf);
+		Assert.False(m.startgame);
+
+		// we raise to 1 000 and play without hints, Bob to 5 000 without hints too: the lower stake, 4 goals
+		Engine.Tap(b.addButton);
+		Engine.Tap(b.buttonNoHints);
+		bob.Macro("bidPosition:2:");
+		bob.Macro("bidNoHints:true:");
+		Engine.Run(0.2f);
+		Assert.Equal("5 000", b.player2BidText.text);
+		Assert.True(b.noHint2.activeSelf);
+		Assert.Equal("1 000", b.coins.text);
+		Assert.Equal("4", b.goals.text);
+
+		// both close: five seconds later the match starts for that stake, we move first (we waited), no hint button
+		Engine.Tap(b.playButton);
+		bob.Macro("bidState:close:");
+		Engine.Run(0.2f);
+		Assert.Equal("Готов", b.player2BidText.text);
+		Engine.Run(5.5f);
+		Assert.Equal(new[] { "bidPosition:1:", "bidNoHints:true:", "bidState:close:", "bidPosition:1:" }, bob.Macros);
+		Assert.False(b.gameObject.activeSelf);
+		Assert.True(m.startgame);
+		Assert.Equal(gameModes.emodes.blitz, mt.mode);
+		Assert.Equal(mt.eplayer.player1, mt.player);
+		Assert.Equal(4000, mt.money);
+		Assert.Equal(4, mt.maxGoals);
+		Assert.False(m.b_pricel.activeSelf);
+
+		// another time Bob leaves while bidding: no bids
+		m = Play(gameModes.emodes.blitzBids);
+		Engine.Run(2.5f);
+		bob.c.Send(new LeaveRoomRequest());
+		Engine.Run(0.2f);
+		Assert.Equal(loc.get("connectionuserlostText"), m.bids.noBidsText.text);
+		Assert.False(m.bids.addButton.activeSelf || m.startgame);
+		Assert.Equal(5000, mt.money);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void MiniChampionshipRoundsWonWhenTheOpponentLeavesTheFinalLostSendsToTheMenu()
+	{
+		main m = Play(gameModes.emodes.champ, bobFirst: false);
+		match c = m.matc;
+		Assert.True(c.gameObject.activeSelf);
+		Engine.Tap(c.playBtn);
+		Engine.Run(0.5f);
+		Assert.Equal(4900, mt.money);
+		Assert.Equal(loc.get("wait"), c.card14.score.text);
+		Assert.Equal(mt.eplayer.player2, mt.player);   // Bob (waiting) found, he moves first
+
+		// Bob gives up the quarter and the semi-final: each round won, the next one found
+		for (int round = 0; round < 2; round++)
+		{
+			bob.c.Send(new LeaveRoomRequest());
+			Engine.Run(0.5f);
+			Assert.Equal(loc.get("connectionuserlostText"), m.EndLevel.text.text);
+			bob.Find(gameModes.emodes.champ, 100);
+			Engine.Run(5f);
+			Assert.Equal(round + 1, c.game);
+			card_champ card = new[] { c.card14, c.card12 }[round];
+			Assert.True(card.win1.activeSelf && !card.win2.activeSelf);
+			Assert.Equal("0:0", card.score.text);
+			Assert.Equal(mt.eplayer.player2, mt.player);
+		}
+
+		// the final: Bob passes, we push a piece aside, Bob scores
+		Engine.Run(3f);
+		bob.Turn(true);
+		Assert.True(Until(() => mt.player == mt.eplayer.player1 && Quiet(), 5f));
+		Vector2 p = Body("player1_0").transform.position;
+		Engine.Drag(p, p + new Vector2(0f, 0.6f));
+		Assert.True(Until(() => mt.player == mt.eplayer.player2 && Quiet(), 10f));
+		bob.Turn(false, ("ball", new Vector2(9f, 0f)));
+		Assert.True(Until(() => m.endgame, 10f));
+		Assert.True(c.card11.win2.activeSelf);
+		Assert.Equal("0:1", c.card11.score.text);
+		Assert.Equal(loc.get("loser"), m.EndLevel.text.text);
+		Engine.Run(5.5f);
+		Assert.Equal("main_menu", SceneManager.GetActiveScene().name);
+		Assert.Equal(4900, mt.money);
 		Assert.Empty(Engine.Errors);
 	}
 }
