@@ -85,7 +85,8 @@ public class OnlineTests
 		return o;
 	}
 
-	// Logged in with 5000 coins, the game opens a match from the mode's button (online, stake 100, first to `goals`);
+	// Logged in with 5000 coins, the game opens a match from the mode's button (online, stake 100 coins or 50 championship
+	// points, first to `goals`);
 	// Bob asked for the same before (he moves first) or after.
 	static main Play(gameModes.emodes mode, bool bobFirst = true, int goals = 1)
 	{
@@ -105,17 +106,19 @@ public class OnlineTests
 				button = Match.ModeButton(mode);
 				button.isOnline = true;
 				button.goals = goals;
+				button.score = 50;
 			}
 			if (s.name == "game") Scene();
 		};
 		SceneManager.LoadScene("logo");
 		Engine.Run(0.2f);
+		fox.StartChamp(1, "Russia");   // a member of the day's championship with 1000 points
 		bob = Bob();
-		if (bobFirst) bob.Find(mode, 100);
+		if (bobFirst) bob.Find(mode, 100, 50);
 		SceneManager.LoadScene("GameModes");
 		Engine.Tap(button.button);
 		Engine.Run(0.5f);
-		if (!bobFirst) bob.Find(mode, 100);
+		if (!bobFirst) bob.Find(mode, 100, 50);
 		Engine.Run(0.2f);
 		Assert.Equal("game", SceneManager.GetActiveScene().name);
 		return mt.mscript;
@@ -161,6 +164,19 @@ public class OnlineTests
 	static Vector2 Local(id_stream g) => g.transform.localPosition;
 	static bool Quiet() => !mt.kick && !mt.motion && !mt.mscript.goal && !Simulation.Instance.isPlay && mt.mscript.teleportPositions.Count == 0;
 
+	// we shoot at Bob's goal, his turns pass, until our goal ends the match
+	static void PlayToOurGoal()
+	{
+		float end = Time.time + 60f;
+		while (!mt.mscript.endgame && Time.time < end)
+		{
+			if (mt.player == mt.eplayer.player1 && Quiet()) Match.Shoot(mt.eplayer.player1, "vorota2");
+			if (mt.player == mt.eplayer.player2 && Quiet()) bob.Turn(true);
+			Until(() => !Quiet() || mt.mscript.endgame, 1f);
+			Until(() => Quiet() || mt.mscript.endgame, 20f);
+		}
+	}
+
 	[Fact]
 	public void QuickMatchAgainstAnotherPlayerTurnsBothWaysAndPaysTheWinner()
 	{
@@ -182,14 +198,7 @@ public class OnlineTests
 
 		// ours at his goal, his turns pass, until a goal ends the match
 		Engine.Run(3f);
-		float end = Time.time + 60f;
-		while (!m.endgame && Time.time < end)
-		{
-			if (mt.player == mt.eplayer.player1 && Quiet()) Match.Shoot(mt.eplayer.player1, "vorota2");
-			if (mt.player == mt.eplayer.player2 && Quiet()) bob.Turn(true);
-			Until(() => !Quiet() || m.endgame, 1f);
-			Until(() => Quiet() || m.endgame, 20f);
-		}
+		PlayToOurGoal();
 		Assert.Equal(1, mt.scoreP1);
 		Assert.Equal(5100, mt.money);
 		Assert.Equal(loc.get("winner"), m.EndLevel.text.text);
@@ -264,7 +273,7 @@ public class OnlineTests
 			bob.c.Send(new LeaveRoomRequest());
 			Engine.Run(0.5f);
 			Assert.Equal(loc.get("connectionuserlostText"), m.EndLevel.text.text);
-			bob.Find(gameModes.emodes.champ, 100);
+			bob.Find(gameModes.emodes.champ, 100, 50);
 			Engine.Run(5f);
 			Assert.Equal(round + 1, c.game);
 			card_champ card = new[] { c.card14, c.card12 }[round];
@@ -288,6 +297,35 @@ public class OnlineTests
 		Engine.Run(5.5f);
 		Assert.Equal("main_menu", SceneManager.GetActiveScene().name);
 		Assert.Equal(4900, mt.money);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ChampionshipMatchStakesPointsWonOrGivenBackWhenTheOpponentLeaves()
+	{
+		main m = Play(gameModes.emodes.worlchamp, bobFirst: false);
+		Assert.Equal(950, Server.Find(mt.user1.login).Member.Score);
+		Assert.Equal("50", m.moneyScoreText.text);
+		Engine.Run(3f);
+		PlayToOurGoal();
+		Assert.Equal(1, mt.scoreP1);
+		Engine.Run(0.2f);
+		Assert.Equal(1050, Server.Find(mt.user1.login).Member.Score);
+		Assert.Equal(1050, mt.score);
+
+		// with bids: 50 points staked when both close; Bob leaves: they come back
+		m = Play(gameModes.emodes.worlchampBids, bobFirst: false);
+		Engine.Run(2.5f);
+		Assert.True(m.champbids.gameObject.activeSelf);
+		Engine.Tap(m.champbids.playButton);
+		bob.Macro("bidState:close:");
+		Engine.Run(5.5f);
+		Assert.Equal(gameModes.emodes.worlchamp, mt.mode);
+		Assert.Equal(950, Server.Find(mt.user1.login).Member.Score);
+		bob.c.Send(new LeaveRoomRequest());
+		Engine.Run(0.5f);
+		Assert.Equal(loc.get("connectionuserlostText"), m.EndLevel.text.text);
+		Assert.Equal(1000, Server.Find(mt.user1.login).Member.Score);
 		Assert.Empty(Engine.Errors);
 	}
 }
