@@ -40,22 +40,32 @@ public class OnlineTests
 		// his turn: the bodies (his ids) go in a straight line to where he sends them, then the end of his turn (none after a goal)
 		public void Turn(bool end, params (string id, Vector2 to)[] moves)
 		{
-			SFSObject keys = new SFSObject(), at = new SFSObject();
+			SFSObject keys = new SFSObject(), at = At(moves);
 			foreach (id_stream g in mt.mscript.gos)
 			{
-				Vector2 from = -(Vector2)g.transform.localPosition, to = from;
-				foreach (var m in moves) if (m.id == g.rid) to = m.to;
-				float[] k = new float[84];
+				float[] k = new float[84], to = at.GetFloatArray(g.rid);
 				for (int i = 0; i < 21; i++)
 				{
-					Vector2 p = Vector2.Lerp(from, to, i / 20f);
+					Vector2 p = Vector2.Lerp(-(Vector2)g.transform.localPosition, new Vector2(to[0], to[1]), i / 20f);
 					k[i * 4] = p.x; k[i * 4 + 1] = p.y; k[i * 4 + 3] = 1f;
 				}
 				keys.PutFloatArray(g.rid, k);
-				at.PutFloatArray(g.rid, new[] { to.x, to.y });
 			}
 			Send("cmd", "kick", "keys", keys);
 			if (end) Send("cmd", "macro", "m", "setEndTurnEvent:", "at", at);
+		}
+
+		// where the bodies are (his ids, his frame) after the moves
+		public SFSObject At(params (string id, Vector2 to)[] moves)
+		{
+			SFSObject at = new SFSObject();
+			foreach (id_stream g in mt.mscript.gos)
+			{
+				Vector2 to = -(Vector2)g.transform.localPosition;
+				foreach (var m in moves) if (m.id == g.rid) to = m.to;
+				at.PutFloatArray(g.rid, new[] { to.x, to.y });
+			}
+			return at;
 		}
 	}
 
@@ -326,6 +336,49 @@ public class OnlineTests
 		Engine.Run(0.5f);
 		Assert.Equal(loc.get("connectionuserlostText"), m.EndLevel.text.text);
 		Assert.Equal(1000, Server.Find(mt.user1.login).Member.Score);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void FormationChangedInTheMatchMovesThePiecesOnBothSides()
+	{
+		main m = Play(gameModes.emodes.blitz, bobFirst: false);
+		List<manager_position> ours = m.fos.Where(f => f.player == mt.eplayer.player1).Select(f => f.GetComponent<manager_position>()).ToList();
+		poshop card = Engine.Spawn<poshop>("pos_3");
+		card.pos_num = 3;
+		card.isFree = card.isGameCard = true;
+		card.mpos = ours.ToArray();
+		card.pgbtn = m.positionBtn;
+		card.button.AddComponent<Animator>();
+		card.button.AddComponent<SpriteRenderer>();
+		Engine.Run(0.2f);
+
+		// ours, on our turn: Bob gets its number and our pieces' places
+		Engine.Tap(card.button);
+		Engine.Run(0.2f);
+		SFSObject sent = bob.Last("pos");
+		Assert.Equal(3, sent.GetInt("n"));
+		foreach (manager_position mp in ours)
+		{
+			Assert.Equal((Vector2)(mp.pos[3] * 2f), Local(mp.GetComponent<id_stream>()));
+			Assert.Equal(Local(mp.GetComponent<id_stream>()).x, sent.GetSFSObject("at").GetFloatArray(mp.GetComponent<id_stream>().id)[0]);
+		}
+
+		// our turn runs out (Bob is told), his: his formation 5 moves his pieces here
+		Engine.Run(16f);
+		Assert.Contains("setEndTurnEvent:force:", bob.Macros);
+		Assert.Equal(mt.eplayer.player2, mt.player);
+		SFSObject at = new SFSObject();
+		for (int i = 0; i < 4; i++) at.PutFloatArray("player1_" + i, new float[2]);
+		bob.Send("cmd", "pos", "n", 5, "at", at);
+		Engine.Run(0.2f);
+		foreach (fishka f in m.fos.Where(f => f.player == mt.eplayer.player2))
+			Assert.Equal((Vector2)(f.GetComponent<manager_position>().pos[5] * -2f), Local(f.GetComponent<id_stream>()));
+
+		// his turn runs out: ours
+		bob.Send("cmd", "macro", "m", "setEndTurnEvent:force:", "at", bob.At());
+		Engine.Run(0.2f);
+		Assert.Equal(mt.eplayer.player1, mt.player);
 		Assert.Empty(Engine.Errors);
 	}
 }
