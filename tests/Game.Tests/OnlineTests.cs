@@ -142,6 +142,14 @@ public class OnlineTests
 		m.lobb.gameObject.AddComponent<Animator>();
 		m.EndLevel.button.AddComponent<Animator>();
 		m.EndLevel.but_addFriend.AddComponent<Animator>();
+		chatsystem chat = chatsystem.Instance;
+		chat.transform.position = new Vector3(30f, 30f, 0f);
+		chat.gameObject.AddComponent<BoxCollider2D>();
+		chat.mess = new[] { "play", "rematch" };   // two phrases
+		chat.bchat = new[] { new GameObject("phrase0", typeof(BoxCollider2D)), new GameObject("phrase1", typeof(BoxCollider2D)) };
+		chat.bchat[0].transform.position = new Vector3(30f, 32f, 0f);
+		chat.bchat[1].transform.position = new Vector3(30f, 34f, 0f);
+		chat.bchattext = new[] { new GameObject().AddComponent<TextMesh>(), new GameObject().AddComponent<TextMesh>() };
 		foreach (bids b in new[] { m.bids, m.champbids })
 		{
 			for (int i = 0; i < 6; i++)
@@ -379,6 +387,49 @@ public class OnlineTests
 		bob.Send("cmd", "macro", "m", "setEndTurnEvent:force:", "at", bob.At());
 		Engine.Run(0.2f);
 		Assert.Equal(mt.eplayer.player1, mt.player);
+		Assert.Empty(Engine.Errors);
+	}
+
+	static string Packed(string text) => Convert.ToBase64String(CLZF2.Compress(Encoding.UTF8.GetBytes(text)));
+
+	[Fact]
+	public void ChatPhrasesAndTextsReachTheOtherSideNotWhenOffAndDbgLogsToTheServer()
+	{
+		Play(gameModes.emodes.blitz);
+		chatsystem chat = chatsystem.Instance;
+		Engine.Run(3f);
+
+		// a phrase and a typed text each way
+		Engine.Tap(chat.gameObject);
+		Engine.Tap(chat.bchat[1]);
+		Assert.Equal(loc.get("rematch"), chat.MesT1.text);
+		chat.input.text = "Good game";
+		chat.SendChatMessage();
+		bob.Macro("chat:0:");
+		Engine.Run(0.2f);
+		Assert.Equal(loc.get("play"), chat.MesT2.text);
+		bob.Macro("chatIn:" + Packed("Nice shot") + ":");
+		Engine.Run(0.2f);
+		Assert.Equal("Nice shot", chat.MesT2.text);
+		Assert.Equal("chat:1:", bob.Macros[0]);
+		Assert.Equal("Good game", Encoding.UTF8.GetString(CLZF2.Decompress(Convert.FromBase64String(bob.Macros[1].Split(':')[1]))));
+
+		// chat off: his are not shown
+		Engine.Tap(chat.gameObject);
+		Engine.Tap(chat.btnOnOff);
+		Assert.False(chat.isOn);
+		bob.Macro("chat:1:");
+		Engine.Run(0.2f);
+		Assert.Equal("Nice shot", chat.MesT2.text);
+
+		// "dbg": Bob is told, and from now on what the game logs goes to the server (here: the end of Bob's turn)
+		chat.input.text = "dbg";
+		chat.SendChatMessage();
+		Assert.True(RemoteLogger.isEnabled);
+		bob.Turn(true);
+		Engine.Run(0.5f);
+		Assert.Equal("debug:1:", bob.Macros.Last());
+		Assert.Contains(Server.Logs[mt.user1.login], l => l.StartsWith("Конец хода"));
 		Assert.Empty(Engine.Errors);
 	}
 }
