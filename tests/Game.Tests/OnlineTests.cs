@@ -432,4 +432,36 @@ public class OnlineTests
 		Assert.Contains(Server.Logs[mt.user1.login], l => l.StartsWith("Конец хода"));
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void AfterTheMatchLikeAddFriendAndARematchAskedByBothStartsANewGame()
+	{
+		main m = Play(gameModes.emodes.blitz, bobFirst: false);
+		Engine.Run(3f);
+		PlayToOurGoal();
+		Engine.Run(0.5f);
+		endlevel end = m.EndLevel;
+		Assert.True(end.gameObject.activeSelf && end.button.activeSelf);
+
+		Engine.Tap(end.btnAddLike);
+		Assert.False(end.btnAddLike.activeSelf);
+		Engine.Tap(end.but_addFriend);
+		Assert.Equal("bob", PlayerPrefs.GetString("friendsList"));
+		Assert.Equal("Bob", PlayerPrefs.GetString("friendname-bob"));
+
+		// Bob asks, we accept: a new game for the same stake
+		bob.Macro("revans:1:");
+		Engine.Run(0.2f);
+		Assert.Equal(loc.get("accept"), end.button_text.text);
+		Assert.Equal(5100, mt.money);
+		Engine.Tap(end.button);
+		Assert.Equal("revans:1:", bob.Macros.Last());
+		Assert.False(end.gameObject.activeSelf || m.endgame);
+		Assert.Equal(0, mt.scoreP1);
+		Assert.Equal(5000, mt.money);
+		Assert.Equal(mt.eplayer.player2, mt.player);   // who lost the last goal kicks off
+		bob.Turn(true);
+		Assert.True(Until(() => mt.player == mt.eplayer.player1 && Quiet(), 5f));
+		Assert.Empty(Engine.Errors);
+	}
 }
