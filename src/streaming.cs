@@ -482,6 +482,7 @@ public class streaming : MonoBehaviour
 		connectOK = false;
 		searching = false;
 		user = null;
+		nextPing = 0f;
 		inbox.Clear();
 		fox.packetsToSend.Clear();
 		fox.timeLastSyncPack = 0f;

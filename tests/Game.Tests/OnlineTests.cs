@@ -90,15 +90,18 @@ public class OnlineTests
 			}
 			if (cmd != "roomMsg") return;
 			o.got.Add(p);
-			if (p.GetUtfString("cmd") == "ping") o.c.Send(new ExtensionRequest("roomMsg", GameServer.Obj("cmd", "pong", "time", 0)));
+			if (p.GetUtfString("cmd") != "ping") return;
+			SFSObject pong = GameServer.Obj("cmd", "pong");
+			pong.PutFloat("time", p.GetFloat("time"));
+			o.c.Send(new ExtensionRequest("roomMsg", pong));
 		});
 		return o;
 	}
 
 	// Logged in with 5000 coins, the game opens a match from the mode's button (online, stake 100 coins or 50 championship
 	// points, first to `goals`);
-	// Bob asked for the same before (he moves first) or after.
-	static main Play(gameModes.emodes mode, bool bobFirst = true, int goals = 1)
+	// Bob asked for the same before (he moves first), after, or (null) not at all.
+	static main Play(gameModes.emodes mode, bool? bobFirst = true, int goals = 1)
 	{
 		Engine.Reset();
 		mt.user1.name = "Player";
@@ -124,11 +127,11 @@ public class OnlineTests
 		Engine.Run(0.2f);
 		fox.StartChamp(1, "Russia");   // a member of the day's championship with 1000 points
 		bob = Bob();
-		if (bobFirst) bob.Find(mode, 100, 50);
+		if (bobFirst == true) bob.Find(mode, 100, 50);
 		SceneManager.LoadScene("GameModes");
 		Engine.Tap(button.button);
 		Engine.Run(0.5f);
-		if (!bobFirst) bob.Find(mode, 100, 50);
+		if (bobFirst == false) bob.Find(mode, 100, 50);
 		Engine.Run(0.2f);
 		Assert.Equal("game", SceneManager.GetActiveScene().name);
 		return mt.mscript;
@@ -224,6 +227,27 @@ public class OnlineTests
 		// Bob got our kick (in our frame): the puck ends in his goal
 		float[] puck = bob.Last("kick").GetSFSObject("keys").GetFloatArray("ball");
 		Assert.True(-puck[puck.Length - 4] < -8.2f);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void NobodyFoundForAQuickMatchTheAiPlays()
+	{
+		main m = Play(gameModes.emodes.blitz, bobFirst: null);
+		Engine.Run(19f);
+		Assert.False(m.startgame);
+		Engine.Run(2f);
+		Assert.Equal(main.eErrorConnect.NoUser, m.errorConnect);
+		Assert.True(m.ai.enabled && m.startgame);
+		Assert.Equal(gameModes.emodes.ai, mt.mode);
+		Assert.Equal(gameModes.emodes.blitz, mt.fmode);
+		Assert.Equal(mt.eplayer.player1, mt.player);
+		Assert.Equal(4900, mt.money);
+		Assert.Empty(Server.Waiting);
+		bob.Find(gameModes.emodes.blitz, 100, 50);   // too late: he waits
+		Engine.Run(0.5f);
+		Assert.Single(Server.Waiting);
+		Assert.Equal(gameModes.emodes.ai, mt.mode);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -462,6 +486,34 @@ public class OnlineTests
 		Assert.Equal(mt.eplayer.player2, mt.player);   // who lost the last goal kicks off
 		bob.Turn(true);
 		Assert.True(Until(() => mt.player == mt.eplayer.player1 && Quiet(), 5f));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TheOpponentLeavingOrFallingSilentLosesTheMatch()
+	{
+		main m = Play(gameModes.emodes.blitz);
+		bob.c.Send(new LeaveRoomRequest());
+		Engine.Run(0.5f);
+		Assert.Equal(main.eErrorConnect.Leave, m.errorConnect);
+		Assert.Equal(loc.get("connectionuserlostText"), m.EndLevel.text.text);
+		Assert.Equal(1, mt.user1.wins);
+		Assert.Equal(5000, mt.money);   // the stake back
+
+		// silent: the ping shown while he answers; after 10 s we wait for him, after 30 s he has lost
+		m = Play(gameModes.emodes.blitz);
+		Engine.Run(2f);
+		Assert.True(fox.timePing2Player < 0.1f && fox.timeLastSyncPack < 1f);
+		Assert.Matches(@"^\d+ ms\n\[0\] -> \d+\nTimeOut: 29\.\d+ sec$", m.pingText2Player.text);
+		bob.silent = true;
+		Engine.Run(11f);
+		Assert.True(m.leaveGameLostConnection.activeSelf);
+		Assert.Equal("Ждем оппонента", m.leaveGameLostConnectionText.text);
+		Assert.False(m.endgame);
+		Engine.Run(20f);
+		Assert.Equal(main.eErrorConnect.TimeOut, m.errorConnect);
+		Assert.True(m.endgame);
+		Assert.Equal(loc.get("connectionuserlostText"), m.EndLevel.text.text);
 		Assert.Empty(Engine.Errors);
 	}
 }
