@@ -156,7 +156,10 @@ public class streaming : MonoBehaviour
 			mt.user2.numskin = packet.GetInt("num");
 			mt.user2.SetParamCard(card[0], card[1], card[2]);
 			user = packet;
-			PhotoСache.GetPhoto(login2);
+			if (fox.isLogin)
+				PhotoСache.GetPhoto(login2);
+			else
+				OnPhoto(new PhotoСache.Photo { UserLogin = login2 });	// no server to ask
 		}
 		else
 			inbox.Add(packet);
