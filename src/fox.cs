@@ -314,12 +314,12 @@ public class fox : MonoBehaviour
 		w.SetWin(loc.get("invitation"), "<color=red>" + prm.GetUtfString("name") + "</color>\n" + loc.get("invitationfull"));
 		w.OnResult += res =>
 		{
+			if (res == win.eresult.ok) LeaveRoom();	// before the server puts the two into a room
 			SFSObject answer = new SFSObject();
 			answer.PutUtfString("login", login);
 			answer.PutBool("accept", res == win.eresult.ok);
 			Send("answerInvite", answer);
 			if (res != win.eresult.ok) return;
-			LeaveRoom();
 			mt.mode = mode;
 			mt.noFind = true;
 			Application.LoadLevel("game");

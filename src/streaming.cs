@@ -7,9 +7,9 @@ using Sfs2X.Entities.Data;
 // In-match channel to the opponent (on the main object). FindMatch asks fox's server for an opponent of the same mode
 // and stake; the server pairs the two into a room and relays their packets (SFSObject, "cmd": user, kick, pos, macro,
 // ping, pong). Every packet leaves through Send (queued in fox.packetsToSend, handed on by Transmit) and arrives
-// through Receive, whatever carries it. The opponent plays from the other end of the rink: its ids are our bodies'
-// rid, its positions come mirrored through the rink's centre. Its kicks, formations and forced turn ends wait until
-// it is its turn and nothing moves.
+// through Receive, whatever carries it (in the friend mode, a Google Play friend's room: rtm). The opponent plays from
+// the other end of the rink: its ids are our bodies' rid, its positions come mirrored through the rink's centre. Its
+// kicks, formations and forced turn ends wait until it is its turn and nothing moves.
 public class streaming : MonoBehaviour
 {
 	public static bool connectOK;
@@ -24,7 +24,7 @@ public class streaming : MonoBehaviour
 	static streaming current;
 	static List<SFSObject> inbox = new List<SFSObject>();
 	static SFSObject user;			// the opponent's profile, until its photo is here
-	static bool first, searching;
+	static bool first, searching, rtm;	// rtm: the match runs in a Google Play room
 	static float findEnd, lastSync, nextPing;
 	static Dictionary<string, List<Simulation.Key>> lastKeys, replayKeys;
 
@@ -32,11 +32,15 @@ public class streaming : MonoBehaviour
 	{
 		current = this;
 		PhotoСache.OnLoadSprite += OnPhoto;
+		GooglePlayRTM.ActionRoomUpdated += OnRoom;
+		GooglePlayRTM.ActionDataReceived += OnData;
 	}
 
 	void OnDestroy()
 	{
 		PhotoСache.OnLoadSprite -= OnPhoto;
+		GooglePlayRTM.ActionRoomUpdated -= OnRoom;
+		GooglePlayRTM.ActionDataReceived -= OnData;
 		if (current != this)
 			return;
 		if (connectOK || searching)
@@ -66,12 +70,31 @@ public class streaming : MonoBehaviour
 	// fox's answers about the room
 	public static void OnServer(string cmd, SFSObject prm)
 	{
-		if (cmd == "matchFound" && searching)
+		if (cmd == "matchFound" && (searching || mt.noFind))	// noFind: a friend's challenge
 			Found(prm.GetUtfString("login"), prm.GetBool("first"));
 		if (cmd == "roomMsg")
 			Receive(prm);
 		if (cmd == "userLeft")
 			Left();
+	}
+
+	// a Google Play friend's room: once all have joined the match starts, its creator moving first; deleted before: cancelled
+	static void OnRoom(GP_RTM_Room room)
+	{
+		if (mt.mode != gameModes.emodes.friend || connectOK)
+			return;
+		if (room.Status == GP_RTM_RoomStatus.Deleted && lobby.Instance != null)
+			lobby.Instance.DismissInvite();
+		if (room.Status != GP_RTM_RoomStatus.Active)
+			return;
+		rtm = true;
+		Found(room.Participants.Find(p => p.Id != GooglePlayManager.LocalPlayerId).Id, room.Participants[0].Id == GooglePlayManager.LocalPlayerId);
+	}
+
+	static void OnData(string participantId, byte[] data)
+	{
+		if (rtm)
+			Receive((SFSObject)SFSObject.NewFromJsonData(Encoding.UTF8.GetString(data)));
 	}
 
 	// an opponent is in the room: our profile goes to it; who moves first
@@ -127,7 +150,10 @@ public class streaming : MonoBehaviour
 
 	static void Transmit(SFSObject packet)
 	{
-		fox.Send("roomMsg", packet);
+		if (rtm)
+			SA.Common.Pattern.Singleton<GooglePlayRTM>.Instance.SendDataToAll(Encoding.UTF8.GetBytes(packet.ToJson()));
+		else
+			fox.Send("roomMsg", packet);
 		fox.numberPackSend++;
 	}
 
@@ -483,7 +509,7 @@ public class streaming : MonoBehaviour
 	static void Clear()
 	{
 		connectOK = false;
-		searching = false;
+		searching = rtm = false;
 		user = null;
 		nextPing = 0f;
 		inbox.Clear();

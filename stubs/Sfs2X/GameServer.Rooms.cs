@@ -44,6 +44,12 @@ namespace Sfs2X
                 return;
             }
             Waiting.Remove(o);
+            Pair(o, c);
+        }
+
+        // o and c into a room of their own; o moves first.
+        void Pair(SmartFox o, SmartFox c)
+        {
             Room room = new Room(++lastRoom, "match" + lastRoom);
             Rooms.Add(room);
             foreach (SmartFox x in new[] { o, c })
@@ -51,7 +57,7 @@ namespace Sfs2X
                 room.UserList.Add(x.MySelf);
                 x.LastJoinedRoom = room;
             }
-            Reply(o, "matchFound", Obj("login", u.Login, "first", true));
+            Reply(o, "matchFound", Obj("login", Clients[c].Login, "first", true));
             Reply(c, "matchFound", Obj("login", Clients[o].Login, "first", false));
         }
 

@@ -56,13 +56,15 @@ namespace Sfs2X
             Reply(to, "invite", Obj("login", u.Login, "name", u.Name, "mode", p.GetInt("mode")));
         }
 
-        // The invited user's answer to a pending challenge from that login; a refusal is told to whoever invited.
+        // The invited user's answer to a pending challenge from that login; a refusal is told to whoever invited, an
+        // acceptance pairs the two into a match room (whoever invited moves first).
         void AnswerInvite(SmartFox c, Profile u, SFSObject p)
         {
             if (!Invites.TryGetValue(u.Login, out Profile from) || from.Login != p.GetUtfString("login")) return;
             Invites.Remove(u.Login);
             SmartFox to = ClientOf(from);
             if (to != null && !p.GetBool("accept")) Reply(to, "dismissInvite", Obj("login", u.Login));
+            if (to != null && p.GetBool("accept")) Pair(to, c);
         }
     }
 }

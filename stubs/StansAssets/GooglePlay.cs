@@ -134,12 +134,12 @@ public class GP_RemotePlayer
         GooglePlayInvitationManager.Receive(new GP_Invite(Room.Id, Room.Participants[0]));
     }
 
-    /// <summary>Accepts the invitation to the room the local player made.</summary>
-    public void AcceptInvitation()
+    /// <summary>Accepts (or declines) the invitation to the room the local player made.</summary>
+    public void AcceptInvitation(bool accept = true)
     {
         GP_Participant me = Room?.Find(Id);
         if (me == null || me.Status != GP_ParticipantStatus.Invited) return;
-        me.Status = GP_ParticipantStatus.Joined;
+        me.Status = accept ? GP_ParticipantStatus.Joined : GP_ParticipantStatus.Declined;
         GooglePlayRTM.Instance.RoomUpdated(Room);
     }
 

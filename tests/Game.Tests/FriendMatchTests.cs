@@ -1,3 +1,6 @@
+using System.Text;
+using Sfs2X;
+using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -46,7 +49,16 @@ public class FriendMatchTests
         Assert.Same(bob.Room, debug_sys.gPRoom);
         Assert.Equal(GP_RTM_RoomStatus.Active, debug_sys.gPRoom.Status);
 
-        // the friend mode's box invites Bob and opens the match; the room connects once Bob accepts
+        // the friend mode's box invites Bob and opens the match; Bob declines: the lobby says so
+        SceneManager.LoadScene("GameModes");
+        Engine.Frame();
+        Engine.Tap(button.button);
+        Engine.Run(0.5f);
+        bob.AcceptInvitation(false);
+        Engine.Frame();
+        Assert.Equal("Друг отменил вызов", mt.mscript.lobb.state.text);
+
+        // invited again: the room connects once Bob accepts
         SceneManager.LoadScene("GameModes");
         Engine.Frame();
         Engine.Tap(button.button);
@@ -58,6 +70,18 @@ public class FriendMatchTests
         bob.AcceptInvitation();
         Engine.Frame();
         Assert.Equal(GP_RTM_RoomStatus.Active, debug_sys.gPRoom.Status);
+
+        // the match runs through the room: Bob's profile shows here; we made the room, so we move first and our kick reaches him
+        SFSObject u = GameServer.Obj("cmd", "user", "name", "Bob", "level", 3, "skin", "easy", "num", 2, "base", 0, "pattern", "", "n", 1, "at", new SFSObject());
+        u.PutIntArray("card", new[] { 0, 0, 0 });
+        mt.mscript.lobb.anim = mt.mscript.lobb.gameObject.AddComponent<Animator>();
+        bob.SendDataToAll(Encoding.UTF8.GetBytes(u.ToJson()));
+        Engine.Run(3.5f);   // the lobby shows him, then closes
+        Assert.Equal("Bob", mt.mscript.lobb.userName2.text);
+        Assert.Equal(mt.eplayer.player1, mt.player);
+        Match.Shoot(mt.eplayer.player1, "vorota2");
+        Engine.Run(5f);
+        Assert.Contains(bob.Received, d => SFSObject.NewFromJsonData(Encoding.UTF8.GetString(d)).GetUtfString("cmd") == "kick");
         Assert.Empty(Engine.Errors);
     }
 }
