@@ -279,7 +279,7 @@ public class ServerTests
 		Engine.Tap(st.button);
 		Engine.Run(0.3f);
 		Assert.Equal("store_inapp", Scene());
-		Assert.Equal(1, Server.Champs[1].Members.Count);
+		Assert.Single(Server.Champs[1].Members);
 
 		mt.AddMoney(1000);
 		SceneManager.LoadScene("champ");
