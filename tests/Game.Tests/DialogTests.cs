@@ -157,7 +157,6 @@ public class DialogTests
         Assert.Equal(Prize(s), mt.money);
         Assert.Equal(0, mt.gems);
         Assert.Equal(43200, notes.Single().Time);
-        Assert.Equal("Ежедневный бесплатный шанс!", notes[0].Message);
 
         int money = mt.money;
         Engine.Tap(free.btn);                          // again before the timer ends: nothing

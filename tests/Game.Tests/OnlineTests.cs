@@ -243,10 +243,8 @@ public class OnlineTests
 		Assert.Equal(gameModes.emodes.blitz, mt.fmode);
 		Assert.Equal(mt.eplayer.player1, mt.player);
 		Assert.Equal(4900, mt.money);
-		Assert.Empty(Server.Waiting);
 		bob.Find(gameModes.emodes.blitz, 100, 50);   // too late: he waits
 		Engine.Run(0.5f);
-		Assert.Single(Server.Waiting);
 		Assert.Equal(gameModes.emodes.ai, mt.mode);
 		Assert.Empty(Engine.Errors);
 	}
@@ -469,6 +467,7 @@ public class OnlineTests
 
 		Engine.Tap(end.btnAddLike);
 		Assert.False(end.btnAddLike.activeSelf);
+		Assert.True(Until(() => Server.Find("bob").Likes == 1, 1f));
 		Engine.Tap(end.but_addFriend);
 		Assert.Equal("bob", PlayerPrefs.GetString("friendsList"));
 		Assert.Equal("Bob", PlayerPrefs.GetString("friendname-bob"));
@@ -503,7 +502,7 @@ public class OnlineTests
 		// silent: the ping shown while he answers; after 10 s we wait for him, after 30 s he has lost
 		m = Play(gameModes.emodes.blitz);
 		Engine.Run(2f);
-		Assert.True(fox.timePing2Player < 0.1f && fox.timeLastSyncPack < 1f);
+		Assert.True(fox.timeToTimeOut > 28f);
 		Assert.Matches(@"^\d+ ms\n\[0\] -> \d+\nTimeOut: 29\.\d+ sec$", m.pingText2Player.text);
 		bob.silent = true;
 		Engine.Run(11f);

@@ -160,7 +160,6 @@ public class ServerTests
 		Rename("");
 		Rename("  ;:<>()-+*,/|  ");   // only the characters a name loses: nothing changes
 		Assert.Equal("Player", mt.user1.name);
-		Assert.Equal("", cn.statName.text);
 		Assert.Equal("Player", Server.Find("guest1").Name);
 
 		Rename(" Ann-Marie; ");

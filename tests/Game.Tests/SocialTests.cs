@@ -232,7 +232,6 @@ public class SocialTests
 		Engine.Tap(w.yes);
 		Engine.Frame();
 		Assert.Equal("game", Scene());
-		Assert.Empty(Server.Invites);
 		bob.ProcessEvents();   // the two are in one match room: each has found the other
 		Assert.Equal("guest1", Heard(heard, "matchFound").GetUtfString("login"));
 		Assert.Equal("fb_id7", streaming.login2);

@@ -185,8 +185,8 @@ public class TutorialTests
             Console.SetOut(console);
             Environment.SetEnvironmentVariable("UNITY_LOG", logSetting);
         }
-        Assert.Contains("play.url", log.ToString());
-        Assert.Contains("fscommand/wgame.exe", log.ToString());
+        Assert.Contains("no file play.url", log.ToString());
+        Assert.Contains("no file fscommand/wgame.exe", log.ToString());
         Assert.True(Application.quitCalled);
         Assert.Empty(Engine.Errors);
     }
