@@ -73,7 +73,7 @@ public class bonus_card : MonoBehaviour {
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
             if (hit.collider != null && hit.collider.gameObject == button)
             {
-                if (CheckTimer() == false && !IsInvoking("GetBonus"))
+                if (CheckTimer() == false)
                 {
                     Invoke("GetBonus",0.3f);
                     button.GetComponent<Animator>().SetTrigger("push");

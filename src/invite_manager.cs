@@ -17,7 +17,6 @@ public class invite_manager : MonoBehaviour
 		GooglePlayInvitationManager.ActionInvitationAccepted += ActionInvitationAccepted;
 
 		GooglePlayRTM.ActionInvitationBoxUIClosed += ActionInvitationBoxUIClosed;
-		GooglePlayRTM.ActionRoomUpdated += debug_sys.SetRoomStatus;
 	}
 
 	void ActionInvitationBoxUIClosed (AndroidActivityResult res)

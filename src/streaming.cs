@@ -81,6 +81,7 @@ public class streaming : MonoBehaviour
 	// a Google Play friend's room: once all have joined the match starts, its creator moving first; deleted before: cancelled
 	static void OnRoom(GP_RTM_Room room)
 	{
+		debug_sys.SetRoomStatus(room);
 		if (mt.mode != gameModes.emodes.friend || connectOK)
 			return;
 		if (room.Status == GP_RTM_RoomStatus.Deleted && lobby.Instance != null)

@@ -25,7 +25,6 @@ namespace Sfs2X
             list.Add(listener);
         }
 
-        public void RemoveAllEventListeners() => listeners.Clear();
 
         /// <summary>CONNECTION follows with "success".</summary>
         public void Connect(string host, int port) => GameServer.Instance.Connect(this, host);

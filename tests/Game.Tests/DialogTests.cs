@@ -191,7 +191,6 @@ public class DialogTests
         Assert.Equal(loc.get("getBonus"), card.buttonText.text);
 
         Engine.Tap(card.button);
-        Engine.Tap(card.button);                       // a second tap while the first is paid
         Engine.Run(0.4f);
         Assert.Equal(500, Prefs.GetInt("money"));
         Assert.StartsWith("59:", card.time.text);

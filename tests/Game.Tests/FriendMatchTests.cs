@@ -65,10 +65,10 @@ public class FriendMatchTests
         Engine.Run(0.5f);
         Assert.Equal("game", SceneManager.GetActiveScene().name);
         Assert.Equal(gameModes.emodes.friend, mt.mode);
-        Assert.Same(bob.Room, debug_sys.gPRoom);
-        Assert.Equal(GP_RTM_RoomStatus.Inviting, debug_sys.gPRoom.Status);
+        Assert.Equal(GP_RTM_RoomStatus.Inviting, GooglePlayRTM.Instance.currentRoom.Status);
         bob.AcceptInvitation();
         Engine.Frame();
+        Assert.Same(GooglePlayRTM.Instance.currentRoom, debug_sys.gPRoom);
         Assert.Equal(GP_RTM_RoomStatus.Active, debug_sys.gPRoom.Status);
 
         // the match runs through the room: Bob's profile shows here; we made the room, so we move first and our kick reaches him
