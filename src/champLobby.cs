@@ -76,7 +76,7 @@ public class champLobby : MonoBehaviour
 			r.scoreInt = u.GetInt("score");
 			r.num.text = pos.ToString();
 			r.NamePlayer.text = u.GetUtfString("name");
-			r.level.text = (mt.Get_next_exp(u.GetInt("exp")) / 100 - 1).ToString();
+			r.level.text = mt.LevelOf(u.GetInt("exp"), out _).ToString();
 			r.score.text = r.scoreInt.ToString();
 			shown.Add(r);
 		}

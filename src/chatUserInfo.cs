@@ -40,7 +40,7 @@ public class chatUserInfo : MonoBehaviour
 		if (user.GetUtfString("login") != login || user.GetUtfString("name") == null)
 			return;
 		NameUser.text = user.GetUtfString("name");
-		level.text = (mt.Get_next_exp(user.GetInt("exp")) / 100 - 1).ToString(); // the level that total XP gives
+		level.text = mt.LevelOf(user.GetInt("exp"), out _).ToString();
 		likes.text = user.GetInt("likes").ToString();
 		wins.text = user.GetInt("wins") + " / " + user.GetInt("countgames");
 	}

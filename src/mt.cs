@@ -179,7 +179,7 @@ public static class mt
 	public static void AddWinChamp4() { Save("winchamp4", ref winchamp4, 1); }
 
 	// levels start at 0; level n takes 100*(n+1) XP to reach level n+1
-	static int LevelOf(int totalExp, out int inLevel)
+	public static int LevelOf(int totalExp, out int inLevel)
 	{
 		int level = 0;
 		inLevel = totalExp;
