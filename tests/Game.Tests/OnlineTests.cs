@@ -22,7 +22,7 @@ public class OnlineTests
 
 	public class Opponent : MonoBehaviour
 	{
-		public SmartFox c = new SmartFox();
+		public SmartFox c;
 		public List<SFSObject> got = new List<SFSObject>();
 		public bool silent;
 
@@ -74,8 +74,7 @@ public class OnlineTests
 	{
 		Opponent o = new GameObject("bob").AddComponent<Opponent>();
 		Object.DontDestroyOnLoad(o.gameObject);
-		o.c.Connect("localhost", 9933);
-		o.c.Send(new LoginRequest("bob", "", "MiniHockey", GameServer.Obj("name", "Bob")));
+		o.c = ServerTests.Other("bob");
 		o.c.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e =>
 		{
 			SFSObject p = (SFSObject)e.Params["params"];
@@ -103,17 +102,13 @@ public class OnlineTests
 	// Bob asked for the same before (he moves first), after, or (null) not at all.
 	static main Play(gameModes.emodes mode, bool? bobFirst = true, int goals = 1)
 	{
-		Engine.Reset();
-		mt.user1.name = "Player";
-		mt.user1.ico = null;
+		ServerTests.Fresh();
 		Prefs.SetInt("money", 5000);
-		Prefs.SetBool("TutorialFromFirstGame", true, true);
 		mt.LoadUserStat();
-		mt.cliclLock = mt.isFirstLaunch = false;
+		mt.isFirstLaunch = false;
 		mt.scoreP1 = mt.scoreP2 = 0;
 		SceneManager.sceneLoaded += (s, m) =>
 		{
-			if (s.name == "logo") Engine.Spawn<fox>("fox");
 			if (s.name == "GameModes")
 			{
 				button = Match.ModeButton(mode);
@@ -123,8 +118,7 @@ public class OnlineTests
 			}
 			if (s.name == "game") Scene();
 		};
-		SceneManager.LoadScene("logo");
-		Engine.Run(0.2f);
+		ServerTests.Logo();
 		fox.StartChamp(1, "Russia");   // a member of the day's championship with 1000 points
 		bob = Bob();
 		if (bobFirst == true) bob.Find(mode, 100, 50);

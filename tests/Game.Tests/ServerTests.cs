@@ -17,7 +17,7 @@ public class ServerTests
 	static string Scene() => SceneManager.GetActiveScene().name;
 
 	// A fresh install; the host builds "logo" with the object that holds fox.
-	static void Fresh()
+	internal static void Fresh()
 	{
 		Engine.Reset();
 		mt.user1.name = "Player";
@@ -28,7 +28,7 @@ public class ServerTests
 		SceneManager.sceneLoaded += (s, m) => { if (s.name == "logo") Engine.Spawn<fox>("fox"); };
 	}
 
-	static void Logo()
+	internal static void Logo()
 	{
 		SceneManager.LoadScene("logo");
 		Engine.Run(0.2f);
@@ -42,7 +42,7 @@ public class ServerTests
 	}
 
 	// another player on a second client: logged in as `login`, named Bob
-	static SmartFox Other(string login)
+	internal static SmartFox Other(string login)
 	{
 		SmartFox c = new SmartFox();
 		c.Connect("localhost", 9933);

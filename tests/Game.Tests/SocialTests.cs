@@ -21,30 +21,18 @@ public class SocialTests
 	// a fresh install that logs in from "logo" (a guest, or the provider in "autologin"); "game" is the example's match scene
 	static void LogIn(string autologin = "")
 	{
-		Engine.Reset();
-		mt.user1.name = "Player";
-		mt.user1.ico = null;
-		mt.LoadUserStat();
-		mt.cliclLock = mt.isFacebook = mt.online = false;
-		Prefs.SetBool("TutorialFromFirstGame", true, true);
+		ServerTests.Fresh();
 		PlayerPrefs.SetString("autologin", autologin);
 		if (autologin == "fb") SPFacebook.LocalUser = new FB_UserInfo("42", "Ann");
-		SceneManager.sceneLoaded += (s, m) =>
-		{
-			if (s.name == "logo") Engine.Spawn<fox>("fox");
-			if (s.name == "game") Match.Build();
-		};
-		SceneManager.LoadScene("logo");
-		Engine.Run(0.2f);
+		SceneManager.sceneLoaded += (s, m) => { if (s.name == "game") Match.Build(); };
+		ServerTests.Logo();
 		Assert.Equal("main_menu", Scene());
 	}
 
 	// another player on a second client, named Bob, with an 8 px photo
 	static SmartFox Other(string login, List<SFSObject> heard = null)
 	{
-		SmartFox c = new SmartFox();
-		c.Connect("localhost", 9933);
-		c.Send(new LoginRequest(login, "", "MiniHockey", GameServer.Obj("name", "Bob")));
+		SmartFox c = ServerTests.Other(login);
 		Texture2D t = new Texture2D(8, 8);
 		Ext(c, "changePhoto", "photo", t.EncodeToPNG());
 		if (heard != null) c.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => heard.Add(GameServer.Obj("cmd", (string)e.Params["cmd"], "p", (SFSObject)e.Params["params"])));
