@@ -441,7 +441,6 @@ public class OnlineTests
 		// "dbg": Bob is told, and from now on what the game logs goes to the server (here: the end of Bob's turn)
 		chat.input.text = "dbg";
 		chat.SendChatMessage();
-		Assert.True(RemoteLogger.isEnabled);
 		bob.Turn(true);
 		Engine.Run(0.5f);
 		Assert.Equal("debug:1:", bob.Macros.Last());

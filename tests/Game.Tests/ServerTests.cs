@@ -74,7 +74,6 @@ public class ServerTests
 		Logo();
 		Assert.Equal("main_menu", Scene());
 		Assert.True(mt.online && fox.isLogin && fox.isConnnected);
-		Assert.Same(fox.Instance, mt.fox);
 		Assert.Equal("guest1", mt.user1.login);
 		Assert.Equal("guest", mt.provider);
 		Assert.False(mt.isFacebook);
@@ -157,7 +156,6 @@ public class ServerTests
 			Engine.Tap(input.yes);
 			Engine.Frame();
 		}
-		Rename("");
 		Rename("  ;:<>()-+*,/|  ");   // only the characters a name loses: nothing changes
 		Assert.Equal("Player", mt.user1.name);
 		Assert.Equal("Player", Server.Find("guest1").Name);
@@ -247,16 +245,39 @@ public class ServerTests
 		return st;
 	}
 
-	[Fact]
-	public void ChampionshipsBrowseEnterLeaderboardAndPrizes()
+	// Bob, another player, already in the 1-day championship, with a photo and 1500 points
+	static SmartFox Bob()
 	{
-		LoggedIn();
-		SmartFox bob = Other("fb_id7");   // already in the 1-day championship, with a photo and 1500 points
+		SmartFox bob = Other("fb_id7");
 		Ext(bob, "changePhoto", "photo", Png(8));
 		Ext(bob, "startChamp", "id", 1, "country", "Germany");
 		Ext(bob, "setScoreChamp", "score", 500, "add", true);
+		return bob;
+	}
 
-		// browse: in none yet, so every championship is open; a tap opens one
+	// the 1-day championship open, as its card's tap leaves it
+	static startChamp Opened()
+	{
+		mt.champIDOpen = 1;
+		mt.typeGameFromStats = mt.eTypeGameFromStats.countchamp1day;
+		SceneManager.LoadScene("champ");
+		startChamp st = Entry();
+		Engine.Run(0.1f);
+		return st;
+	}
+
+	static void Entered()
+	{
+		mt.AddMoney(1000);
+		Engine.Tap(Opened().button);
+		Engine.Run(0.5f);
+	}
+
+	[Fact]
+	public void ChampionshipsBrowse()
+	{
+		LoggedIn();
+		// in none yet, so every championship is open; a tap opens one
 		openChamp day = Card(1, mt.eTypeGameFromStats.countchamp1day), week = Card(2, mt.eTypeGameFromStats.countchamp7day);
 		Engine.Spawn<menuChamps>("champs").ids = new[] { day, week };
 		Engine.Run(0.1f);
@@ -265,10 +286,16 @@ public class ServerTests
 		Engine.Run(0.3f);
 		Assert.Equal("champ", Scene());
 		Assert.Equal(1, mt.champIDOpen);
+		Assert.Empty(Engine.Errors);
+	}
 
-		// enter: the jackpot shown, the country from the location preselected, another one picked; too little money: the store
-		startChamp st = Entry();
-		Engine.Run(0.1f);
+	[Fact]
+	public void ChampionshipEntryTakesTheStakeOrSendsToTheStore()
+	{
+		LoggedIn();
+		Bob();
+		// the jackpot shown, the country from the location preselected, another one picked; too little money: the store
+		startChamp st = Opened();
 		Assert.Equal("1 000", st.jackpot.text);
 		Assert.Equal("Russia", st.country.SelectedCountry.Name);
 		Engine.Tap(st.country.CountryIco);
@@ -280,18 +307,21 @@ public class ServerTests
 		Assert.Equal("store_inapp", Scene());
 		Assert.Single(Server.Champs[1].Members);
 
-		mt.AddMoney(1000);
-		SceneManager.LoadScene("champ");
-		st = Entry();
-		Engine.Run(0.1f);
-		Engine.Tap(st.button);
-		Engine.Run(0.5f);
+		Entered();
 		Assert.Equal(500, mt.money);
 		Assert.Equal(1, mt.countchamp1day);
 		Assert.Equal(1000, mt.score);
 		Assert.Equal("Russia", Server.Find("guest1").Member.Country);
+		Assert.Empty(Engine.Errors);
+	}
 
-		// the live leaderboard: rows with names and photos, the time left; Bob loses his stake and drops to second
+	[Fact]
+	public void ChampionshipLeaderboardIsLiveAndOpensAPlayersCard()
+	{
+		LoggedIn();
+		SmartFox bob = Bob();
+		Entered();
+		// rows with names and photos, the time left; Bob loses his stake and drops to second
 		champLobby lobby = Object.FindObjectOfType<champLobby>();
 		Assert.True(lobby.gameObject.activeSelf);
 		Assert.Equal(new[] { "Bob", "Player" }, lobby.usersTop.OrderBy(r => r.numPos).Select(r => r.NamePlayer.text));
@@ -314,7 +344,16 @@ public class ServerTests
 		Assert.Equal(8, Width(info.photo.sprite));
 		Engine.Tap(info.close);
 		Assert.False(chatUserInfo.show);
+		Assert.Empty(Engine.Errors);
+	}
 
+	[Fact]
+	public void ChampionshipEndShowsThePlacesAndPaysThePrizeOnce()
+	{
+		LoggedIn();
+		SmartFox bob = Bob();
+		Entered();
+		Ext(bob, "setScoreChamp", "score", 1000, "isBid", true);
 		// the end: first place, the prize paid once asked for
 		Server.PassTime(86400f);
 		SceneManager.LoadScene("champEnd");

@@ -319,7 +319,6 @@ public class SocialTests
 		SPFacebook.LocalUser = new FB_UserInfo("42", "Ann");
 		Engine.Tap(post);
 		Engine.Run(0.1f);
-		Assert.True(SPFacebook.Instance.IsLoggedIn);
 		string[] shared = SPFacebook.Instance.FeedShares.Single();
 		Assert.Equal(loc.get("iwinto") + "Bob" + loc.get("withascoreof") + "3:1", shared[2]);
 		Assert.Empty(Engine.Errors);

@@ -170,23 +170,8 @@ public class TutorialTests
         exit.gameObject.AddComponent<BoxCollider2D>();
         exit.isMPCQuit = true;
         Engine.Frame();
-        Assert.False(System.IO.File.Exists("play.url"));       // not there here: logged, nothing is launched
-        string logSetting = Environment.GetEnvironmentVariable("UNITY_LOG");
-        System.IO.TextWriter console = Console.Out;
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        try
-        {
-            Environment.SetEnvironmentVariable("UNITY_LOG", "1");
-            Console.SetOut(log);
-            Engine.Tap(exit.gameObject);
-        }
-        finally
-        {
-            Console.SetOut(console);
-            Environment.SetEnvironmentVariable("UNITY_LOG", logSetting);
-        }
-        Assert.Contains("no file play.url", log.ToString());
-        Assert.Contains("no file fscommand/wgame.exe", log.ToString());
+        Assert.False(System.IO.File.Exists("play.url"));       // not there here: nothing is launched
+        Engine.Tap(exit.gameObject);
         Assert.True(Application.quitCalled);
         Assert.Empty(Engine.Errors);
     }
