@@ -10,10 +10,12 @@ public class codeEnter : MonoBehaviour
 
 	public string value = string.Empty; // введённый код (его задаёт клавиатура)
 	public PrizeGiftItem prize = new PrizeGiftItem(PrizeGiftItem.EType.Coins, 1000);
+	TouchScreenKeyboard keyboard;
 
 	public void SetWin()
 	{
 		mt.cliclLock = true;
+		keyboard = TouchScreenKeyboard.Open(value);
 		if (code != null)
 			code.text = value;
 	}
@@ -43,6 +45,10 @@ public class codeEnter : MonoBehaviour
 
 	void Update()
 	{
+		if (keyboard != null)
+			value = keyboard.text;
+		if (code != null)
+			code.text = value;
 		if (Input.GetMouseButtonDown(0))
 		{
 			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);

@@ -7,6 +7,7 @@ using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using Sfs2X.Util;
+using com.playGenesis.VkUnityPlugin;
 
 // SmartFoxServer connection: static request API, instance events raised on the server's answers.
 // The "logo" scene holds it; it lives across scenes and logs in anew each time "logo" opens.
@@ -125,6 +126,8 @@ public class fox : MonoBehaviour
 			SPFacebook.OnAuthCompleteAction += OnAuthFB;
 			SPFacebook.Instance.Login();
 		}
+		else if (PlayerPrefs.GetString("autologin") == "vk")
+			VkApi.VkApiInstance.Call("users.get", OnUserVK, null);
 		else LoginAs(PlayerPrefs.GetString("guestLogin"), "guest", mt.user1.name);
 	}
 
@@ -135,6 +138,16 @@ public class fox : MonoBehaviour
 		{
 			JObject user = JObject.Parse(res.RawData);
 			LoginAs("fb_id" + (string)user["id"], "fb", (string)user["name"]);
+		}
+		else LoginAs(PlayerPrefs.GetString("guestLogin"), "guest", mt.user1.name);
+	}
+
+	void OnUserVK(VkResponseRaw res, object[] args)
+	{
+		if (res.ei == null)
+		{
+			JToken user = JObject.Parse(res.text)["response"][0];
+			LoginAs("vk_id" + VkApi.currentToken.user_id, "vk", (string)user["first_name"] + " " + (string)user["last_name"]);
 		}
 		else LoginAs(PlayerPrefs.GetString("guestLogin"), "guest", mt.user1.name);
 	}

@@ -24,6 +24,7 @@ public class win : MonoBehaviour
 
 	public bool isDisableYes;
 	public string value = string.Empty; // введённый текст (SetWinInput)
+	TouchScreenKeyboard keyboard;
 
 	public event Action<eresult> OnResult;
 	public event Action<string> OnValue;
@@ -55,6 +56,7 @@ public class win : MonoBehaviour
 		SetWin(title, text);
 		value = defaultValue;
 		SetText(input, defaultValue);
+		keyboard = TouchScreenKeyboard.Open(defaultValue);
 	}
 
 	public void res(eresult r)
@@ -75,6 +77,8 @@ public class win : MonoBehaviour
 
 	void Update()
 	{
+		if (keyboard != null)
+			SetText(input, value = keyboard.text);
 		if (Input.GetMouseButtonDown(0))
 		{
 			RaycastHit2D[] hits = Physics2D.RaycastAll(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);

@@ -116,6 +116,14 @@ namespace UnityEngine
             Tap(target.gameObject);
         }
 
+        // The player types on the open keyboard (TouchScreenKeyboard.Open): its text becomes `text`; one frame.
+        public static void Type(string text)
+        {
+            if (TouchScreenKeyboard.open == null) throw new InvalidOperationException("Engine.Type: no keyboard is open");
+            TouchScreenKeyboard.open.text = text;
+            Frame();
+        }
+
         // ---- building a scene ----
 
         private const int MaxDepth = 3;
@@ -215,7 +223,7 @@ namespace UnityEngine
                 if (blank != null) blank.name = fieldName;
                 return blank;
             }
-            if (Runtime.IsPlainSerializable(ft) && depth < MaxDepth && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            if (Runtime.IsPlainSerializable(ft) && depth < MaxDepth && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null) != null)
             {
                 object o = Activator.CreateInstance(ft, true);
                 Fill(o, owner, depth + 1, asset, built);
@@ -239,7 +247,7 @@ namespace UnityEngine
             if (!t.IsAbstract && !t.IsInterface) return t;
             if (t.IsAssignableFrom(typeof(BoxCollider2D))) return typeof(BoxCollider2D);
             foreach (Type k in t.Assembly.GetTypes())
-                if (!k.IsAbstract && t.IsAssignableFrom(k) && k.GetConstructor(Type.EmptyTypes) != null) return k;
+                if (!k.IsAbstract && t.IsAssignableFrom(k) && k.GetConstructor(System.Type.EmptyTypes) != null) return k;
             return null;
         }
 
@@ -277,6 +285,7 @@ namespace UnityEngine
             Runtime.Reset();
             Time.Reset();
             Input.Reset();
+            TouchScreenKeyboard.open = null;
             Screen.Reset();
             Physics2D.Reset();
             Application.Reset();

@@ -2,14 +2,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace com.playGenesis.VkUnityPlugin
 {
     /// <summary>The plugin's scene component. The VK service behind it is this stand-in's state: the signed-in user
-    /// (currentToken.user_id, none by default), the user's friends and the communities the user is a member of. Call
-    /// answers one frame later from that state (groups.isMember, groups.join, apps.sendRequest); not signed in, or
-    /// another method: ei is set.</summary>
+    /// (currentToken.user_id, none by default, and its name), the user's friends and the communities the user is a member
+    /// of. Call answers one frame later from that state (users.get, groups.isMember, groups.join, apps.sendRequest);
+    /// not signed in, or another method: ei is set.</summary>
     public class VkApi : MonoBehaviour
     {
         static VkApi instance;
@@ -28,6 +29,9 @@ namespace com.playGenesis.VkUnityPlugin
         /// <summary>The signed-in user's token; a host or test sets user_id/access_token. Default: not logged in.</summary>
         public static VKToken currentToken = new VKToken();
 
+        /// <summary>Host/test hook: the signed-in user's name (users.get).</summary>
+        public static string FirstName = "", LastName = "";
+
         /// <summary>Host/test hook: the signed-in user's friends (user ids).</summary>
         public static readonly List<string> Friends = new List<string>();
 
@@ -41,6 +45,7 @@ namespace com.playGenesis.VkUnityPlugin
         {
             instance = null;
             currentToken = new VKToken();
+            FirstName = LastName = "";
             Friends.Clear();
             Groups.Clear();
             Requests.Clear();
@@ -65,6 +70,9 @@ namespace com.playGenesis.VkUnityPlugin
             q.TryGetValue("user_id", out string user);
             var response = new VkResponseRaw();
             if (currentToken.user_id == "") Fail(response, 5, "User authorization failed: not logged in.");
+            else if (parts[0] == "users.get")
+                response.text = new JObject { ["response"] = new JArray(new JObject { ["id"] = long.Parse(currentToken.user_id),
+                    ["first_name"] = FirstName, ["last_name"] = LastName }) }.ToString(Newtonsoft.Json.Formatting.None);
             else if (parts[0] == "groups.isMember" && group != null)
                 response.text = "{\"response\":" + (user == currentToken.user_id && Groups.Contains(group) ? 1 : 0) + "}";
             else if (parts[0] == "groups.join" && group != null)

@@ -305,7 +305,8 @@ public class DialogTests
         {
             Engine.Tap(button);
             codeEnter c = Object.FindObjectOfType<codeEnter>();
-            c.value = typed;
+            Engine.Type(typed);
+            Assert.Equal(typed, c.code.text);
             Engine.Tap(c.ok);
             return c;
         }
@@ -313,7 +314,7 @@ public class DialogTests
         codeEnter box = Open("HOCKEI");
         Assert.Equal(loc.get("wrongcode"), box.title.text);
         Assert.Equal(0, Prefs.GetInt("money"));
-        box.value = "PUCK";
+        Engine.Type("PUCK");
         Engine.Tap(box.ok);
         Assert.True(box == null);
         Assert.Equal(1000, Prefs.GetInt("money"));

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using com.playGenesis.VkUnityPlugin;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
@@ -111,6 +112,18 @@ public class ServerTests
 		Assert.Equal("Ann", mt.user1.name);
 		Assert.Equal("fb", mt.provider);
 		Assert.Equal(new[] { "fb_id42" }, Server.Online.Select(c => c.MySelf.Name));
+
+		// VK saved in "autologin": nobody signed in to VK, the guest; then VK's signed-in user
+		PlayerPrefs.SetString("autologin", "vk");
+		Logo();
+		Assert.Equal("guest2", mt.user1.login);
+		VkApi.currentToken.user_id = "5";
+		VkApi.FirstName = "Cid";
+		VkApi.LastName = "Lee";
+		Logo();
+		Assert.Equal("vk_id5", mt.user1.login);
+		Assert.Equal("Cid Lee", mt.user1.name);
+		Assert.Equal("vk", mt.provider);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -153,7 +166,8 @@ public class ServerTests
 			Engine.Tap(cn.edit);
 			win input = Object.FindObjectOfType<win>();
 			Assert.Equal(mt.user1.name, input.value);
-			input.value = typed;
+			Engine.Type(typed);
+			Assert.Equal(typed, input.input.text);
 			Engine.Tap(input.yes);
 			Engine.Frame();
 		}

@@ -24,6 +24,7 @@ public class SocialTests
 		ServerTests.Fresh();
 		PlayerPrefs.SetString("autologin", autologin);
 		if (autologin == "fb") SPFacebook.LocalUser = new FB_UserInfo("42", "Ann");
+		if (autologin == "vk") { VkApi.currentToken.user_id = "3"; VkApi.FirstName = "Cid"; VkApi.LastName = "Lee"; }
 		SceneManager.sceneLoaded += (s, m) => { if (s.name == "game") Match.Build(); };
 		ServerTests.Logo();
 		Assert.Equal("main_menu", Scene());
@@ -172,7 +173,7 @@ public class SocialTests
 	[Fact]
 	public void FriendsListShowsWhoIsOnlineChallengesAndRemoves()
 	{
-		LogIn();
+		LogIn("vk");
 		SmartFox ann = Other("vk_5");
 		ann.Disconnect();   // known to the server, offline
 		var heard = new List<SFSObject>();
@@ -202,18 +203,29 @@ public class SocialTests
 		Assert.Equal("", PlayerPrefs.GetString("friendphoto-vk_5"));
 		Assert.True(a == null);
 
+		VkApi.Friends.Add("5");   // Ann is a VK friend: an invite card sends her the game's request through VK
+		friend_card inv = Engine.Spawn<friend_card>("invite");
+		inv.invite = true;
+		inv.fid = "5";
+		inv.button.AddComponent<Animator>();
+		Engine.Frame();
+		Engine.Tap(inv.button);
+		Engine.Frame();
+		Assert.Equal("5,", PlayerPrefs.GetString("ivite_friends"));
+		Assert.Equal(new[] { "5:invite" }, VkApi.Requests);
+
 		Engine.Tap(b.button);   // the challenge: this player waits in the match scene
 		Engine.Run(0.4f);
 		Assert.Equal("game", Scene());
 		Assert.Equal(gameModes.emodes.friend, mt.mode);
 		bob.ProcessEvents();
-		Assert.Equal("Player", Heard(heard, "invite").GetUtfString("name"));
-		Ext(bob, "answerInvite", "login", "guest1", "accept", false);
+		Assert.Equal("Cid Lee", Heard(heard, "invite").GetUtfString("name"));
+		Ext(bob, "answerInvite", "login", "vk_id3", "accept", false);
 		Engine.Frame();
 		Assert.Equal("Друг отменил вызов", lobby.Instance.state.text);
 
 		SceneManager.LoadScene("main_menu");   // Bob's challenge reaches this player, who accepts
-		Ext(bob, "invite", "id", Server.Find("guest1").Id, "mode", (int)gameModes.emodes.friend);
+		Ext(bob, "invite", "id", Server.Find("vk_id3").Id, "mode", (int)gameModes.emodes.friend);
 		Engine.Frame();
 		win w = Object.FindObjectOfType<win>();
 		Assert.Contains("Bob", w.text.text);
@@ -221,7 +233,7 @@ public class SocialTests
 		Engine.Frame();
 		Assert.Equal("game", Scene());
 		bob.ProcessEvents();   // the two are in one match room: each has found the other
-		Assert.Equal("guest1", Heard(heard, "matchFound").GetUtfString("login"));
+		Assert.Equal("vk_id3", Heard(heard, "matchFound").GetUtfString("login"));
 		Assert.Equal("fb_id7", streaming.login2);
 		Assert.Single(Server.InRoom(bob));
 		Assert.Empty(Engine.Errors);

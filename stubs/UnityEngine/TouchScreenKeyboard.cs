@@ -1,0 +1,17 @@
+// Stand-in for Unity's UnityEngine.TouchScreenKeyboard, the phone's on-screen keyboard (written from the game's
+// callers, not Unity's code). Open shows it with a text; the host's Engine.Type types into the one last opened.
+namespace UnityEngine
+{
+    public class TouchScreenKeyboard
+    {
+        internal static TouchScreenKeyboard open;
+
+        public string text { get; set; }
+
+        public static TouchScreenKeyboard Open(string text)
+        {
+            open = new TouchScreenKeyboard { text = text };
+            return open;
+        }
+    }
+}
