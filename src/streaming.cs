@@ -116,6 +116,10 @@ public class streaming : MonoBehaviour
 		p.PutInt("base", PlayerPrefs.GetInt(statics.STR.num_base));
 		p.PutUtfString("pattern", PlayerPrefs.GetString(statics.STR.active_pattern));
 		p.PutIntArray("card", new int[] { mt.user1.force, mt.user1.accuracy, mt.user1.time });
+		p.PutInt("wins", mt.user1.wins);
+		p.PutInt("fwins", mt.user1.fwins);
+		p.PutInt("countgames", mt.user1.countgames);
+		p.PutInt("goals", mt.user1.goals);
 		Send(Formation(p));
 	}
 
@@ -182,6 +186,10 @@ public class streaming : MonoBehaviour
 			mt.user2.typeskin = packet.GetUtfString("skin");
 			mt.user2.numskin = packet.GetInt("num");
 			mt.user2.SetParamCard(card[0], card[1], card[2]);
+			mt.user2.wins = packet.GetInt("wins");
+			mt.user2.fwins = packet.GetInt("fwins");
+			mt.user2.countgames = packet.GetInt("countgames");
+			mt.user2.goals = packet.GetInt("goals");
 			user = packet;
 			if (fox.isLogin)
 				PhotoСache.GetPhoto(login2);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Tutorial scene ("tut1"): a practice game (its main has isTestGame); the puck in goal 2 calls GOAL(),
-// which ends the tutorial and opens the game of the mode the player chose.
+// which ends the tutorial and opens the game of the mode the player chose (the friend mode: the invitation box).
 public class tutorial : MonoBehaviour
 {
 	public static bool isOpenGame;
@@ -27,6 +27,9 @@ public class tutorial : MonoBehaviour
 		isOpenGame = false;
 		mt.mode = mode;
 		mt.maxGoals = maxGoals;
-		Application.LoadLevel(scene);
+		if (mode == gameModes.emodes.friend)
+			SA.Common.Pattern.Singleton<GooglePlayRTM>.Instance.OpenInvitationBoxUI(1, 1);
+		else
+			Application.LoadLevel(scene);
 	}
 }

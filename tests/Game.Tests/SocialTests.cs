@@ -130,26 +130,36 @@ public class SocialTests
 	{
 		LogIn();
 		SmartFox bob = Other("fb_id7");
-		Ext(bob, "setPref", "key", "wins", "value", 4, "type", "int", "id", 1);
-		Ext(bob, "setPref", "key", "countgames", "value", 9, "type", "int", "id", 2);
-		mt.mode = gameModes.emodes.blitz;
-		SceneManager.LoadScene("game");
+		// Bob's statistics, synced to his server profile as his game does; paired with him, his profile packet carries them
+		SFSObject stat = GameServer.Obj("wins", 7, "fwins", 2, "countgames", 12, "goals", 25);
+		foreach (string k in stat.GetKeys()) Ext(bob, "setPref", "key", k, "value", stat.GetInt(k), "type", "int", "id", 1);
+		bob.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e =>
+		{
+			if ((string)e.Params["cmd"] != "matchFound") return;
+			SFSObject u = GameServer.Obj("cmd", "user", "name", "Bob", "level", 3, "at", new SFSObject());
+			foreach (string k in stat.GetKeys()) u.PutInt(k, stat.GetInt(k));
+			u.PutIntArray("card", new[] { 0, 0, 0 });
+			bob.Send(new ExtensionRequest("roomMsg", u));
+		});
+		Ext(bob, "findMatch", "mode", "blitz", "bid", 100, "score", 0);
+		gameModes blitz = Match.ModeButton(gameModes.emodes.blitz);   // the online blitz, stake 100
+		blitz.isOnline = true;
+		Engine.Tap(blitz.button);
+		Engine.Run(0.5f);   // "game" opens and finds Bob
 		info_player card = Engine.Spawn<info_player>("info_player");
 		card.gameObject.AddComponent<Animator>();
 		card.button.AddComponent<Animator>();
 		card.but_addFriend.AddComponent<Animator>();
-		Engine.Frame();
 		main m = mt.mscript;
 		m.userInfo.gameObject.AddComponent<Animator>();
-		// the opponent found, as the online match sets it
-		streaming.login2 = "fb_id7";
-		mt.user2 = new mt.User { login = "fb_id7", name = "Bob", level = 3, wins = 4, countgames = 9, goals = 20 };
-		m.startgame = true;
+		m.lobb.anim = m.lobb.gameObject.AddComponent<Animator>();
+		bob.ProcessEvents();
+		Engine.Run(0.2f);
 
 		Engine.Tap(m.userInfoPlayer2);   // the server's card
 		Engine.Run(0.1f);
 		Assert.Equal("Bob", m.userInfo.NameUser.text);
-		Assert.Equal("4 / 9", m.userInfo.wins.text);
+		Assert.Equal("7 / 12", m.userInfo.wins.text);
 		Assert.Equal(8, m.userInfo.photo.sprite.texture.width);
 
 		Engine.Tap(card.player1);   // the player's own card has no "add friend"
@@ -158,7 +168,8 @@ public class SocialTests
 		Engine.Tap(card.player2);
 		Assert.Equal("Bob", card.namePlayer.text);
 		Assert.Equal("3", card.level.text);
-		Assert.Equal("20", card.goals.text);
+		Assert.Equal("7", card.wins.text);
+		Assert.Equal("12", card.gamecounts.text);
 		Engine.Tap(card.but_addFriend);
 		Engine.Tap(card.but_addFriend);   // once only
 		Assert.Equal("fb_id7", PlayerPrefs.GetString("friendsList"));

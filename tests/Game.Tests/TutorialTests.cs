@@ -72,11 +72,12 @@ public class TutorialTests
         Assert.Equal((Vector2)nearest.transform.position, (Vector2)help.hand.transform.position);
 
         // shots until the puck is in goal 2: the chosen game opens and takes the stake
-        Assert.True(Until(() =>
+        bool Goal()
         {
             if (SceneManager.GetActiveScene().name == "tut1" && Match.Ready(mt.eplayer.player1)) Match.Shoot(mt.eplayer.player1, "vorota2");
             return SceneManager.GetActiveScene().name == "game";
-        }, 300f));
+        }
+        Assert.True(Until(Goal, 300f));
         Engine.Frame();
         Assert.Equal(gameModes.emodes.ai, mt.mode);
         Assert.Equal(900, mt.money);
@@ -87,6 +88,21 @@ public class TutorialTests
         Engine.Tap(modeButton.button);
         Engine.Run(0.5f);
         Assert.Equal("game", SceneManager.GetActiveScene().name);
+
+        // a first game from the Friend button: the goal opens the invitation box, whose OK opens the match Bob then joins
+        GooglePlayManager.LocalPlayerId = "me";
+        GP_RemotePlayer bob = new GP_RemotePlayer("bob", "Bob");
+        Engine.Spawn<invite_manager>("invite_manager");
+        Prefs.SetBool("TutorialFromFirstGame", false);
+        SceneManager.LoadScene("GameModes");
+        modeButton.modes = gameModes.emodes.friend;
+        Engine.Tap(modeButton.button);
+        Engine.Run(0.5f);
+        Assert.True(Until(Goal, 300f));
+        Assert.Equal(gameModes.emodes.friend, mt.mode);
+        bob.AcceptInvitation();
+        Engine.Frame();
+        Assert.True(streaming.connectOK);
         Assert.Empty(Engine.Errors);
     }
 
