@@ -164,6 +164,7 @@ public static class Match
 			for (int i = 0; i < 4; i++)
 			{
 				manager_skin skin = Engine.Spawn<manager_skin>(side + "_" + i);
+				skin.psk2 = skin.skin2.gameObject.AddComponent<posrot>();   // the design's upper sprite (premium, pseudo, 3D) holds its posrot
 				GameObject go = skin.gameObject;
 				go.tag = "Player";
 				go.SetActive(false);
@@ -190,6 +191,9 @@ public static class Match
 		main m = Engine.Spawn<main>("main");
 		m.ball = b;
 		m.b_pricel.AddComponent<Animator>();
+		m.outOfHints.winINN.gameObject.SetActive(true);   // the out-of-hints window, itself hidden until main shows a copy
+		m.outOfHints.freeHints.AddComponent<Animator>();
+		m.outOfHints.shop.AddComponent<Animator>();
 		m.EndLevel.starBar.stars = new SpriteRenderer[] { Sr("endstar1"), Sr("endstar2"), Sr("endstar3") };
 		m.time1 = Countdown("time1");
 		m.time2 = Countdown("time2");

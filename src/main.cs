@@ -90,6 +90,7 @@ public class main : MonoBehaviour
 
     public GameInfoPanel gameInfoPanel;
     public bool isTestGame;
+    public inappingame outOfHints;
 
     private void Awake()
     {
@@ -754,6 +755,8 @@ public class main : MonoBehaviour
                         else
                         {
                             b_pricel.GetComponent<Animator>().SetTrigger("error");
+                            if (mt.numHints == 0 && !mt.NoHints)
+                                Instantiate(outOfHints.gameObject).SetActive(true);
                         }
                     }
 

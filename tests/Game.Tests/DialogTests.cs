@@ -332,32 +332,26 @@ public class DialogTests
     [Fact]
     public void OutOfHintsFreeHintsOnceAnHourOrTheStore()
     {
-        Fresh();
-        Prefs.SetBool("freeHints", true);
-        inappingame Window()
+        main m = MatchTests.OpenIdleAi(hints: 0);
+        inappingame Window()                           // the hint button at 0 hints opens the window, each time
         {
-            inappingame w = Engine.Spawn<inappingame>("outOfHints");
-            w.winINN.gameObject.SetActive(true);
-            w.freeHints.AddComponent<Animator>();
-            w.shop.AddComponent<Animator>();
+            Engine.Tap(m.b_pricel);
             Engine.Frame();
-            return w;
+            return Object.FindObjectOfType<inappingame>();
         }
 
-        inappingame window = Window();
+        inappingame window = Window();                 // the first hour's free hints not yet due: refused
+        Assert.True(mt.cliclLock);
+        Engine.Tap(window.freeHints);
+        Assert.Equal("error", window.freeHints.GetComponent<Animator>().lastTrigger);
+        Assert.Equal(0, Prefs.GetInt("hints"));
+        Pass("freeHints", 3600);
         Engine.Tap(window.freeHints);
         Engine.Run(0.7f);
         Assert.Equal(3, Prefs.GetInt("hints"));
         Assert.True(window.winINN == null && !mt.cliclLock);
 
-        window = Window();                             // within the hour: refused
-        Engine.Tap(window.freeHints);
-        Assert.Equal("error", window.freeHints.GetComponent<Animator>().lastTrigger);
-        Assert.Equal(3, Prefs.GetInt("hints"));
-        Pass("freeHints", 3600);
-        Engine.Tap(window.freeHints);
-        Assert.Equal(6, Prefs.GetInt("hints"));
-
+        mt.RemoveHints(3);                             // used up again
         window = Window();
         Engine.Tap(window.shop);
         Engine.Run(0.7f);

@@ -43,7 +43,7 @@ public class MatchTests
     }
 
     // Opens a match against the AI and keeps the AI from kicking (its turns only time out).
-    static main OpenIdleAi(int hints = 0, int accuracy = 0)
+    internal static main OpenIdleAi(int hints = 0, int accuracy = 0)
     {
         main m = Open(gameModes.emodes.ai, hints, accuracy);
         m.ai.enabled = false;
@@ -223,11 +223,7 @@ public class MatchTests
         Vector2 p = Pos(piece);
         Vector2 pull = new Vector2(-1.5f, 0f);
 
-        // no hints: refused
-        Engine.Tap(m.b_pricel);
-        Assert.Equal(0, mt.numHints);
-        Assert.False(mt.isHint);
-        Assert.Equal("error", m.b_pricel.GetComponent<Animator>().lastTrigger);
+        // no hint: the aim shows no path (at 0 hints the button opens the out-of-hints window, DialogTests)
         Engine.Press(p);
         Engine.Move(p + pull);
         Assert.False(hint.line.gameObject.activeSelf);

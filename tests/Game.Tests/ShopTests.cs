@@ -65,8 +65,8 @@ public class ShopTests
     [Fact]
     public void DesignIsMadeInTheEditorPaidAndUsedInTheMatch()
     {
-        Fresh(400);
-        bdsekect easy = null;
+        Fresh(9900);
+        bdsekect d3D = null;
         total_coins_pay pay = null;
         On("patterns_construct", Cards);
         On("editor", () =>
@@ -100,7 +100,7 @@ public class ShopTests
                 b.right.transform.position = new Vector3(-10f, i, 0f);
                 b.right.AddComponent<BoxCollider2D>();
             }
-            easy = tabs.EASY.GetComponent<bdsekect>();
+            d3D = tabs.D3D.GetComponent<bdsekect>();
         });
         SceneManager.LoadScene("patterns_construct");
         Engine.Frame();
@@ -110,17 +110,17 @@ public class ShopTests
         Engine.Tap(card);                  // the empty card opens the editor
         Engine.Run(0.2f);
         Assert.Equal("editor", SceneManager.GetActiveScene().name);
-        Engine.Tap(easy.gameObject);       // the EASY tab, then the next skin
+        Engine.Tap(d3D.gameObject);        // the 3D tab, then the next skin
         Engine.Run(0.1f);
-        Engine.Tap(easy.right);
+        Engine.Tap(d3D.right);
         Engine.Run(0.3f);
         Assert.Equal(1, pay.skin_num);
-        Assert.Equal(manager_skin.etype.easy, pay.type);
-        Assert.Equal("500", pay.Total.text);
+        Assert.Equal(manager_skin.etype.d3D, pay.type);
+        Assert.Equal("10 000", pay.Total.text);
 
         Engine.Tap(pay.button_pay);        // too little money
         Assert.Equal("error", pay.button_pay.GetComponent<Animator>().lastTrigger);
-        Assert.Equal(400, mt.money);
+        Assert.Equal(9900, mt.money);
         mt.AddMoney(600);
         Engine.Tap(pay.button_pay);
         Engine.Run(0.2f);
@@ -134,7 +134,8 @@ public class ShopTests
         SceneManager.LoadScene("game");
         Engine.Frame();
         manager_skin piece = Object.FindObjectsOfType<manager_skin>().First(s => s.GetComponent<fishka>().player == mt.eplayer.player1);
-        Assert.Same(MSD.Instance.Easy[1], piece.skin1.sprite);
+        Assert.Same(MSD.Instance.S3dS1[1], piece.skin1.sprite);
+        Assert.Same(MSD.Instance.S3dS2[1], piece.skin2.sprite);
         Assert.Empty(Engine.Errors);
     }
 
