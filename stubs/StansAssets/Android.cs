@@ -82,12 +82,33 @@ public enum AN_PlusBtnAnnotation
     ANNOTATION_BUBBLE
 }
 
-/// <summary>Google +1 button overlay; with no device overlay it is never clicked.</summary>
+/// <summary>Google +1 button: the device's overlay shows it for its URL at its position; the host clicks there.</summary>
 public class AN_PlusButton
 {
-    public AN_PlusButton(string url, AN_PlusBtnSize size, AN_PlusBtnAnnotation annotation) { }
+    static readonly List<AN_PlusButton> shown = new List<AN_PlusButton>();
+
+    internal static void ResetStandIn() { shown.Clear(); }
+
+    public AN_PlusButton(string url, AN_PlusBtnSize size, AN_PlusBtnAnnotation annotation)
+    {
+        Url = url;
+        shown.Add(this);
+    }
+
+    public string Url { get; }
+    int x, y;
 
     public event Action ButtonClicked;
 
-    public void SetPosition(int x, int y) { }
+    public void SetPosition(int x, int y)
+    {
+        this.x = x;
+        this.y = y;
+    }
+
+    /// <summary>Host hook: the player clicks the overlay at (x, y); each +1 button there raises ButtonClicked.</summary>
+    public static void ClickAt(int x, int y)
+    {
+        foreach (AN_PlusButton b in shown.FindAll(b => b.x == x && b.y == y)) b.ButtonClicked?.Invoke();
+    }
 }

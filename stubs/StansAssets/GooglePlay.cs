@@ -147,7 +147,7 @@ public class GP_RemotePlayer
 }
 
 /// <summary>Google Play invitations: a friend's invitation (GP_RemotePlayer.SendInvitation) reaches the game once it has
-/// registered its listener.</summary>
+/// registered its listener; the player may instead accept it from the device's notification.</summary>
 public class GooglePlayInvitationManager : Singleton<GooglePlayInvitationManager>
 {
     public static event Action<GP_Invite> ActionInvitationReceived;
@@ -167,6 +167,13 @@ public class GooglePlayInvitationManager : Singleton<GooglePlayInvitationManager
     internal static void Receive(GP_Invite invitation)
     {
         if (listening) ActionInvitationReceived?.Invoke(invitation);
+    }
+
+    /// <summary>Host hook: the player accepts the friend's pending invitation from the device's notification.</summary>
+    public static void AcceptFromNotification(GP_RemotePlayer inviter)
+    {
+        if (inviter.Room?.Find(GooglePlayManager.LocalPlayerId)?.Status == GP_ParticipantStatus.Invited)
+            ActionInvitationAccepted?.Invoke(new GP_Invite(inviter.Room.Id, inviter.Room.Participants[0]));
     }
 }
 

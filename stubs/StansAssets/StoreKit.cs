@@ -8,7 +8,8 @@ using UnityEngine;
 namespace SA.IOSNative.StoreKit
 {
     /// <summary>There is no App Store here: LoadStore fails (no products) and every purchase fails, unless a test
-    /// has called SucceedNextPurchase() just before. Events are raised one frame after the call.</summary>
+    /// has called SucceedNextPurchase() just before; an id never added with AddProductId fails as not for sale.
+    /// Events are raised one frame after the call.</summary>
     public class PaymentManager : Singleton<PaymentManager>
     {
         public static event Action<Result> OnStoreKitInitComplete;
@@ -44,7 +45,9 @@ namespace SA.IOSNative.StoreKit
         {
             bool paid = succeedNextPurchase;
             succeedNextPurchase = false;
-            var result = paid
+            var result = !ProductIds.Contains(productId)
+                ? new PurchaseResult(productId, PurchaseState.Failed, new Error(5, "Product not available"))
+                : paid
                 ? new PurchaseResult(productId, PurchaseState.Purchased, null)
                 : new PurchaseResult(productId, PurchaseState.Failed, new Error(2, "Payment cancelled"));
             Later(() => OnTransactionComplete?.Invoke(result));

@@ -101,6 +101,7 @@ namespace UnityEngine
 
         internal override bool Contains(Vector2 point)
         {
+            if (transform.lossyScale.x * transform.lossyScale.y * size.x * size.y == 0f) return false;   // zero size: never hit
             Vector3 l = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
             return Math.Abs(l.x - offset.x) <= size.x * 0.5f && Math.Abs(l.y - offset.y) <= size.y * 0.5f;
         }
@@ -115,6 +116,7 @@ namespace UnityEngine
             Vector3 l1 = transform.InverseTransformPoint(new Vector3(origin.x + dir.x, origin.y + dir.y, z));
             float dx = l1.x - lo.x, dy = l1.y - lo.y;
             Vector3 s = transform.lossyScale;
+            if (s.x * s.y * size.x * size.y == 0f) return false;
             float hx = size.x * 0.5f + (s.x != 0f ? castRadius / Math.Abs(s.x) : 0f);
             float hy = size.y * 0.5f + (s.y != 0f ? castRadius / Math.Abs(s.y) : 0f);
             float px = lo.x - offset.x, py = lo.y - offset.y;

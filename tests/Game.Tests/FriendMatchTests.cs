@@ -6,7 +6,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Friend match through Google Play ("[online]" J7, J8): the friend mode's invitation box, a friend's invitation
-// accepted or declined. The friend is the Google Play stand-in's other participant (GP_RemotePlayer).
+// accepted (in the game or from the notification) or declined. The friend is the Google Play stand-in's other
+// participant (GP_RemotePlayer).
 public class FriendMatchTests
 {
     [Fact]
@@ -82,6 +83,14 @@ public class FriendMatchTests
         Match.Shoot(mt.eplayer.player1, "vorota2");
         Engine.Run(5f);
         Assert.Contains(bob.Received, d => SFSObject.NewFromJsonData(Encoding.UTF8.GetString(d)).GetUtfString("cmd") == "kick");
+
+        // Bob invites again and the invitation is accepted from the device's notification: a new match in his room
+        bob.SendInvitation();
+        GooglePlayInvitationManager.AcceptFromNotification(bob);
+        Engine.Frame();
+        Assert.True(mt.mscript.lobb.gameObject.activeSelf);
+        Assert.Same(bob.Room, debug_sys.gPRoom);
+        Assert.Equal(GP_RTM_RoomStatus.Active, debug_sys.gPRoom.Status);
         Assert.Empty(Engine.Errors);
     }
 }

@@ -147,6 +147,7 @@ public class ServerTests
 		LoggedIn();
 		changeName cn = Engine.Spawn<changeName>("changeName");
 		cn.winInstance = (GameObject)Resources.Load("yesno");
+		Engine.Spawn<stat>("stat").login.AddComponent<SpriteRenderer>();   // the profile's stat, its XP bar at 0 XP
 		Engine.Frame();
 		void Rename(string typed)
 		{

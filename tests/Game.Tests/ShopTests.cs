@@ -465,6 +465,13 @@ public class ShopTests
         Engine.Run(0.1f);
         Assert.Equal(50, mt.numHints);
         Assert.Equal(100000, mt.money);
+
+        Engine.Tap(Object.FindObjectOfType<win>().yes);
+        hints.skuIOS = iosBilling.SKU.aimsunlimh;          // not one the game registers: the store does not sell it
+        PaymentManager.SucceedNextPurchase();
+        Engine.Tap(hints.button);
+        Engine.Run(0.1f);
+        Assert.Equal("Error: Product not available", IOSNativePopUpManager.lastMessage[1]);
         Assert.Empty(Engine.Errors);
     }
 }

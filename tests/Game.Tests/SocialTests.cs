@@ -11,7 +11,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Social ("[social]"): the global chat, the player card in a match, friends, Facebook friends and post, VK communities.
+// Social ("[social]"): the global chat, the player card in a match, friends, Facebook friends and post, VK communities,
+// the share panel and the +1 button.
 // The server is the in-process stand-in; another player is a second SmartFox client of it.
 public class SocialTests
 {
@@ -322,6 +323,26 @@ public class SocialTests
 		Assert.True(SPFacebook.Instance.IsLoggedIn);
 		string[] shared = SPFacebook.Instance.FeedShares.Single();
 		Assert.Equal(loc.get("iwinto") + "Bob" + loc.get("withascoreof") + "3:1", shared[2]);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void SharePanelOpensAndClosesAndThePlusButtonIsClicked()
+	{
+		Engine.Reset();
+		mt.cliclLock = false;
+		string shown = "";
+		Application.logMessageReceived += (m, s, t) => shown += m;
+		iosNativeSharing share = Engine.Spawn<iosNativeSharing>("share");
+		share.gameObject.AddComponent<BoxCollider2D>();
+		Engine.Spawn<buttonglpus>("plus").pos = new Vector2(40f, 700f);
+		Engine.Frame();
+
+		Engine.Tap(share);   // the panel opens; the next tap closes it
+		Engine.Tap(share);
+		Assert.Equal(new[] { "open", "close" }, share.anim.triggers);
+		AN_PlusButton.ClickAt(40, 700);
+		Assert.Contains("Click Detected", shown);
 		Assert.Empty(Engine.Errors);
 	}
 }
