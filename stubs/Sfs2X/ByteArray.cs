@@ -4,7 +4,6 @@ namespace Sfs2X.Util
     /// <summary>A byte buffer as Sfs2X hands it out for BYTE_ARRAY values.</summary>
     public class ByteArray
     {
-        public ByteArray() { Bytes = new byte[0]; }
         public ByteArray(byte[] buf) { Bytes = buf ?? new byte[0]; }
 
         public byte[] Bytes { get; set; }

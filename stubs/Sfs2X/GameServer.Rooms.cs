@@ -15,7 +15,6 @@ namespace Sfs2X
         public readonly Dictionary<SmartFox, string> Waiting = new Dictionary<SmartFox, string>();
         /// <summary>The lines each user's remote logger sent, by login.</summary>
         public readonly Dictionary<string, List<string>> Logs = new Dictionary<string, List<string>>();
-        int lastRoom;
 
         void AddRoomHandlers()
         {
@@ -50,7 +49,7 @@ namespace Sfs2X
         // o and c into a room of their own; o moves first.
         void Pair(SmartFox o, SmartFox c)
         {
-            Room room = new Room(++lastRoom, "match" + lastRoom);
+            Room room = new Room();
             Rooms.Add(room);
             foreach (SmartFox x in new[] { o, c })
             {

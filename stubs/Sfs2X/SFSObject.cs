@@ -14,8 +14,6 @@ namespace Sfs2X.Entities.Data
     {
         readonly Dictionary<string, SFSDataWrapper> data = new Dictionary<string, SFSDataWrapper>();
 
-        public static SFSObject NewInstance() => new SFSObject();
-
         /// <summary>Parses ToJson() output (or any JSON object) back into an SFSObject.</summary>
         public static ISFSObject NewFromJsonData(string js)
         {
@@ -26,30 +24,17 @@ namespace Sfs2X.Entities.Data
         object Value(string key) => data.TryGetValue(key, out var w) ? w.Data : null;
 
         public SFSDataWrapper GetData(string key) => data.TryGetValue(key, out var w) ? w : null;
-        public bool IsNull(string key) => Value(key) == null;
-        public bool ContainsKey(string key) => data.ContainsKey(key);
-        public void RemoveElement(string key) => data.Remove(key);
         public string[] GetKeys() => data.Keys.ToArray();
-        public int Size() => data.Count;
         public string ToJson() => SFSValues.ObjectToToken(this).ToString(Formatting.None);
         public override string ToString() => "[SFSObject, size: " + data.Count + "] " + ToJson();
 
         public bool GetBool(string key) => SFSValues.ToBool(Value(key));
-        public byte GetByte(string key) => SFSValues.ToByte(Value(key));
-        public short GetShort(string key) => SFSValues.ToShort(Value(key));
         public int GetInt(string key) => SFSValues.ToInt(Value(key));
-        public long GetLong(string key) => SFSValues.ToLong(Value(key));
         public float GetFloat(string key) => SFSValues.ToFloat(Value(key));
-        public double GetDouble(string key) => SFSValues.ToDouble(Value(key));
         public string GetUtfString(string key) => SFSValues.ToStr(Value(key));
-        public string GetText(string key) => SFSValues.ToStr(Value(key));
-        public bool[] GetBoolArray(string key) => SFSValues.ToArray(Value(key), SFSValues.ToBool);
         public ByteArray GetByteArray(string key) => SFSValues.ToByteArray(Value(key));
-        public short[] GetShortArray(string key) => SFSValues.ToArray(Value(key), SFSValues.ToShort);
         public int[] GetIntArray(string key) => SFSValues.ToArray(Value(key), SFSValues.ToInt);
-        public long[] GetLongArray(string key) => SFSValues.ToArray(Value(key), SFSValues.ToLong);
         public float[] GetFloatArray(string key) => SFSValues.ToArray(Value(key), SFSValues.ToFloat);
-        public double[] GetDoubleArray(string key) => SFSValues.ToArray(Value(key), SFSValues.ToDouble);
         public string[] GetUtfStringArray(string key) => SFSValues.ToArray(Value(key), SFSValues.ToStr);
         public ISFSArray GetSFSArray(string key) => Value(key) as ISFSArray;
         public ISFSObject GetSFSObject(string key) => Value(key) as ISFSObject;
@@ -57,23 +42,13 @@ namespace Sfs2X.Entities.Data
         public void Put(string key, SFSDataWrapper val) => data[key] = val;
         void Put(string key, SFSDataType type, object val) => data[key] = new SFSDataWrapper(type, val);
 
-        public void PutNull(string key) => Put(key, SFSDataType.NULL, null);
         public void PutBool(string key, bool val) => Put(key, SFSDataType.BOOL, val);
-        public void PutByte(string key, byte val) => Put(key, SFSDataType.BYTE, val);
-        public void PutShort(string key, short val) => Put(key, SFSDataType.SHORT, val);
         public void PutInt(string key, int val) => Put(key, SFSDataType.INT, val);
-        public void PutLong(string key, long val) => Put(key, SFSDataType.LONG, val);
         public void PutFloat(string key, float val) => Put(key, SFSDataType.FLOAT, val);
-        public void PutDouble(string key, double val) => Put(key, SFSDataType.DOUBLE, val);
         public void PutUtfString(string key, string val) => Put(key, SFSDataType.UTF_STRING, val);
-        public void PutText(string key, string val) => Put(key, SFSDataType.TEXT, val);
-        public void PutBoolArray(string key, bool[] val) => Put(key, SFSDataType.BOOL_ARRAY, val);
         public void PutByteArray(string key, ByteArray val) => Put(key, SFSDataType.BYTE_ARRAY, val);
-        public void PutShortArray(string key, short[] val) => Put(key, SFSDataType.SHORT_ARRAY, val);
         public void PutIntArray(string key, int[] val) => Put(key, SFSDataType.INT_ARRAY, val);
-        public void PutLongArray(string key, long[] val) => Put(key, SFSDataType.LONG_ARRAY, val);
         public void PutFloatArray(string key, float[] val) => Put(key, SFSDataType.FLOAT_ARRAY, val);
-        public void PutDoubleArray(string key, double[] val) => Put(key, SFSDataType.DOUBLE_ARRAY, val);
         public void PutUtfStringArray(string key, string[] val) => Put(key, SFSDataType.UTF_STRING_ARRAY, val);
         public void PutSFSArray(string key, ISFSArray val) => Put(key, SFSDataType.SFS_ARRAY, val);
         public void PutSFSObject(string key, ISFSObject val) => Put(key, SFSDataType.SFS_OBJECT, val);

@@ -26,11 +26,8 @@ namespace Sfs2X.Entities.Data
         }
 
         public static byte ToByte(object v) => v == null ? (byte)0 : v is sbyte sb ? unchecked((byte)sb) : Convert.ToByte(v, Inv);
-        public static short ToShort(object v) => v == null ? (short)0 : Convert.ToInt16(v, Inv);
         public static int ToInt(object v) => v == null ? 0 : Convert.ToInt32(v, Inv);
-        public static long ToLong(object v) => v == null ? 0L : Convert.ToInt64(v, Inv);
         public static float ToFloat(object v) => v == null ? 0f : Convert.ToSingle(v, Inv);
-        public static double ToDouble(object v) => v == null ? 0d : Convert.ToDouble(v, Inv);
         public static string ToStr(object v) => v == null ? null : v as string ?? Convert.ToString(v, Inv);
 
         public static ByteArray ToByteArray(object v)
@@ -84,12 +81,8 @@ namespace Sfs2X.Entities.Data
                 case SFSDataType.BYTE_ARRAY: return ToJArray(ToByteArray(d).Bytes);
                 case SFSDataType.SFS_OBJECT: return ObjectToToken((ISFSObject)d);
                 case SFSDataType.SFS_ARRAY: return ArrayToToken((ISFSArray)d);
-                case SFSDataType.BOOL_ARRAY:
-                case SFSDataType.SHORT_ARRAY:
                 case SFSDataType.INT_ARRAY:
-                case SFSDataType.LONG_ARRAY:
                 case SFSDataType.FLOAT_ARRAY:
-                case SFSDataType.DOUBLE_ARRAY:
                 case SFSDataType.UTF_STRING_ARRAY:
                     return ToJArray((IEnumerable)d);
                 default:
@@ -104,8 +97,6 @@ namespace Sfs2X.Entities.Data
                 case null: return JValue.CreateNull();
                 case float f: return new JValue(f);
                 case byte b: return new JValue((long)b);
-                case sbyte sb: return new JValue((long)sb);
-                case short s: return new JValue((long)s);
                 default: return new JValue(d);
             }
         }

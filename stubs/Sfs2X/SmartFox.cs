@@ -98,10 +98,6 @@ namespace Sfs2X.Entities
 
     public class Room
     {
-        public Room(int id, string name) { Id = id; Name = name; }
-
-        public int Id { get; }
-        public string Name { get; }
         public List<User> UserList { get; } = new List<User>();
     }
 }
@@ -116,14 +112,10 @@ namespace Sfs2X.Requests
         public LoginRequest(string userName, string password, string zoneName, ISFSObject parameters = null)
         {
             UserName = userName ?? "";
-            Password = password;
-            ZoneName = zoneName;
             Params = parameters as SFSObject ?? new SFSObject();
         }
 
         public string UserName { get; }
-        public string Password { get; }
-        public string ZoneName { get; }
         public SFSObject Params { get; }
     }
 
@@ -137,11 +129,9 @@ namespace Sfs2X.Requests
         {
             Cmd = extCmd;
             Params = parameters as SFSObject ?? new SFSObject();
-            Room = room;
         }
 
         public string Cmd { get; }
         public SFSObject Params { get; }
-        public Room Room { get; }
     }
 }

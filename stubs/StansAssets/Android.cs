@@ -30,14 +30,10 @@ public class AndroidNotificationBuilder
     public AndroidNotificationBuilder(int id, string title, string message, int time)
     {
         Id = id;
-        Title = title;
-        Message = message;
         Time = time;
     }
 
     public int Id { get; }
-    public string Title { get; }
-    public string Message { get; }
     /// <summary>Delay in seconds.</summary>
     public int Time { get; }
 }

@@ -60,7 +60,6 @@ public class IOSCamera : Singleton<IOSCamera>
 
 public enum ISN_ImageSource
 {
-    Library,
     Album,
     Camera
 }

@@ -106,14 +106,8 @@ public class SPFacebook : Singleton<SPFacebook>
 /// <summary>The Facebook SDK calls behind SPFacebook.FB.</summary>
 public class SP_FB_API
 {
-    /// <summary>objectId of each AppRequest sent while signed in (fire-and-forget), in order.</summary>
-    public readonly List<string> AppRequests = new List<string>();
-
     public void AppRequest(string message, FB_RequestActionType actionType, string objectId, List<object> filters = null,
-        string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "")
-    {
-        if (SPFacebook.Instance.IsLoggedIn) AppRequests.Add(objectId);
-    }
+        string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "") { }
 }
 
 /// <summary>A Graph-API answer: RawData is the JSON body; succeeded when Error is null.</summary>
@@ -128,7 +122,6 @@ public class FB_Result
     public string RawData { get; }
     public string Error { get; }
     public bool IsSucceeded => Error == null;
-    public bool IsFailed => Error != null;
 }
 
 public class FB_LoginResult : FB_Result
@@ -167,15 +160,10 @@ public class FB_UserInfo
 public enum FB_ProfileImageSize
 {
     large,
-    normal,
-    small,
     square
 }
 
 public enum FB_RequestActionType
 {
-    Send,
-    AskFor,
-    Turn,
     Undefined
 }

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using SA.Common.Pattern;
 
-/// <summary>Google Play Games: not connected unless a host or test sets LocalPlayerId; then submitted scores are kept.</summary>
+/// <summary>Google Play Games: not connected unless a host or test sets LocalPlayerId.</summary>
 public class GooglePlayManager : Singleton<GooglePlayManager>
 {
     /// <summary>Host/test hook: the signed-in player's id. Null: not connected.</summary>
@@ -13,15 +13,7 @@ public class GooglePlayManager : Singleton<GooglePlayManager>
 
     internal static void ResetStandIn() { LocalPlayerId = null; }
 
-    /// <summary>Best score per leaderboard id, for scores submitted while connected.</summary>
-    public readonly Dictionary<string, long> SubmittedScores = new Dictionary<string, long>();
-
-    public void SubmitScoreById(string leaderboardId, long score)
-    {
-        if (!IsConnected) return;
-        if (!SubmittedScores.TryGetValue(leaderboardId, out var best) || score > best)
-            SubmittedScores[leaderboardId] = score;
-    }
+    public void SubmitScoreById(string leaderboardId, long score) { }
 
     /// <summary>No leaderboard screen here.</summary>
     public void ShowLeaderBoardsUI() { }

@@ -3,7 +3,6 @@ namespace SA.Common.Models
 {
     public class Error
     {
-        public Error() { }
         public Error(int code, string message) { Code = code; Message = message; }
 
         public int Code { get; }
@@ -13,13 +12,10 @@ namespace SA.Common.Models
     /// <summary>A plugin call's outcome: succeeded unless it carries an Error.</summary>
     public class Result
     {
-        public Result() { }
         public Result(Error error) { Error = error; }
 
         public Error Error { get; protected set; }
-        public bool HasError => Error != null;
         public bool IsSucceeded => Error == null;
-        public bool IsFailed => Error != null;
     }
 }
 

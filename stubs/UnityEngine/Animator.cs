@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Animator: no animation runs; it records the triggers and bools it is given.
+// Stand-in for Unity's UnityEngine.Animator: no animation runs; it records the triggers it is given.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,12 +11,6 @@ namespace UnityEngine
         public string lastTrigger { get; private set; }
         // Triggers set and not reset (Unity consumes them when a transition fires; nothing does here).
         public List<string> pendingTriggers = new List<string>();
-        // Names of the bools that are true.
-        private List<string> trueBools = new List<string>();
-        // The state last asked for with Play (null before any).
-        public string lastPlayed { get; private set; }
-
-        public float speed { get; set; } = 1f;
 
         public void SetTrigger(string name)
         {
@@ -25,16 +19,6 @@ namespace UnityEngine
             if (!pendingTriggers.Contains(name)) pendingTriggers.Add(name);
         }
 
-        public void ResetTrigger(string name) { pendingTriggers.Remove(name); }
-
-        public void SetBool(string name, bool value)
-        {
-            trueBools.Remove(name);
-            if (value) trueBools.Add(name);
-        }
-
-        public bool GetBool(string name) => trueBools.Contains(name);
-
-        public void Play(string stateName) { lastPlayed = stateName; }
+        public void SetBool(string name, bool value) { }
     }
 }

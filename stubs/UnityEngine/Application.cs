@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Application (written from the game's callers, not Unity's code).
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Application
     {
@@ -9,8 +9,6 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Runtime.LoadScene(name); }
 
         public static string loadedLevelName { get { return Runtime.sceneName; } }
-
-        public static bool isPlaying { get { return true; } }
 
         // The host may set it (the player's device language); English by default.
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
-        public AudioClip() { }
         // Seconds a non-looping play lasts; a blank clip lasts one second.
         public float length { get; set; } = 1f;
     }
@@ -15,7 +14,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public float spatialBlend { get; set; }
-        public bool mute { get; set; }
 
         private bool playing;
         private float playStarted;
@@ -36,17 +34,10 @@ namespace UnityEngine
             }
         }
 
-        // Number of Play/PlayOneShot calls and the clip last played, for a host or test to look at.
-        public int playCount { get; private set; }
-        public AudioClip lastPlayedClip { get; private set; }
-
-        public void Play() { playing = true; playStarted = Time.time; playCount++; lastPlayedClip = clip; }
+        public void Play() { playing = true; playStarted = Time.time; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip clip) { playCount++; lastPlayedClip = clip; }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { PlayOneShot(clip); }
 
         // Plays nothing.
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 

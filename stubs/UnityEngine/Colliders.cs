@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine 2D physics types: Collider2D, CircleCollider2D, BoxCollider2D, Rigidbody2D,
-// Collision2D, ContactPoint2D, RaycastHit2D, PhysicsMaterial2D (written from the game's callers, not Unity's code).
+// Collision2D, ContactPoint2D, RaycastHit2D (written from the game's callers, not Unity's code).
 // Data and geometry only; the world step lives in Physics2D.Simulate.
 using System;
 
@@ -8,7 +8,6 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
         Static = 2
     }
 
@@ -18,21 +17,10 @@ namespace UnityEngine
         Impulse = 1
     }
 
-    // Only bounciness is used by the step (no friction there).
-    public class PhysicsMaterial2D : Object
-    {
-        public float bounciness;
-        public float friction = 0.4f;
-
-        public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
-    }
-
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
-        public PhysicsMaterial2D sharedMaterial;   // unset: the step bounces with Physics2D.DefaultBounciness (0.8)
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
@@ -41,8 +29,6 @@ namespace UnityEngine
         {
             get { Vector3 c = transform.TransformPoint(new Vector3(offset.x, offset.y, 0f)); return new Vector2(c.x, c.y); }
         }
-
-        public bool OverlapPoint(Vector2 point) { return Contains(point); }
 
         internal abstract bool Contains(Vector2 point);
 
@@ -158,16 +144,9 @@ namespace UnityEngine
         public float angularDrag = 0.05f;
         public float gravityScale = 1f;
         public bool simulated = true;
-        public bool freezeRotation;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 
         internal Vector2 force;   // forces added since the last step (ForceMode2D.Force)
-
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
 
         public Vector2 position
         {
@@ -191,30 +170,17 @@ namespace UnityEngine
 
         // Moves the body at once (the step does not interpolate it).
         public void MovePosition(Vector2 p) { position = p; }
-
-        public void MoveRotation(float angle) { rotation = angle; }
     }
 
     public struct ContactPoint2D
     {
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public float separation { get; set; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public Rigidbody2D otherRigidbody { get { return otherCollider == null ? null : otherCollider.attachedRigidbody; } }
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
         public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
-        public Vector2 relativeVelocity { get; set; }
-        public bool enabled { get { return true; } }
     }
 
     public struct RaycastHit2D
@@ -222,11 +188,7 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
-        public Vector2 centroid { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
 
         // True when it hit something.
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }

@@ -10,14 +10,11 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;   // every layer but "Ignore Raycast" (2)
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
 
         public static bool autoSimulation { get; set; } = true;
         // Zero by default in the stand-in (Unity's is (0,-9.81)): the table is seen from above and no game file sets
         // gravity or gravityScale, so the pieces must not fall.
         public static Vector2 gravity { get; set; } = new Vector2(0f, 0f);
-        public static bool queriesHitTriggers { get; set; } = true;
 
         // ---- the world step ----
         // Simulate(step), called by Engine.Frame when autoSimulation is on, or by the game's own Simulation when off:
@@ -28,14 +25,13 @@ namespace UnityEngine
         //     (circle radius, box half side) per sub-step; after each sub-step every pair of colliders with a body on
         //     at least one side is checked in a fixed order: circle-circle, circle-box and box-box (boxes may be
         //     rotated about z). Solid pairs with a dynamic body are pushed apart (inverse-mass weighted) and, when
-        //     closing faster than BounceThreshold, bounce with the larger bounciness of the two colliders
-        //     (sharedMaterial.bounciness, DefaultBounciness when unset); no friction, contacts give no spin.
-        //     Kinematic bodies and colliders without a body do not move from contacts;
+        //     closing faster than BounceThreshold, bounce with DefaultBounciness; no friction, contacts give no spin.
+        //     Colliders without a body do not move from contacts;
         //  3. dynamic bodies slower than RestSpeed stop;
         //  4. messages, after the step: OnCollisionEnter2D for solid pairs that began touching, then
         //     OnTriggerEnter2D / OnTriggerStay2D (every step while overlapping, the first one included) /
         //     OnTriggerExit2D (not for a destroyed collider) for trigger pairs, to both sides with the other side's collider (or a Collision2D whose
-        //     collider is the other one and whose contacts[0].normal points toward the receiver). A message goes to
+        //     collider is the other one). A message goes to
         //     the collider's object, and to its body's object too when that is another one.
         // Everything runs in creation order with no randomness, so the same start and kicks give the same end.
         internal const float DefaultBounciness = 0.8f;
@@ -59,7 +55,6 @@ namespace UnityEngine
             internal bool circle;
             internal float cx, cy, r;          // centre; circle radius; bounding radius for a box
             internal float hx, hy, ax, ay;     // box half sides and its x axis (unit); y axis is (-ay, ax)
-            internal float bounce;
 
             internal void Refresh()
             {
@@ -94,7 +89,7 @@ namespace UnityEngine
         private sealed class Hit
         {
             internal Pair pair;
-            internal float px, py, nx, ny, rvx, rvy;   // point; normal from a toward b; velocity of b minus a
+            internal float px, py;   // point
         }
 
         private static readonly List<Pair> touching = new List<Pair>();     // solid pairs touching after the last step
@@ -150,7 +145,7 @@ namespace UnityEngine
                     if (!b.moves) continue;
                     Rigidbody2D rb = b.rb;
                     Vector2 v = rb.velocity;
-                    bool turn = rb.angularVelocity != 0f && !rb.freezeRotation;
+                    bool turn = rb.angularVelocity != 0f;
                     if (v.x == 0f && v.y == 0f && !turn) continue;
                     Vector2 p = rb.position;
                     rb.position = new Vector2(p.x + v.x * h, p.y + v.y * h);
@@ -180,8 +175,8 @@ namespace UnityEngine
 
             foreach (Hit e in hits)
             {
-                Send(e.pair.a, "OnCollisionEnter2D", Collision(e, e.pair.a, e.pair.b, -1f));
-                Send(e.pair.b, "OnCollisionEnter2D", Collision(e, e.pair.b, e.pair.a, 1f));
+                Send(e.pair.a, "OnCollisionEnter2D", Collision(e, e.pair.b));
+                Send(e.pair.b, "OnCollisionEnter2D", Collision(e, e.pair.a));
             }
             foreach (Pair p in nowOverlapping)
                 if (!Has(lastOverlapping, p)) { Send(p.a, "OnTriggerEnter2D", p.b.col); Send(p.b, "OnTriggerEnter2D", p.a.col); }
@@ -229,7 +224,6 @@ namespace UnityEngine
                         foreach (Body b in bodies) if (ReferenceEquals(b.rb, rb)) { body = b; break; }
                     }
                     Shape s = new Shape { col = col, body = body };
-                    s.bounce = col.sharedMaterial != null ? col.sharedMaterial.bounciness : DefaultBounciness;
                     s.Refresh();
                     if (body != null)
                     {
@@ -268,10 +262,7 @@ namespace UnityEngine
             {
                 nowTouching.Add(p);
                 if (!Has(touching, p))
-                {
-                    Vector2 va = Velocity(a), vb = Velocity(b);
-                    hits.Add(new Hit { pair = p, px = px, py = py, nx = nx, ny = ny, rvx = vb.x - va.x, rvy = vb.y - va.y });
-                }
+                    hits.Add(new Hit { pair = p, px = px, py = py });
             }
 
             float ia = aDyn ? a.body.invMass : 0f, ib = bDyn ? b.body.invMass : 0f, sum = ia + ib;
@@ -284,7 +275,7 @@ namespace UnityEngine
             Vector2 v1 = Velocity(a), v2 = Velocity(b);
             float vn = (v2.x - v1.x) * nx + (v2.y - v1.y) * ny;
             if (vn >= 0f) return;
-            float e = vn < -BounceThreshold ? Math.Max(a.bounce, b.bounce) : 0f;
+            float e = vn < -BounceThreshold ? DefaultBounciness : 0f;
             float j = -(1f + e) * vn / sum;
             if (aDyn) a.body.rb.velocity = new Vector2(v1.x - nx * j * ia, v1.y - ny * j * ia);
             if (bDyn) b.body.rb.velocity = new Vector2(v2.x + nx * j * ib, v2.y + ny * j * ib);
@@ -355,18 +346,10 @@ namespace UnityEngine
             px = (a.cx + b.cx) * 0.5f; py = (a.cy + b.cy) * 0.5f;
         }
 
-        private static Collision2D Collision(Hit e, Shape self, Shape other, float sign)
+        private static Collision2D Collision(Hit e, Shape other)
         {
-            Vector2 n = new Vector2(e.nx * sign, e.ny * sign);
-            ContactPoint2D cp = new ContactPoint2D
-            {
-                point = new Vector2(e.px, e.py), normal = n, collider = other.col, otherCollider = self.col
-            };
-            return new Collision2D
-            {
-                collider = other.col, otherCollider = self.col, contacts = new[] { cp },
-                relativeVelocity = new Vector2(e.rvx * sign, e.rvy * sign)
-            };
+            ContactPoint2D cp = new ContactPoint2D { point = new Vector2(e.px, e.py) };
+            return new Collision2D { collider = other.col, contacts = new[] { cp } };
         }
 
         private static void Send(Shape to, string message, object arg)
@@ -388,7 +371,6 @@ namespace UnityEngine
                 {
                     Collider2D col = c as Collider2D;
                     if (col == null || col.destroyed || !col.enabledValue) continue;
-                    if (col.isTrigger && !queriesHitTriggers) continue;
                     list.Add(col);
                 }
             }
@@ -417,7 +399,7 @@ namespace UnityEngine
             {
                 List<Collider2D> cols = radius > 0f ? OverlapList(origin, radius, layerMask) : CollidersAt(origin, layerMask);
                 foreach (Collider2D c in cols)
-                    hits.Add(new RaycastHit2D { collider = c, point = origin, centroid = origin, normal = new Vector2(0f, 0f) });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin, normal = new Vector2(0f, 0f) });
                 return hits.ToArray();
             }
             Vector2 dir = new Vector2(direction.x / len, direction.y / len);
@@ -430,8 +412,7 @@ namespace UnityEngine
                 Vector2 p = new Vector2(centroid.x - n.x * radius, centroid.y - n.y * radius);
                 hits.Add(new RaycastHit2D
                 {
-                    collider = c, point = p, normal = n, centroid = centroid, distance = d,
-                    fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : d / distance
+                    collider = c, point = p, normal = n, distance = d
                 });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
@@ -457,42 +438,12 @@ namespace UnityEngine
             return First(Cast(origin, 0f, direction, float.PositiveInfinity, DefaultRaycastLayers));
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-        {
-            return First(Cast(origin, 0f, direction, distance, DefaultRaycastLayers));
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            return First(Cast(origin, 0f, direction, distance, layerMask));
-        }
-
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
         {
             return Cast(origin, 0f, direction, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
-        {
-            return Cast(origin, 0f, direction, distance, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            return Cast(origin, 0f, direction, distance, layerMask);
-        }
-
         // ---- CircleCast ----
-
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction)
-        {
-            return Cast(origin, radius, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance)
-        {
-            return Cast(origin, radius, direction, distance, DefaultRaycastLayers);
-        }
 
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
@@ -501,19 +452,9 @@ namespace UnityEngine
 
         // ---- Overlap ----
 
-        public static Collider2D[] OverlapPointAll(Vector2 point)
-        {
-            return CollidersAt(point, DefaultRaycastLayers).ToArray();
-        }
-
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
             return OverlapList(point, radius, DefaultRaycastLayers).ToArray();
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
-        {
-            return OverlapList(point, radius, layerMask).ToArray();
         }
 
         private static RaycastHit2D First(RaycastHit2D[] hits)
@@ -525,7 +466,6 @@ namespace UnityEngine
         {
             autoSimulation = true;
             gravity = new Vector2(0f, 0f);
-            queriesHitTriggers = true;
             touching.Clear();
             overlapping.Clear();
         }
