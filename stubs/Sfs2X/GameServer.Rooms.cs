@@ -50,10 +50,8 @@ namespace Sfs2X
         void Pair(SmartFox o, SmartFox c)
         {
             Room room = new Room();
-            Rooms.Add(room);
             foreach (SmartFox x in new[] { o, c })
             {
-                room.UserList.Add(x.MySelf);
                 x.LastJoinedRoom = room;
             }
             Reply(o, "matchFound", Obj("login", Clients[c].Login, "first", true));

@@ -67,7 +67,6 @@ namespace Sfs2X
         public readonly Dictionary<string, Profile> Profiles = new Dictionary<string, Profile>();
         /// <summary>The connected clients and the profile each is logged in as (null before login).</summary>
         public readonly Dictionary<SmartFox, Profile> Clients = new Dictionary<SmartFox, Profile>();
-        public readonly List<Room> Rooms = new List<Room>();
         /// <summary>Championship 1 lasts a day, 2 a week; a new season starts when one ends.</summary>
         public readonly Dictionary<int, Champ> Champs = new Dictionary<int, Champ>
         {
@@ -200,7 +199,7 @@ namespace Sfs2X
                 };
             }
             Clients[c] = u;
-            c.MySelf = new User(u.Id, login);
+            c.MySelf = new User(login);
             var prefs = new SFSArray();
             foreach (SFSObject p in u.Prefs.Values) prefs.AddSFSObject(p);
             c.Dispatch(SFSEvent.LOGIN, "user", c.MySelf, "data", Obj("name", u.Name, "provider", u.Provider, "likes", u.Likes,
@@ -217,10 +216,6 @@ namespace Sfs2X
         void LeaveRoom(SmartFox c)
         {
             RoomLeft(c);
-            Room room = c.LastJoinedRoom;
-            if (room == null) return;
-            room.UserList.RemoveAll(x => x.Id == c.MySelf.Id);
-            if (room.UserList.Count == 0) Rooms.Remove(room);
             c.LastJoinedRoom = null;
         }
 

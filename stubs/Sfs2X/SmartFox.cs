@@ -90,16 +90,12 @@ namespace Sfs2X.Entities
 {
     public class User
     {
-        public User(int id, string name) { Id = id; Name = name; }
+        public User(string name) { Name = name; }
 
-        public int Id { get; }
         public string Name { get; }
     }
 
-    public class Room
-    {
-        public List<User> UserList { get; } = new List<User>();
-    }
+    public class Room { }
 }
 
 namespace Sfs2X.Requests

@@ -6,7 +6,6 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed,
-        Skipped,
         Finished,
     }
 
@@ -20,16 +19,8 @@ namespace UnityEngine.Advertisements
         // Host/test hook: when true an ad is "ready" and Show reports it watched to the end (Finished).
         public static bool testReady;
 
-        public static bool isInitialized { get; private set; }
-
-        public static void Initialize(string gameId) { isInitialized = true; }
-        public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
-
         public static bool IsReady() => testReady;
-        public static bool IsReady(string placementId) => testReady;
 
-        public static void Show() { Show(null, null); }
-        public static void Show(string placementId) { Show(placementId, null); }
         public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
 
         // Calls back at once: Finished if testReady, else Failed.

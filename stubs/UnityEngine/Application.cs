@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Application (written from the game's callers, not Unity's code).
 namespace UnityEngine
 {
-    public enum LogType { Error, Warning, Log, Exception }
+    public enum LogType { Error, Log }
 
     public static class Application
     {
@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public static bool quitCalled { get; private set; }
 
-        // Raised for every Debug.Log/LogWarning/LogError/LogException and print, whether or not they are printed.
+        // Raised for every Debug.Log/LogError and print, whether or not they are printed.
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
 

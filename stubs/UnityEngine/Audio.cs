@@ -1,10 +1,9 @@
 // Stand-in for Unity's UnityEngine.AudioClip, AudioSource and AudioListener: no sound; they keep their values.
 namespace UnityEngine
 {
+    // A clip lasts one second.
     public class AudioClip : Object
     {
-        // Seconds a non-looping play lasts; a blank clip lasts one second.
-        public float length { get; set; } = 1f;
     }
 
     public class AudioSource : Behaviour
@@ -29,7 +28,7 @@ namespace UnityEngine
                 if (loop) return true;
                 float p = System.Math.Abs(pitch);
                 if (p < 1E-06f) return true;
-                if (Time.time - playStarted >= clip.length / p) playing = false;
+                if (Time.time - playStarted >= 1f / p) playing = false;
                 return playing;
             }
         }

@@ -5,12 +5,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D
-    {
-        Dynamic = 0,
-        Static = 2
-    }
-
     public enum ForceMode2D
     {
         Force = 0,
@@ -141,10 +135,7 @@ namespace UnityEngine
         public float angularVelocity;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         public float gravityScale = 1f;
-        public bool simulated = true;
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 
         internal Vector2 force;   // forces added since the last step (ForceMode2D.Force)
 
@@ -152,12 +143,6 @@ namespace UnityEngine
         {
             get { Vector3 p = transform.position; return new Vector2(p.x, p.y); }
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
-        public float rotation
-        {
-            get { return transform.eulerAngles.z; }
-            set { transform.rotation = Quaternion.Euler(0f, 0f, value); }
         }
 
         public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }

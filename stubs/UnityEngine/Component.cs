@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component, Behaviour and MonoBehaviour (written from the game's callers, not Unity's code).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -27,24 +26,9 @@ namespace UnityEngine
             set { gameObjectRef.tag = value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return gameObjectRef.tag == t;
-        }
-
         public T GetComponent<T>()
         {
             return gameObjectRef.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObjectRef.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObjectRef.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -61,11 +45,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -96,11 +75,6 @@ namespace UnityEngine
             gameObjectRef.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         }
 
-        public void SendMessage(string methodName, object value)
-        {
-            gameObjectRef.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             gameObjectRef.SendMessage(methodName, value, options);
@@ -122,11 +96,6 @@ namespace UnityEngine
                 Runtime.EnabledChanged(this);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return enabledValue && gameObjectRef != null && gameObjectRef.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -142,35 +111,10 @@ namespace UnityEngine
             Runtime.AddInvoke(this, methodName, time, repeatRate);
         }
 
-        public void CancelInvoke()
-        {
-            Runtime.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Runtime.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Runtime.IsInvoking(this, methodName);
-        }
-
-        // Runs the first step at once; later steps in the frames after (yield null, WaitForSeconds, WWW).
+        // Runs the first step at once; later steps in the frames after (yield null, WWW).
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Runtime.StartCoroutine(this, routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.stopped = true;
-        }
-
-        public void StopAllCoroutines()
-        {
-            Runtime.StopCoroutines(this);
         }
 
         public static void print(object message)
@@ -186,16 +130,5 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal bool done;
-        internal bool stopped;
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
     }
 }

@@ -10,25 +10,16 @@ namespace UnityEngine
 
         private static void Write(string kind, object message)
         {
-            Application.Log(message == null ? "Null" : message.ToString(), kind == "" ? LogType.Log : kind == "[warning] " ? LogType.Warning : kind == "[error] " ? LogType.Error : LogType.Exception);
+            Application.Log(message == null ? "Null" : message.ToString(), kind == "" ? LogType.Log : LogType.Error);
             if (!LogEnabled) return;
             Console.WriteLine(kind + (message == null ? "Null" : message.ToString()));
         }
 
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-        public static void LogWarning(object message) { Write("[warning] ", message); }
-        public static void LogWarning(object message, Object context) { Write("[warning] ", message); }
         public static void LogError(object message) { Write("[error] ", message); }
-        public static void LogError(object message, Object context) { Write("[error] ", message); }
-        public static void LogException(Exception exception) { Write("[exception] ", exception); }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) { return button == 0 && held; }
 
-        public static int touchCount { get { return 0; } }
-
         internal static void Reset()
         {
             position = new Vector3(0f, 0f, 0f);

@@ -45,24 +45,9 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static Object Instantiate(Object original)
-        {
-            return Runtime.Clone(original, null, null, null);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Runtime.Clone(original, position, rotation, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Runtime.Clone(original, position, rotation, parent);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Runtime.Clone(original, null, null, parent);
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -73,11 +58,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return (T)Runtime.Clone(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Runtime.Clone(original, position, rotation, parent);
         }
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
@@ -106,11 +86,6 @@ namespace UnityEngine
         public static void DestroyObject(Object obj, float t)
         {
             Runtime.Destroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Runtime.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -142,11 +117,6 @@ namespace UnityEngine
             foreach (Object o in Runtime.FindAll(typeof(T), false))
                 list.Add((T)o);
             return list.ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Runtime.FindAll(type, false)).ToArray();
         }
     }
 

@@ -18,16 +18,16 @@ namespace UnityEngine
 
         // ---- the world step ----
         // Simulate(step), called by Engine.Frame when autoSimulation is on, or by the game's own Simulation when off:
-        //  1. every simulated body of an active object, in creation order: a dynamic one gets
-        //     v += (gravity * gravityScale + force / mass) * step, then v *= 1 / (1 + drag * step) and the same for
-        //     angularVelocity with angularDrag; the forces added since the last step are used up;
+        //  1. every body of an active object, in creation order, gets
+        //     v += (gravity * gravityScale + force / mass) * step, then v *= 1 / (1 + drag * step); the forces added
+        //     since the last step are used up;
         //  2. the bodies move in sub-steps small enough that none goes more than half its smallest collider size
         //     (circle radius, box half side) per sub-step; after each sub-step every pair of colliders with a body on
         //     at least one side is checked in a fixed order: circle-circle, circle-box and box-box (boxes may be
-        //     rotated about z). Solid pairs with a dynamic body are pushed apart (inverse-mass weighted) and, when
+        //     rotated about z). Solid pairs with a body are pushed apart (inverse-mass weighted) and, when
         //     closing faster than BounceThreshold, bounce with DefaultBounciness; no friction, contacts give no spin.
         //     Colliders without a body do not move from contacts;
-        //  3. dynamic bodies slower than RestSpeed stop;
+        //  3. bodies slower than RestSpeed stop;
         //  4. messages, after the step: OnCollisionEnter2D for solid pairs that began touching, then
         //     OnTriggerEnter2D / OnTriggerStay2D (every step while overlapping, the first one included) /
         //     OnTriggerExit2D (not for a destroyed collider) for trigger pairs, to both sides with the other side's collider (or a Collision2D whose
@@ -43,7 +43,6 @@ namespace UnityEngine
         private sealed class Body
         {
             internal Rigidbody2D rb;
-            internal bool dynamic, moves;
             internal float invMass, size = float.PositiveInfinity;
             internal readonly List<Shape> shapes = new List<Shape>();
         }
@@ -111,15 +110,11 @@ namespace UnityEngine
             foreach (Body b in bodies)
             {
                 Rigidbody2D rb = b.rb;
-                if (b.dynamic)
-                {
-                    Vector2 v = rb.velocity;
-                    float gx = gravity.x * rb.gravityScale + rb.force.x * b.invMass;
-                    float gy = gravity.y * rb.gravityScale + rb.force.y * b.invMass;
-                    float damp = 1f / (1f + Math.Max(rb.drag, 0f) * step);
-                    rb.velocity = new Vector2((v.x + gx * step) * damp, (v.y + gy * step) * damp);
-                    rb.angularVelocity = rb.angularVelocity / (1f + Math.Max(rb.angularDrag, 0f) * step);
-                }
+                Vector2 v = rb.velocity;
+                float gx = gravity.x * rb.gravityScale + rb.force.x * b.invMass;
+                float gy = gravity.y * rb.gravityScale + rb.force.y * b.invMass;
+                float damp = 1f / (1f + Math.Max(rb.drag, 0f) * step);
+                rb.velocity = new Vector2((v.x + gx * step) * damp, (v.y + gy * step) * damp);
                 rb.force = new Vector2(0f, 0f);
             }
 
@@ -131,7 +126,7 @@ namespace UnityEngine
                 float rate = 0f;   // sub-steps per second needed
                 foreach (Body b in bodies)
                 {
-                    if (!b.moves || b.size <= 1e-4f || float.IsInfinity(b.size)) continue;
+                    if (b.size <= 1e-4f || float.IsInfinity(b.size)) continue;
                     float speed = b.rb.velocity.magnitude;
                     rate = Math.Max(rate, speed / (0.5f * b.size));
                 }
@@ -142,14 +137,11 @@ namespace UnityEngine
 
                 foreach (Body b in bodies)
                 {
-                    if (!b.moves) continue;
                     Rigidbody2D rb = b.rb;
                     Vector2 v = rb.velocity;
-                    bool turn = rb.angularVelocity != 0f;
-                    if (v.x == 0f && v.y == 0f && !turn) continue;
+                    if (v.x == 0f && v.y == 0f) continue;
                     Vector2 p = rb.position;
                     rb.position = new Vector2(p.x + v.x * h, p.y + v.y * h);
-                    if (turn) rb.rotation = rb.rotation + rb.angularVelocity * h;
                     foreach (Shape s in b.shapes) s.Refresh();
                 }
 
@@ -163,10 +155,8 @@ namespace UnityEngine
 
             foreach (Body b in bodies)
             {
-                if (!b.dynamic) continue;
                 Vector2 v = b.rb.velocity;
                 if (v.x * v.x + v.y * v.y < RestSpeed * RestSpeed) b.rb.velocity = new Vector2(0f, 0f);
-                if (Math.Abs(b.rb.angularVelocity) < RestSpeed) b.rb.angularVelocity = 0f;
             }
 
             List<Pair> lastOverlapping = new List<Pair>(overlapping);
@@ -190,8 +180,8 @@ namespace UnityEngine
             return true;
         }
 
-        // Bodies and colliders taking part, in creation order: enabled colliders of active objects (not those of a
-        // body with simulated off); `moving` holds the colliders with a body, `still` the others.
+        // Bodies and colliders taking part, in creation order: enabled colliders of active objects; `moving` holds
+        // the colliders with a body, `still` the others.
         private static void Gather(List<Body> bodies, List<Shape> moving, List<Shape> still)
         {
             foreach (GameObject g in Runtime.objects)
@@ -200,11 +190,9 @@ namespace UnityEngine
                 foreach (Component c in g.components)
                 {
                     Rigidbody2D rb = c as Rigidbody2D;
-                    if (rb == null || rb.destroyed || !rb.simulated) continue;
+                    if (rb == null || rb.destroyed) continue;
                     Body b = new Body { rb = rb };
-                    b.dynamic = rb.bodyType == RigidbodyType2D.Dynamic;
-                    b.moves = rb.bodyType != RigidbodyType2D.Static;
-                    b.invMass = b.dynamic ? 1f / Math.Max(rb.mass, 1e-4f) : 0f;
+                    b.invMass = 1f / Math.Max(rb.mass, 1e-4f);
                     bodies.Add(b);
                 }
             }
@@ -219,10 +207,7 @@ namespace UnityEngine
                     Rigidbody2D rb = col.attachedRigidbody;
                     Body body = null;
                     if (rb != null)
-                    {
-                        if (!rb.simulated) continue;
                         foreach (Body b in bodies) if (ReferenceEquals(b.rb, rb)) { body = b; break; }
-                    }
                     Shape s = new Shape { col = col, body = body };
                     s.Refresh();
                     if (body != null)
@@ -239,7 +224,7 @@ namespace UnityEngine
         private static void Check(Shape a, Shape b, List<Pair> nowTouching, List<Pair> nowOverlapping, List<Hit> hits)
         {
             bool trigger = a.col.isTrigger || b.col.isTrigger;
-            bool aDyn = a.body != null && a.body.dynamic, bDyn = b.body != null && b.body.dynamic;
+            bool aDyn = a.body != null, bDyn = b.body != null;
             if (!trigger && !aDyn && !bDyn) return;
             float dx = b.cx - a.cx, dy = b.cy - a.cy, reach = a.r + b.r + TouchSlop;
             if (dx * dx + dy * dy > reach * reach) return;
@@ -283,7 +268,7 @@ namespace UnityEngine
 
         private static Vector2 Velocity(Shape s)
         {
-            return s.body != null && s.body.moves ? s.body.rb.velocity : new Vector2(0f, 0f);
+            return s.body != null ? s.body.rb.velocity : new Vector2(0f, 0f);
         }
 
         private static void Shift(Body b, float x, float y)

@@ -95,8 +95,6 @@ namespace UnityEngine
 
         public static void DeleteAll() { Store.Clear(); Write(); }
 
-        public static void Save() { if (Store != null) Write(); }
-
         // Engine.Reset: forget everything and remove the file.
         internal static void Reset()
         {

@@ -8,8 +8,6 @@ namespace UnityEngine
         // Host/test hook: make the sequence repeatable.
         public static void Reset(int seed) { rng = new System.Random(seed); }
 
-        public static void InitState(int seed) { Reset(seed); }
-
         // Integer range: min inclusive, max EXCLUSIVE (callers use it as an array index).
         public static int Range(int min, int max)
         {
@@ -20,7 +18,5 @@ namespace UnityEngine
 
         // Float range: both ends inclusive.
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-
-        public static float value => (float)rng.NextDouble();
     }
 }

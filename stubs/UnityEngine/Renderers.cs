@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class MeshRenderer : Renderer
@@ -24,27 +22,14 @@ namespace UnityEngine
     {
         private Vector3[] positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => positions.Length;
-            set => System.Array.Resize(ref positions, value < 0 ? 0 : value);
-        }
-
-        public void SetVertexCount(int count) { positionCount = count; }
-
         // Grows the line when the index is past its end (Unity would log an error instead).
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0) return;
-            if (index >= positions.Length) positionCount = index + 1;
+            if (index >= positions.Length) System.Array.Resize(ref positions, index + 1);
             positions[index] = position;
         }
 
         public Vector3 GetPosition(int index) => index >= 0 && index < positions.Length ? positions[index] : Vector3.zero;
-
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
     }
 }

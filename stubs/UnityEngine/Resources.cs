@@ -6,32 +6,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 
 namespace UnityEngine
 {
     public class TextAsset : Object
     {
         private readonly string content;
-        private readonly byte[] data;
 
-        public TextAsset() : this("") { }
-
-        public TextAsset(string text)
-        {
-            content = text ?? "";
-            data = Encoding.UTF8.GetBytes(content);
-        }
-
-        internal TextAsset(string text, byte[] bytes)
+        internal TextAsset(string text)
         {
             content = text;
-            data = bytes;
         }
-
-        public string text { get { return content; } }
-
-        public byte[] bytes { get { return data; } }
 
         // The game always reads the text through ToString().
         public override string ToString() { return content; }
@@ -70,8 +55,7 @@ namespace UnityEngine
             }
             if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset))
             {
-                byte[] bytes = File.ReadAllBytes(file);
-                TextAsset t = new TextAsset(File.ReadAllText(file), bytes);
+                TextAsset t = new TextAsset(File.ReadAllText(file));
                 t.name = name;
                 return t;
             }

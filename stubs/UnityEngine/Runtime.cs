@@ -347,20 +347,6 @@ namespace UnityEngine
             invokes.Add(new PendingInvoke { target = target, method = method, due = now + Math.Max(0f, time), repeat = repeat });
         }
 
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            foreach (PendingInvoke p in invokes)
-                if (ReferenceEquals(p.target, target) && (method == null || p.method == method)) p.cancelled = true;
-            invokes.RemoveAll(p => p.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            foreach (PendingInvoke p in invokes)
-                if (!p.cancelled && ReferenceEquals(p.target, target) && (method == null || p.method == method)) return true;
-            return false;
-        }
-
         internal static void RunInvokes()
         {
             List<PendingInvoke> due = new List<PendingInvoke>();
@@ -390,7 +376,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
             public object waitFor;
-            public double resumeAt;
             public int lastFrame;
             public Coroutine handle;
         }
@@ -407,12 +392,6 @@ namespace UnityEngine
             return r.handle;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Routine r in routines)
-                if (ReferenceEquals(r.owner, owner)) r.handle.stopped = true;
-        }
-
         private static void Step(Routine r)
         {
             r.lastFrame = Time.frameCount;
@@ -427,8 +406,6 @@ namespace UnityEngine
                 IEnumerator nested = y as IEnumerator;
                 if (nested != null) { r.stack.Push(nested); continue; }
                 r.waitFor = y;
-                WaitForSeconds w = y as WaitForSeconds;
-                if (w != null) r.resumeAt = now + w.seconds;
                 return;
             }
             r.handle.done = true;
@@ -437,11 +414,10 @@ namespace UnityEngine
         private static bool Ready(Routine r)
         {
             if (Time.frameCount <= r.lastFrame) return false;
-            if (r.waitFor is WaitForSeconds) return now + Eps >= r.resumeAt;
             WWW www = r.waitFor as WWW;
             if (www != null) return www.isDone;
             Coroutine co = r.waitFor as Coroutine;
-            if (co != null) return co.done || co.stopped;
+            if (co != null) return co.done;
             return true;
         }
 
@@ -449,7 +425,7 @@ namespace UnityEngine
         {
             foreach (Routine r in routines.ToArray())
             {
-                if (r.handle.stopped || Object.IsNull(r.owner) || !r.owner.gameObjectRef.activeInHierarchy)
+                if (Object.IsNull(r.owner) || !r.owner.gameObjectRef.activeInHierarchy)
                 {
                     r.handle.done = true;
                     continue;

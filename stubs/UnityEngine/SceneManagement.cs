@@ -7,8 +7,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public struct Scene
@@ -18,8 +17,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { sceneName = name; }
 
         public string name { get { return sceneName ?? ""; } }
-
-        public bool IsValid() { return true; }
     }
 
     public static class SceneManager
@@ -32,7 +29,6 @@ namespace UnityEngine.SceneManagement
 
         internal static void RaiseSceneLoaded(string name)
         {
-            Time.levelLoadTime = Runtime.now;
             Action<Scene, LoadSceneMode> h = sceneLoaded;
             if (h != null) h(new Scene(name), LoadSceneMode.Single);
         }

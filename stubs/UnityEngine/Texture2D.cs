@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        RGB24 = 3,
         RGBA32 = 4,
         ARGB32 = 5,
     }
@@ -19,14 +18,11 @@ namespace UnityEngine
         private Color[] pixels;
         private int w, h;
 
-        public TextureFormat format { get; private set; }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             if (width < 0 || height < 0) throw new ArgumentException("Texture size must not be negative");
-            this.format = format;
             w = width; h = height;
             pixels = new Color[w * h];
         }
@@ -39,12 +35,6 @@ namespace UnityEngine
             if (w == 0 || h == 0) return Color.clear;
             x = Math.Clamp(x, 0, w - 1); y = Math.Clamp(y, 0, h - 1);
             return pixels[y * w + x];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= w || y >= h) return;
-            pixels[y * w + x] = color;
         }
 
         public Color[] GetPixels() => (Color[])pixels.Clone();
@@ -63,14 +53,6 @@ namespace UnityEngine
         {
             if (colors == null || colors.Length < w * h) throw new ArgumentException("Array size must be at least width*height");
             Array.Copy(colors, pixels, w * h);
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
-            if (x < 0 || y < 0 || x + blockWidth > w || y + blockHeight > h) throw new ArgumentException("Texture rectangle is out of bounds");
-            for (int j = 0; j < blockHeight; j++)
-                Array.Copy(colors, j * blockWidth, pixels, (y + j) * w + x, blockWidth);
         }
 
         // Changes the size; the pixels become blank (Unity leaves them undefined).

@@ -7,16 +7,12 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
-        public static float timeSinceLevelLoad { get { return (float)(Runtime.now - levelLoadTime); } }
-
-        internal static double levelLoadTime;
 
         internal static void Reset()
         {
             deltaTime = 0.02f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
-            levelLoadTime = 0;
         }
     }
 }

@@ -2,7 +2,6 @@
 // No network here: a file:// URL or a local path is read at once; anything else finishes with an error.
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 string path = null;
@@ -31,18 +29,10 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
-
         public bool isDone { get { return true; } }
-
-        public float progress { get { return 1f; } }
 
         // null on success.
         public string error { get; private set; }
-
-        public byte[] bytes { get { return data ?? new byte[0]; } }
-
-        public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
 
         public Texture2D texture
         {
