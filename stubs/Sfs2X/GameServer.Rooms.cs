@@ -15,7 +15,6 @@ namespace Sfs2X
         public readonly Dictionary<SmartFox, string> Waiting = new Dictionary<SmartFox, string>();
         /// <summary>The lines each user's remote logger sent, by login.</summary>
         public readonly Dictionary<string, List<string>> Logs = new Dictionary<string, List<string>>();
-        int lastRoom;
 
         void AddRoomHandlers()
         {
@@ -50,11 +49,9 @@ namespace Sfs2X
         // o and c into a room of their own; o moves first.
         void Pair(SmartFox o, SmartFox c)
         {
-            Room room = new Room(++lastRoom, "match" + lastRoom);
-            Rooms.Add(room);
+            Room room = new Room();
             foreach (SmartFox x in new[] { o, c })
             {
-                room.UserList.Add(x.MySelf);
                 x.LastJoinedRoom = room;
             }
             Reply(o, "matchFound", Obj("login", Clients[c].Login, "first", true));

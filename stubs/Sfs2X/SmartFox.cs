@@ -90,20 +90,12 @@ namespace Sfs2X.Entities
 {
     public class User
     {
-        public User(int id, string name) { Id = id; Name = name; }
+        public User(string name) { Name = name; }
 
-        public int Id { get; }
         public string Name { get; }
     }
 
-    public class Room
-    {
-        public Room(int id, string name) { Id = id; Name = name; }
-
-        public int Id { get; }
-        public string Name { get; }
-        public List<User> UserList { get; } = new List<User>();
-    }
+    public class Room { }
 }
 
 namespace Sfs2X.Requests
@@ -116,14 +108,10 @@ namespace Sfs2X.Requests
         public LoginRequest(string userName, string password, string zoneName, ISFSObject parameters = null)
         {
             UserName = userName ?? "";
-            Password = password;
-            ZoneName = zoneName;
             Params = parameters as SFSObject ?? new SFSObject();
         }
 
         public string UserName { get; }
-        public string Password { get; }
-        public string ZoneName { get; }
         public SFSObject Params { get; }
     }
 
@@ -137,11 +125,9 @@ namespace Sfs2X.Requests
         {
             Cmd = extCmd;
             Params = parameters as SFSObject ?? new SFSObject();
-            Room = room;
         }
 
         public string Cmd { get; }
         public SFSObject Params { get; }
-        public Room Room { get; }
     }
 }

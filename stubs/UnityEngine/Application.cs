@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Application (written from the game's callers, not Unity's code).
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log }
 
     public static class Application
     {
@@ -9,8 +9,6 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Runtime.LoadScene(name); }
 
         public static string loadedLevelName { get { return Runtime.sceneName; } }
-
-        public static bool isPlaying { get { return true; } }
 
         // The host may set it (the player's device language); English by default.
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
@@ -25,7 +23,7 @@ namespace UnityEngine
 
         public static bool quitCalled { get; private set; }
 
-        // Raised for every Debug.Log/LogWarning/LogError/LogException and print, whether or not they are printed.
+        // Raised for every Debug.Log/LogError and print, whether or not they are printed.
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
 

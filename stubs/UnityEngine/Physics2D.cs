@@ -10,32 +10,28 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;   // every layer but "Ignore Raycast" (2)
-        public const int AllLayers = -1;
-        public const int IgnoreRaycastLayer = 4;
 
         public static bool autoSimulation { get; set; } = true;
         // Zero by default in the stand-in (Unity's is (0,-9.81)): the table is seen from above and no game file sets
         // gravity or gravityScale, so the pieces must not fall.
         public static Vector2 gravity { get; set; } = new Vector2(0f, 0f);
-        public static bool queriesHitTriggers { get; set; } = true;
 
         // ---- the world step ----
         // Simulate(step), called by Engine.Frame when autoSimulation is on, or by the game's own Simulation when off:
-        //  1. every simulated body of an active object, in creation order: a dynamic one gets
-        //     v += (gravity * gravityScale + force / mass) * step, then v *= 1 / (1 + drag * step) and the same for
-        //     angularVelocity with angularDrag; the forces added since the last step are used up;
+        //  1. every body of an active object, in creation order, gets
+        //     v += (gravity * gravityScale + force / mass) * step, then v *= 1 / (1 + drag * step); the forces added
+        //     since the last step are used up;
         //  2. the bodies move in sub-steps small enough that none goes more than half its smallest collider size
         //     (circle radius, box half side) per sub-step; after each sub-step every pair of colliders with a body on
         //     at least one side is checked in a fixed order: circle-circle, circle-box and box-box (boxes may be
-        //     rotated about z). Solid pairs with a dynamic body are pushed apart (inverse-mass weighted) and, when
-        //     closing faster than BounceThreshold, bounce with the larger bounciness of the two colliders
-        //     (sharedMaterial.bounciness, DefaultBounciness when unset); no friction, contacts give no spin.
-        //     Kinematic bodies and colliders without a body do not move from contacts;
-        //  3. dynamic bodies slower than RestSpeed stop;
+        //     rotated about z). Solid pairs with a body are pushed apart (inverse-mass weighted) and, when
+        //     closing faster than BounceThreshold, bounce with DefaultBounciness; no friction, contacts give no spin.
+        //     Colliders without a body do not move from contacts;
+        //  3. bodies slower than RestSpeed stop;
         //  4. messages, after the step: OnCollisionEnter2D for solid pairs that began touching, then
         //     OnTriggerEnter2D / OnTriggerStay2D (every step while overlapping, the first one included) /
         //     OnTriggerExit2D (not for a destroyed collider) for trigger pairs, to both sides with the other side's collider (or a Collision2D whose
-        //     collider is the other one and whose contacts[0].normal points toward the receiver). A message goes to
+        //     collider is the other one). A message goes to
         //     the collider's object, and to its body's object too when that is another one.
         // Everything runs in creation order with no randomness, so the same start and kicks give the same end.
         internal const float DefaultBounciness = 0.8f;
@@ -47,7 +43,6 @@ namespace UnityEngine
         private sealed class Body
         {
             internal Rigidbody2D rb;
-            internal bool dynamic, moves;
             internal float invMass, size = float.PositiveInfinity;
             internal readonly List<Shape> shapes = new List<Shape>();
         }
@@ -59,7 +54,6 @@ namespace UnityEngine
             internal bool circle;
             internal float cx, cy, r;          // centre; circle radius; bounding radius for a box
             internal float hx, hy, ax, ay;     // box half sides and its x axis (unit); y axis is (-ay, ax)
-            internal float bounce;
 
             internal void Refresh()
             {
@@ -94,7 +88,7 @@ namespace UnityEngine
         private sealed class Hit
         {
             internal Pair pair;
-            internal float px, py, nx, ny, rvx, rvy;   // point; normal from a toward b; velocity of b minus a
+            internal float px, py;   // point
         }
 
         private static readonly List<Pair> touching = new List<Pair>();     // solid pairs touching after the last step
@@ -116,15 +110,11 @@ namespace UnityEngine
             foreach (Body b in bodies)
             {
                 Rigidbody2D rb = b.rb;
-                if (b.dynamic)
-                {
-                    Vector2 v = rb.velocity;
-                    float gx = gravity.x * rb.gravityScale + rb.force.x * b.invMass;
-                    float gy = gravity.y * rb.gravityScale + rb.force.y * b.invMass;
-                    float damp = 1f / (1f + Math.Max(rb.drag, 0f) * step);
-                    rb.velocity = new Vector2((v.x + gx * step) * damp, (v.y + gy * step) * damp);
-                    rb.angularVelocity = rb.angularVelocity / (1f + Math.Max(rb.angularDrag, 0f) * step);
-                }
+                Vector2 v = rb.velocity;
+                float gx = gravity.x * rb.gravityScale + rb.force.x * b.invMass;
+                float gy = gravity.y * rb.gravityScale + rb.force.y * b.invMass;
+                float damp = 1f / (1f + Math.Max(rb.drag, 0f) * step);
+                rb.velocity = new Vector2((v.x + gx * step) * damp, (v.y + gy * step) * damp);
                 rb.force = new Vector2(0f, 0f);
             }
 
@@ -136,7 +126,7 @@ namespace UnityEngine
                 float rate = 0f;   // sub-steps per second needed
                 foreach (Body b in bodies)
                 {
-                    if (!b.moves || b.size <= 1e-4f || float.IsInfinity(b.size)) continue;
+                    if (b.size <= 1e-4f || float.IsInfinity(b.size)) continue;
                     float speed = b.rb.velocity.magnitude;
                     rate = Math.Max(rate, speed / (0.5f * b.size));
                 }
@@ -147,14 +137,11 @@ namespace UnityEngine
 
                 foreach (Body b in bodies)
                 {
-                    if (!b.moves) continue;
                     Rigidbody2D rb = b.rb;
                     Vector2 v = rb.velocity;
-                    bool turn = rb.angularVelocity != 0f && !rb.freezeRotation;
-                    if (v.x == 0f && v.y == 0f && !turn) continue;
+                    if (v.x == 0f && v.y == 0f) continue;
                     Vector2 p = rb.position;
                     rb.position = new Vector2(p.x + v.x * h, p.y + v.y * h);
-                    if (turn) rb.rotation = rb.rotation + rb.angularVelocity * h;
                     foreach (Shape s in b.shapes) s.Refresh();
                 }
 
@@ -168,10 +155,8 @@ namespace UnityEngine
 
             foreach (Body b in bodies)
             {
-                if (!b.dynamic) continue;
                 Vector2 v = b.rb.velocity;
                 if (v.x * v.x + v.y * v.y < RestSpeed * RestSpeed) b.rb.velocity = new Vector2(0f, 0f);
-                if (Math.Abs(b.rb.angularVelocity) < RestSpeed) b.rb.angularVelocity = 0f;
             }
 
             List<Pair> lastOverlapping = new List<Pair>(overlapping);
@@ -180,8 +165,8 @@ namespace UnityEngine
 
             foreach (Hit e in hits)
             {
-                Send(e.pair.a, "OnCollisionEnter2D", Collision(e, e.pair.a, e.pair.b, -1f));
-                Send(e.pair.b, "OnCollisionEnter2D", Collision(e, e.pair.b, e.pair.a, 1f));
+                Send(e.pair.a, "OnCollisionEnter2D", Collision(e, e.pair.b));
+                Send(e.pair.b, "OnCollisionEnter2D", Collision(e, e.pair.a));
             }
             foreach (Pair p in nowOverlapping)
                 if (!Has(lastOverlapping, p)) { Send(p.a, "OnTriggerEnter2D", p.b.col); Send(p.b, "OnTriggerEnter2D", p.a.col); }
@@ -195,8 +180,8 @@ namespace UnityEngine
             return true;
         }
 
-        // Bodies and colliders taking part, in creation order: enabled colliders of active objects (not those of a
-        // body with simulated off); `moving` holds the colliders with a body, `still` the others.
+        // Bodies and colliders taking part, in creation order: enabled colliders of active objects; `moving` holds
+        // the colliders with a body, `still` the others.
         private static void Gather(List<Body> bodies, List<Shape> moving, List<Shape> still)
         {
             foreach (GameObject g in Runtime.objects)
@@ -205,11 +190,9 @@ namespace UnityEngine
                 foreach (Component c in g.components)
                 {
                     Rigidbody2D rb = c as Rigidbody2D;
-                    if (rb == null || rb.destroyed || !rb.simulated) continue;
+                    if (rb == null || rb.destroyed) continue;
                     Body b = new Body { rb = rb };
-                    b.dynamic = rb.bodyType == RigidbodyType2D.Dynamic;
-                    b.moves = rb.bodyType != RigidbodyType2D.Static;
-                    b.invMass = b.dynamic ? 1f / Math.Max(rb.mass, 1e-4f) : 0f;
+                    b.invMass = 1f / Math.Max(rb.mass, 1e-4f);
                     bodies.Add(b);
                 }
             }
@@ -224,12 +207,8 @@ namespace UnityEngine
                     Rigidbody2D rb = col.attachedRigidbody;
                     Body body = null;
                     if (rb != null)
-                    {
-                        if (!rb.simulated) continue;
                         foreach (Body b in bodies) if (ReferenceEquals(b.rb, rb)) { body = b; break; }
-                    }
                     Shape s = new Shape { col = col, body = body };
-                    s.bounce = col.sharedMaterial != null ? col.sharedMaterial.bounciness : DefaultBounciness;
                     s.Refresh();
                     if (body != null)
                     {
@@ -245,7 +224,7 @@ namespace UnityEngine
         private static void Check(Shape a, Shape b, List<Pair> nowTouching, List<Pair> nowOverlapping, List<Hit> hits)
         {
             bool trigger = a.col.isTrigger || b.col.isTrigger;
-            bool aDyn = a.body != null && a.body.dynamic, bDyn = b.body != null && b.body.dynamic;
+            bool aDyn = a.body != null, bDyn = b.body != null;
             if (!trigger && !aDyn && !bDyn) return;
             float dx = b.cx - a.cx, dy = b.cy - a.cy, reach = a.r + b.r + TouchSlop;
             if (dx * dx + dy * dy > reach * reach) return;
@@ -268,10 +247,7 @@ namespace UnityEngine
             {
                 nowTouching.Add(p);
                 if (!Has(touching, p))
-                {
-                    Vector2 va = Velocity(a), vb = Velocity(b);
-                    hits.Add(new Hit { pair = p, px = px, py = py, nx = nx, ny = ny, rvx = vb.x - va.x, rvy = vb.y - va.y });
-                }
+                    hits.Add(new Hit { pair = p, px = px, py = py });
             }
 
             float ia = aDyn ? a.body.invMass : 0f, ib = bDyn ? b.body.invMass : 0f, sum = ia + ib;
@@ -284,7 +260,7 @@ namespace UnityEngine
             Vector2 v1 = Velocity(a), v2 = Velocity(b);
             float vn = (v2.x - v1.x) * nx + (v2.y - v1.y) * ny;
             if (vn >= 0f) return;
-            float e = vn < -BounceThreshold ? Math.Max(a.bounce, b.bounce) : 0f;
+            float e = vn < -BounceThreshold ? DefaultBounciness : 0f;
             float j = -(1f + e) * vn / sum;
             if (aDyn) a.body.rb.velocity = new Vector2(v1.x - nx * j * ia, v1.y - ny * j * ia);
             if (bDyn) b.body.rb.velocity = new Vector2(v2.x + nx * j * ib, v2.y + ny * j * ib);
@@ -292,7 +268,7 @@ namespace UnityEngine
 
         private static Vector2 Velocity(Shape s)
         {
-            return s.body != null && s.body.moves ? s.body.rb.velocity : new Vector2(0f, 0f);
+            return s.body != null ? s.body.rb.velocity : new Vector2(0f, 0f);
         }
 
         private static void Shift(Body b, float x, float y)
@@ -355,18 +331,10 @@ namespace UnityEngine
             px = (a.cx + b.cx) * 0.5f; py = (a.cy + b.cy) * 0.5f;
         }
 
-        private static Collision2D Collision(Hit e, Shape self, Shape other, float sign)
+        private static Collision2D Collision(Hit e, Shape other)
         {
-            Vector2 n = new Vector2(e.nx * sign, e.ny * sign);
-            ContactPoint2D cp = new ContactPoint2D
-            {
-                point = new Vector2(e.px, e.py), normal = n, collider = other.col, otherCollider = self.col
-            };
-            return new Collision2D
-            {
-                collider = other.col, otherCollider = self.col, contacts = new[] { cp },
-                relativeVelocity = new Vector2(e.rvx * sign, e.rvy * sign)
-            };
+            ContactPoint2D cp = new ContactPoint2D { point = new Vector2(e.px, e.py) };
+            return new Collision2D { collider = other.col, contacts = new[] { cp } };
         }
 
         private static void Send(Shape to, string message, object arg)
@@ -388,7 +356,6 @@ namespace UnityEngine
                 {
                     Collider2D col = c as Collider2D;
                     if (col == null || col.destroyed || !col.enabledValue) continue;
-                    if (col.isTrigger && !queriesHitTriggers) continue;
                     list.Add(col);
                 }
             }
@@ -417,7 +384,7 @@ namespace UnityEngine
             {
                 List<Collider2D> cols = radius > 0f ? OverlapList(origin, radius, layerMask) : CollidersAt(origin, layerMask);
                 foreach (Collider2D c in cols)
-                    hits.Add(new RaycastHit2D { collider = c, point = origin, centroid = origin, normal = new Vector2(0f, 0f) });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin, normal = new Vector2(0f, 0f) });
                 return hits.ToArray();
             }
             Vector2 dir = new Vector2(direction.x / len, direction.y / len);
@@ -430,8 +397,7 @@ namespace UnityEngine
                 Vector2 p = new Vector2(centroid.x - n.x * radius, centroid.y - n.y * radius);
                 hits.Add(new RaycastHit2D
                 {
-                    collider = c, point = p, normal = n, centroid = centroid, distance = d,
-                    fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : d / distance
+                    collider = c, point = p, normal = n, distance = d
                 });
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
@@ -457,42 +423,12 @@ namespace UnityEngine
             return First(Cast(origin, 0f, direction, float.PositiveInfinity, DefaultRaycastLayers));
         }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-        {
-            return First(Cast(origin, 0f, direction, distance, DefaultRaycastLayers));
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            return First(Cast(origin, 0f, direction, distance, layerMask));
-        }
-
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
         {
             return Cast(origin, 0f, direction, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance)
-        {
-            return Cast(origin, 0f, direction, distance, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            return Cast(origin, 0f, direction, distance, layerMask);
-        }
-
         // ---- CircleCast ----
-
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction)
-        {
-            return Cast(origin, radius, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance)
-        {
-            return Cast(origin, radius, direction, distance, DefaultRaycastLayers);
-        }
 
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
@@ -501,19 +437,9 @@ namespace UnityEngine
 
         // ---- Overlap ----
 
-        public static Collider2D[] OverlapPointAll(Vector2 point)
-        {
-            return CollidersAt(point, DefaultRaycastLayers).ToArray();
-        }
-
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
             return OverlapList(point, radius, DefaultRaycastLayers).ToArray();
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
-        {
-            return OverlapList(point, radius, layerMask).ToArray();
         }
 
         private static RaycastHit2D First(RaycastHit2D[] hits)
@@ -525,7 +451,6 @@ namespace UnityEngine
         {
             autoSimulation = true;
             gravity = new Vector2(0f, 0f);
-            queriesHitTriggers = true;
             touching.Clear();
             overlapping.Clear();
         }
