@@ -159,7 +159,7 @@ public class ServerTests
 		LoggedIn();
 		changeName cn = Engine.Spawn<changeName>("changeName");
 		cn.winInstance = (GameObject)Resources.Load("yesno");
-		Engine.Spawn<stat>("stat").login.AddComponent<SpriteRenderer>();   // the profile's stat, its XP bar at 0 XP
+		Engine.Spawn<stat>("stat").login.AddComponent<SpriteRenderer>();   // the profile's stat: its XP bar, scaled to 0 at 0 XP, takes no tap
 		Engine.Frame();
 		void Rename(string typed)
 		{
@@ -368,7 +368,7 @@ public class ServerTests
 		LoggedIn();
 		SmartFox bob = Bob();
 		Entered();
-		Ext(bob, "setScoreChamp", "score", 1000, "isBid", true);
+		Ext(bob, "setScoreChamp", "score", 1000, "isBid", true);   // Bob loses his stake
 		// the end: first place, the prize paid once asked for
 		Server.PassTime(86400f);
 		SceneManager.LoadScene("champEnd");
