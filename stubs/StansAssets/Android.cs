@@ -53,28 +53,20 @@ public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
 /// <summary>Native Android dialog: nothing to show here, it is logged.</summary>
 public class AndroidMessage
 {
-    public string title;
-    public string message;
-
     public static AndroidMessage Create(string title, string message)
     {
         Debug.Log("[Android message] " + title + ": " + message);
-        return new AndroidMessage { title = title, message = message };
+        return new AndroidMessage();
     }
 }
 
 public enum AN_PlusBtnSize
 {
-    SIZE_SMALL,
-    SIZE_MEDIUM,
-    SIZE_TALL,
     SIZE_STANDARD
 }
 
 public enum AN_PlusBtnAnnotation
 {
-    ANNOTATION_NONE,
-    ANNOTATION_INLINE,
     ANNOTATION_BUBBLE
 }
 

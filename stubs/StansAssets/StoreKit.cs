@@ -56,7 +56,6 @@ namespace SA.IOSNative.StoreKit
 
     public class Product
     {
-        public string Id;
     }
 
     public enum PurchaseState

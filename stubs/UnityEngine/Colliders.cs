@@ -14,14 +14,13 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
         // Centre in world space.
         internal Vector2 WorldCenter
         {
-            get { Vector3 c = transform.TransformPoint(new Vector3(offset.x, offset.y, 0f)); return new Vector2(c.x, c.y); }
+            get { Vector3 c = transform.position; return new Vector2(c.x, c.y); }
         }
 
         internal abstract bool Contains(Vector2 point);
@@ -83,7 +82,7 @@ namespace UnityEngine
         {
             if (transform.lossyScale.x * transform.lossyScale.y * size.x * size.y == 0f) return false;   // zero size: never hit
             Vector3 l = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
-            return Math.Abs(l.x - offset.x) <= size.x * 0.5f && Math.Abs(l.y - offset.y) <= size.y * 0.5f;
+            return Math.Abs(l.x) <= size.x * 0.5f && Math.Abs(l.y) <= size.y * 0.5f;
         }
 
         // Slab test in the box's local space; a swept circle widens the box by its radius (corners kept square).
@@ -99,7 +98,7 @@ namespace UnityEngine
             if (s.x * s.y * size.x * size.y == 0f) return false;
             float hx = size.x * 0.5f + (s.x != 0f ? castRadius / Math.Abs(s.x) : 0f);
             float hy = size.y * 0.5f + (s.y != 0f ? castRadius / Math.Abs(s.y) : 0f);
-            float px = lo.x - offset.x, py = lo.y - offset.y;
+            float px = lo.x, py = lo.y;
             if (Math.Abs(px) <= hx && Math.Abs(py) <= hy)
             {
                 normal = new Vector2(-dir.x, -dir.y);

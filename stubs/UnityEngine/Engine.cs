@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine player loop: Engine is the host's part (no game file does it), a stand-in-only
 // class written from DESIGN.md and the game's callers, not Unity's code.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 

@@ -59,7 +59,7 @@ namespace UnityEngine
             {
                 Transform t = col.transform;
                 Vector3 s = t.lossyScale;
-                Vector3 c = t.TransformPoint(new Vector3(col.offset.x, col.offset.y, 0f));
+                Vector3 c = t.position;
                 cx = c.x; cy = c.y;
                 CircleCollider2D cc = col as CircleCollider2D;
                 if (cc != null) { circle = true; r = cc.radius * Collider2D.MaxAbs(s.x, s.y); return; }

@@ -32,37 +32,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        // Euler angles in degrees, each in [0, 360).
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Quaternion q = Normalized(OrIdentity);
-                double m12 = 2.0 * (q.y * q.z - q.w * q.x);
-                double sx = Math.Max(-1.0, Math.Min(1.0, -m12));
-                double ex = Math.Asin(sx), ey, ez;
-                if (Math.Abs(sx) < 0.9999999)
-                {
-                    ey = Math.Atan2(2.0 * (q.x * q.z + q.w * q.y), 1.0 - 2.0 * (q.x * q.x + q.y * q.y));
-                    ez = Math.Atan2(2.0 * (q.x * q.y + q.w * q.z), 1.0 - 2.0 * (q.x * q.x + q.z * q.z));
-                }
-                else
-                {
-                    ey = Math.Atan2(-2.0 * (q.x * q.z - q.w * q.y), 1.0 - 2.0 * (q.y * q.y + q.z * q.z));
-                    ez = 0.0;
-                }
-                return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
-            }
-        }
-
-        private static float Wrap360(double radians)
-        {
-            double d = radians * (180.0 / Math.PI) % 360.0;
-            if (d < 0) d += 360.0;
-            if (d >= 359.99995) d = 0.0;
-            return (float)d;
-        }
-
         private static Quaternion Normalized(Quaternion q)
         {
             float m = (float)Math.Sqrt(Dot(q, q));

@@ -42,11 +42,6 @@ namespace UnityEngine
             set { localRot = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-        }
-
         public Vector3 lossyScale
         {
             get

@@ -26,7 +26,7 @@ namespace com.playGenesis.VkUnityPlugin
             }
         }
 
-        /// <summary>The signed-in user's token; a host or test sets user_id/access_token. Default: not logged in.</summary>
+        /// <summary>The signed-in user's token; a host or test sets user_id. Default: not logged in.</summary>
         public static VKToken currentToken = new VKToken();
 
         /// <summary>Host/test hook: the signed-in user's name (users.get).</summary>
@@ -95,7 +95,7 @@ namespace com.playGenesis.VkUnityPlugin
 
         static void Fail(VkResponseRaw response, int code, string message)
         {
-            response.ei = new VkError { error_code = code, error_msg = message };
+            response.ei = new VkError { error_msg = message };
             response.text = "{\"error\":{\"error_code\":" + code + ",\"error_msg\":\"" + message + "\"}}";
         }
 
@@ -108,7 +108,6 @@ namespace com.playGenesis.VkUnityPlugin
 
     public class VKToken
     {
-        public string access_token = "";
         public string user_id = "";
     }
 
@@ -121,7 +120,6 @@ namespace com.playGenesis.VkUnityPlugin
 
     public class VkError
     {
-        public int error_code;
         public string error_msg;
     }
 }
