@@ -104,7 +104,7 @@ public class OnlineTests
 	{
 		ServerTests.Fresh();
 		Prefs.SetInt("money", 5000);
-		Prefs.SetInt("wins", 4);
+		Prefs.SetInt("fwins", 4);
 		mt.LoadUserStat();
 		mt.isFirstLaunch = false;
 		mt.scoreP1 = mt.scoreP2 = 0;
@@ -205,7 +205,7 @@ public class OnlineTests
 		Assert.Equal(4900, mt.money);
 		Assert.Equal(mt.eplayer.player2, mt.player);
 		Assert.Equal("Player", bob.Last("user").GetUtfString("name"));
-		Assert.Equal(4, bob.Last("user").GetInt("wins"));
+		Assert.Equal(4, bob.Last("user").GetInt("fwins"));
 
 		// his turn: his piece forward and the puck before our goal... his end positions are ours, mirrored
 		bob.Turn(true, ("player1_0", new Vector2(-2f, 2f)), ("ball", new Vector2(-6f, 0.5f)));
