@@ -86,6 +86,7 @@ public class ChangePhoto : MonoBehaviour {
             temp = texture.height;
         }
         Color[] pixels = texture.GetPixels(0, 0, temp, temp);
+        Destroy(texture);
         // Create new texture:
         Texture2D destTex = new Texture2D(temp, temp, TextureFormat.ARGB32, false);
         destTex.SetPixels(pixels);

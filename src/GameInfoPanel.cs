@@ -10,6 +10,7 @@ public class GameInfoPanel : MonoBehaviour
 		if (text != null)
 			text.text = info;
 		gameObject.SetActive(true);
+		CancelInvoke("Hide");
 		Invoke("Hide", seconds);
 	}
 

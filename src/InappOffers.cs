@@ -36,7 +36,7 @@ public class InappOffers : MonoBehaviour {
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
             if (hit.collider != null) {
                 if (hit.collider.gameObject == close) {
-                    OnClose();
+                    Hide();
                 }
             }
         }

@@ -38,7 +38,7 @@ public class MSD : MonoBehaviour
 	{
 		Sprite[] s = new Sprite[n];
 		for (int i = 0; i < n; i++)
-			s[i] = new Sprite();
+			s[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
 		return s;
 	}
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -58,7 +59,7 @@ public class PrepareCardPositions : MonoBehaviour
 				string id = reader.GetAttribute("id");
 				int pos = int.Parse(reader.GetAttribute("pos"));
 				if(pos == position) {
-					Vector2 spawn = new Vector2(float.Parse(reader.GetAttribute("x")), float.Parse(reader.GetAttribute("y")));
+					Vector2 spawn = new Vector2(float.Parse(reader.GetAttribute("x"), CultureInfo.InvariantCulture), float.Parse(reader.GetAttribute("y"), CultureInfo.InvariantCulture));
 					if(pos < 8) spawn *= 2.0f;
 					vecObjList.Add(spawn);
 				}

@@ -95,7 +95,7 @@ public class PrizeGiftSystem : MonoBehaviour
 		if (prizes.Count > 0) 
 		{
 			do{
-				int chance = UnityEngine.Random.Range (20,100);
+				int chance = UnityEngine.Random.Range (20,101);
 				var match = prizes.FindAll (item => item.chance <= chance);
 				if (match != null) 
 				{

@@ -316,7 +316,7 @@ public class animPosList : MonoBehaviour
 
                             
 
-                            if (id <= newID && MyList[i] != selectObj && id - 1 > 0)
+                            if (id <= newID && MyList[i] != selectObj && id - 1 >= 0)
 
                             {
 

@@ -320,6 +320,8 @@ public class ball : MonoBehaviour {
 
 					spawFromMiniGame.instance.AddScore(10);
 
+					SetAnimIN();
+
 					GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 
 					GetComponent<Rigidbody2D>().angularVelocity = 0;

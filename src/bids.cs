@@ -386,7 +386,7 @@ public class bids :  MonoBehaviour {
 						
 						if (mt.mode == gameModes.emodes.blitzBids) {
 
-							if (mt.money >= GetBid (posPlayer1 + 1)) {
+							if (GetBid (posPlayer1 + 1) > 0 && mt.money >= GetBid (posPlayer1 + 1)) {
 								SetBidPlayer (1, posPlayer1 + 1);
 								streaming.AddActionMacro ("bidPosition:" + posPlayer1.ToString () + ":");
 								addButton.GetComponent<Animator> ().SetTrigger ("push");
@@ -397,7 +397,7 @@ public class bids :  MonoBehaviour {
 						}
 						if (mt.mode == gameModes.emodes.worlchampBids) {
 							
-							if (mt.score >= GetBid (posPlayer1 + 1)) {
+							if (GetBid (posPlayer1 + 1) > 0 && mt.score >= GetBid (posPlayer1 + 1)) {
 								SetBidPlayer (1, posPlayer1 + 1);
 								streaming.AddActionMacro ("bidPosition:" + posPlayer1.ToString () + ":");
 								addButton.GetComponent<Animator> ().SetTrigger ("push");

@@ -71,7 +71,7 @@ public class bonus_card : MonoBehaviour {
             && !mt.cliclLock)
         {
             RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
-            if (hit.collider != null && hit.collider.gameObject == button)
+            if (hit.collider != null && hit.collider.gameObject == button && !IsInvoking("GetBonus"))
             {
                 if (CheckTimer() == false)
                 {

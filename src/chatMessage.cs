@@ -93,7 +93,7 @@ public class chatMessage : MonoBehaviour
                     if (count > len)
                     {
                         ret += "\n" + w + " ";
-                        count = 1;
+                        count = w.Length + 1;
                     }
                     else
                     {

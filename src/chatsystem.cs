@@ -198,7 +198,7 @@ public class chatsystem : MonoBehaviour
                 strTemp = streaming.ConvertByteDataToString(CLZF2.Compress( ecoder.GetBytes( strTemp.ToString() ) ) );
 
                 streaming.AddActionMacro("debug:1:");
-
+                input.text = string.Empty;
                 return;
             }
 			else if(strTemp.ToLower() == "debug")

@@ -23,6 +23,8 @@ public class codeEnter : MonoBehaviour
 	void Close()
 	{
 		mt.cliclLock = false;
+		if (keyboard != null)
+			keyboard.active = false;
 		Destroy(gameObject);
 	}
 

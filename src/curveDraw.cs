@@ -38,8 +38,8 @@ public class curveDraw : MonoBehaviour
             Vector2 vector2_2 = new Vector2(points[index].x + 0.1f, points[index].y + 0.1f);
             Vector2 vector2_3 = new Vector2(points[index].x + 0.1f, points[index].y - 0.1f);
             Vector2 vector2_4 = new Vector2(points[index].x - 0.1f, points[index].y + 0.1f);
-            Debug.DrawLine((Vector3)vector2_1, (Vector3)vector2_2, new Color(255f, 50f, 50f));
-            Debug.DrawLine((Vector3)vector2_3, (Vector3)vector2_4, new Color(255f, 50f, 50f));
+            Debug.DrawLine((Vector3)vector2_1, (Vector3)vector2_2, new Color32(255, 50, 50, 255));
+            Debug.DrawLine((Vector3)vector2_3, (Vector3)vector2_4, new Color32(255, 50, 50, 255));
         }
         bezier.Invalidate();
         bezier.Draw();

@@ -85,6 +85,7 @@ public class fbfriends : MonoBehaviour {
 		fox.GetUsersOnline (users);
 	}
 	void OnDestroy () {
+		SPFacebook.OnFriendsDataRequestCompleteAction -= OnFriendsDataLoaded;
         sc.OnEnable();
 		if (mt.fox != null) {
 			mt.fox.OnGetUsersOnline -= SetOnline;
@@ -99,7 +100,7 @@ public class fbfriends : MonoBehaviour {
 			friend_card s = t.GetComponent<friend_card> ();
 
 			foreach(fox.Users us in fox.UserList){
-				if(s.id == us.Name){
+				if(s != null && s.id == us.Name){
 					s.fid = us.id.ToString();
 					if(us.online){
 						s.setOnline();

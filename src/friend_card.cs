@@ -354,8 +354,8 @@ public class friend_card : MonoBehaviour
 					}
 
 					if (hit.collider.gameObject == clean && isLocal) {
-						string s = PlayerPrefs.GetString ("friendsList").Replace ("," + id, string.Empty);
-						s = s.Replace (id, string.Empty);
+						string s = ("," + PlayerPrefs.GetString ("friendsList") + ",").Replace ("," + id + ",", ",");
+						s = s.Trim (',');
 						PlayerPrefs.SetString ("friendsList", s);
 						PlayerPrefs.DeleteKey ("friendphoto-" + id);
 						isAdded = false;

@@ -109,6 +109,7 @@ public class gameModes : MonoBehaviour
         }
         if (mt.online && isOnline || !isOnline && isFree || (mt.online && isOnline && isFree) || isDebug)
         {
+            isLocked = false;
             if ((Input.GetMouseButtonUp(0) && !mt.cliclLock && Time.time < tapTime && !chatUserInfo.show) || (Input.GetMouseButtonDown(0) && isLongTap))
             {
                 cam = Camera.main;

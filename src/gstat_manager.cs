@@ -40,6 +40,7 @@ public class gstat_manager : MonoBehaviour {
 
     void OnApplicationPause(bool pause)
     {
-        SetEventFirstLaunch(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, "PauseGameEvent");
+        if (pause)
+            SetEventFirstLaunch(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name, "PauseGameEvent");
     }
 }

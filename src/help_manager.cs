@@ -66,7 +66,7 @@ public class help_manager : MonoBehaviour
             hand.SetActive(false);
             hand2.SetActive(false);
             g1 = null;
-            g1 = null;
+            g2 = null;
             line.gameObject.SetActive(false);
 
             if (isDoubleShoot)
@@ -93,7 +93,7 @@ public class help_manager : MonoBehaviour
                 hand2.SetActive(false);
             }
             g1 = null;
-            g1 = null;
+            g2 = null;
             line.gameObject.SetActive(false);
             if (isOneShoot)
             {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 using System.IO;
 
 public class manager_position : MonoBehaviour
@@ -261,7 +262,7 @@ public class manager_position : MonoBehaviour
 				if (str == tag)
 				{
 					int p = int.Parse (reader.GetAttribute ("pos"));
-					Vector2 put = new Vector2 (float.Parse (reader.GetAttribute ("x")), float.Parse (reader.GetAttribute ("y")));
+					Vector2 put = new Vector2 (float.Parse (reader.GetAttribute ("x"), CultureInfo.InvariantCulture), float.Parse (reader.GetAttribute ("y"), CultureInfo.InvariantCulture));
 					pos [p] = put;
 				}                
 			} 

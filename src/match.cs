@@ -80,7 +80,7 @@ public class match : MonoBehaviour
 
 				focus1.gameObject.SetActive (true);
 				focus1.color = current;
-				card14.score.color = new Color32 ((byte)card14.score.color.r, (byte)card14.score.color.g, (byte)card14.score.color.b, 255);
+				card14.score.color = new Color (card14.score.color.r, card14.score.color.g, card14.score.color.b, 1f);
 
 				focus2.gameObject.SetActive (false);
 				focus2.color = lost;
@@ -108,7 +108,7 @@ public class match : MonoBehaviour
 
 				focus2.gameObject.SetActive (true);
 				focus2.color = current;
-				card12.score.color = new Color32 ((byte)card12.score.color.r, (byte)card12.score.color.g, (byte)card12.score.color.b, 255);
+				card12.score.color = new Color (card12.score.color.r, card12.score.color.g, card12.score.color.b, 1f);
 
 				focus3.gameObject.SetActive (false);
 				focus3.color = lost;
@@ -139,7 +139,7 @@ public class match : MonoBehaviour
 
 				focus3.gameObject.SetActive (true);
 				focus3.color = current;
-				card11.score.color = new Color32 ((byte)card11.score.color.r, (byte)card11.score.color.g, (byte)card11.score.color.b, 255);
+				card11.score.color = new Color (card11.score.color.r, card11.score.color.g, card11.score.color.b, 1f);
 				break;	
 			default:
 				break;
@@ -354,7 +354,7 @@ public class match : MonoBehaviour
 			foreach (RaycastHit2D hit in hits)
 			{
 				
-				if (hit.collider != null && hit.collider.gameObject == playBtn)
+				if (hit.collider != null && hit.collider.gameObject == playBtn && !IsInvoking ("pushBtnPlay"))
 				{	
 					
 					if (mt.money >= mt.bid)

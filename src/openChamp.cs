@@ -36,7 +36,7 @@ public class openChamp : MonoBehaviour {
             {
                 foreach(Collider2D b in buttonColliders)
                 {   
-                if (s.collider == b)
+                if (s.collider == b && isOpenChamp)
                 {
                         OpenChamp();
                         break;

@@ -42,7 +42,7 @@ public class posrot : MonoBehaviour
 			transform.rotation = rot;
 		}
 		if (rotNo) {
-			transform.rotation = new Quaternion (0, 0, 0, 0);
+			transform.rotation = Quaternion.identity;
 		}
 		if (isProj) {
 			float phase = 0;

@@ -15,7 +15,7 @@ public class prepare : MonoBehaviour
 	{
 		
 	}
-	public void LoadImage(string url, Sprite sp)
+	public void LoadImage(string url, SpriteRenderer sp)
 	{
 		StartCoroutine (LoadSpriteUrl (url, sp));
 	}
@@ -27,14 +27,14 @@ public class prepare : MonoBehaviour
 	{
 		StartCoroutine (LoadSpriteUrlUser2 (url));
 	}
-	public static IEnumerator LoadSpriteUrl(string url, Sprite sp)
+	public static IEnumerator LoadSpriteUrl(string url, SpriteRenderer sp)
 	{
 		WWW www = new WWW(url);
 		
 		yield return www;
 		if(www.isDone)
 		{
-			sp = mt.CreateSpriteFromTexture(www.texture);
+			sp.sprite = mt.CreateSpriteFromTexture(www.texture);
 		}
 	}
 	public static IEnumerator LoadSpriteUrlUser1(string url)

@@ -278,6 +278,7 @@ public class scroll : MonoBehaviour {
 				int index = 0;
 				foreach(GameObject k in gbs) {
 					if(hit.collider.gameObject == k) {
+						isLerp = true;
 						start = new Vector2(-index * width, 0);
 						end = new Vector2(x,0);
 						tLerp = Time.time + 0.2F;

@@ -62,6 +62,8 @@ public class win : MonoBehaviour
 	public void res(eresult r)
 	{
 		mt.cliclLock = false;
+		if (keyboard != null)
+			keyboard.active = false;
 		if (r == eresult.ok && OnValue != null)
 			OnValue(value);
 		if (OnResult != null)

@@ -106,6 +106,16 @@ namespace UnityEngine
             Runtime.AddInvoke(this, methodName, time, -1f);
         }
 
+        public bool IsInvoking(string methodName)
+        {
+            return Runtime.IsInvoking(this, methodName, false);
+        }
+
+        public void CancelInvoke(string methodName)
+        {
+            Runtime.IsInvoking(this, methodName, true);
+        }
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Runtime.AddInvoke(this, methodName, time, repeatRate);

@@ -347,6 +347,15 @@ namespace UnityEngine
             invokes.Add(new PendingInvoke { target = target, method = method, due = now + Math.Max(0f, time), repeat = repeat });
         }
 
+        // true while an Invoke of the method by name is pending on the script; CancelInvoke drops them
+        internal static bool IsInvoking(MonoBehaviour target, string method, bool cancel)
+        {
+            bool any = false;
+            foreach (PendingInvoke p in invokes)
+                if (p.target == target && p.method == method && !p.cancelled) { any = true; p.cancelled |= cancel; }
+            return any;
+        }
+
         internal static void RunInvokes()
         {
             List<PendingInvoke> due = new List<PendingInvoke>();
