@@ -191,6 +191,7 @@ public class DialogTests
         Assert.Equal(loc.get("getBonus"), card.buttonText.text);
 
         Engine.Tap(card.button);
+        Engine.Tap(card.button);                       // a second tap before the bonus comes: still one bonus
         Engine.Run(0.4f);
         Assert.Equal(500, Prefs.GetInt("money"));
         Assert.StartsWith("59:", card.time.text);
@@ -215,7 +216,7 @@ public class DialogTests
         box.bonusObj.AddComponent<Animator>();
         box.timerName = "PrizeMainMenu";
         box.secondTimer = 3600;
-        box.prizes.Add(new PrizeGiftItem(PrizeGiftItem.EType.Cristal, 5));
+        box.prizes.Add(new PrizeGiftItem(PrizeGiftItem.EType.Cristal, 5) { chance = 100 });   // the top of its range
         Engine.Frame();
         win Open() { Engine.Tap(box); return Object.FindObjectOfType<win>(); }
 
@@ -385,6 +386,7 @@ public class DialogTests
         Assert.True(Play());
         Assert.True(offer.content.activeSelf);
         Engine.Tap(offer.close);
+        Assert.False(offer.content.activeSelf);            // closed, and the game opens
         Engine.Run(0.5f);
         Assert.Equal("game", SceneManager.GetActiveScene().name);
         Assert.False(Play());                          // within six hours: the game opens at once

@@ -298,9 +298,12 @@ public class OnlineTests
 		match c = m.matc;
 		Assert.True(c.gameObject.activeSelf);
 		Engine.Tap(c.playBtn);
+		Engine.Tap(c.playBtn);                          // a second tap before the game opens: one stake, one round
 		Engine.Run(0.5f);
 		Assert.Equal(4900, mt.money);
+		Assert.Equal(0, c.game);
 		Assert.Equal(loc.get("wait"), c.card14.score.text);
+		Assert.Equal(Color.white, c.card14.score.color);   // the round's score keeps its colour
 		Assert.Equal(mt.eplayer.player2, mt.player);   // Bob (waiting) found, he moves first
 
 		// Bob gives up the quarter and the semi-final: each round won, the next one found
@@ -315,6 +318,7 @@ public class OnlineTests
 			card_champ card = new[] { c.card14, c.card12 }[round];
 			Assert.True(card.win1.activeSelf && !card.win2.activeSelf);
 			Assert.Equal("0:0", card.score.text);
+			Assert.Equal(Color.white, new[] { c.card12, c.card11 }[round].score.color);
 			Assert.Equal(mt.eplayer.player2, mt.player);
 		}
 

@@ -301,6 +301,17 @@ public class ServerTests
 		Engine.Run(0.3f);
 		Assert.Equal("champ", Scene());
 		Assert.Equal(1, mt.champIDOpen);
+
+		// in the week's now: the day's card is closed and its tap opens nothing
+		fox.StartChamp(2, "Russia");
+		SceneManager.LoadScene("main_menu");
+		day = Card(1, mt.eTypeGameFromStats.countchamp1day);
+		Engine.Spawn<menuChamps>("champs").ids = new[] { day, Card(2, mt.eTypeGameFromStats.countchamp7day) };
+		Engine.Run(0.1f);
+		Assert.True(day.buttons[2].activeSelf);
+		Engine.Tap(day);
+		Engine.Run(0.3f);
+		Assert.Equal("main_menu", Scene());
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -317,9 +318,13 @@ public class ShopTests
         Assert.Equal(500, mt.money);
 
         On("game", Match.Build);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a phone that writes decimals with a comma
         SceneManager.LoadScene("game");
         Engine.Frame();
+        CultureInfo.CurrentCulture = culture;
         manager_position piece = Object.FindObjectsOfType<manager_position>().First(m => m.GetComponent<fishka>().player == mt.eplayer.player1);
+        Assert.Equal(new Vector2(-3.5f, 0.6f), piece.pos[3]);                   // piece 1 in positions.xml
         Assert.Equal(3, piece.cp);
         Assert.Equal(piece.pos[3] * 2f, (Vector2)piece.transform.localPosition);
         Assert.Empty(Engine.Errors);
@@ -372,8 +377,12 @@ public class ShopTests
         Engine.Frame();
         Assert.Equal("Редактировать", manual.text_button.text);
 
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         SceneManager.LoadScene("prepare");                 // a preset slot asks for a formation
         Engine.Frame();
+        CultureInfo.CurrentCulture = culture;
+        Assert.Equal(-2.64, slot.ObjList[0].transform.localPosition.y, 4);   // piece 1 of formation 0 in positions.xml
         Engine.Tap(slot.selectBtn);
         Engine.Run(0.2f);
         Engine.Tap(manual.button);                         // edit it

@@ -106,6 +106,8 @@ public class SocialTests
 		chatMessage hers = chat.messages[1];
 		Assert.Equal("Hallo", hers.message.text);
 		Assert.Equal("2", hers.level.text);
+		string longText = string.Join(" ", Enumerable.Repeat("abcdefghij", 12));   // a word moved to the next line counts there
+		Assert.All(hers.wrap(longText, 50).Split('\n'), line => Assert.True(line.Length <= 51, line));
 		Assert.Equal(8, hers.userIco.sprite.texture.width);
 
 		Engine.Tap(chat.flagButton);   // only the player's language

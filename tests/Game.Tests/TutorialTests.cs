@@ -148,6 +148,15 @@ public class TutorialTests
         Assert.Single(GameObject.FindGameObjectsWithTag("miniGameHole"));
         Assert.Single(GameObject.FindGameObjectsWithTag("miniGameBonus"));
 
+        // the puck at rest in a goal scores 10 once while its clip plays (and 1 as it leaves), then it is put back on the rink
+        GameObject puck = mt.mscript.ball;
+        Object.Destroy(puck.GetComponent<PuckClips>());
+        puck.transform.localPosition = new Vector3(8.9f, 0f, 0f);
+        Engine.Run(0.3f);
+        Assert.Equal(11, mg.score);
+        puck.AddComponent<PuckClips>();
+        Engine.Frame();
+
         // shots at a circle until the steps run out: a stop in a circle gives 3 steps and its score, passing one a step
         int steps = mg.steps, score = 0, stops = 0, passes = 0, shots = 0;
         float ready = 0f;
