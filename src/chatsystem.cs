@@ -199,6 +199,7 @@ public class chatsystem : MonoBehaviour
 
                 streaming.AddActionMacro("debug:1:");
                 input.text = string.Empty;
+
                 return;
             }
 			else if(strTemp.ToLower() == "debug")

@@ -108,12 +108,12 @@ namespace UnityEngine
 
         public bool IsInvoking(string methodName)
         {
-            return Runtime.IsInvoking(this, methodName, false);
+            return Runtime.Pending(this, methodName).Count > 0;
         }
 
         public void CancelInvoke(string methodName)
         {
-            Runtime.IsInvoking(this, methodName, true);
+            Runtime.Pending(this, methodName).ForEach(p => p.cancelled = true);
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)

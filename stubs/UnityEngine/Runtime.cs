@@ -331,7 +331,7 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        private class PendingInvoke
+        internal class PendingInvoke
         {
             public MonoBehaviour target;
             public string method;
@@ -347,13 +347,10 @@ namespace UnityEngine
             invokes.Add(new PendingInvoke { target = target, method = method, due = now + Math.Max(0f, time), repeat = repeat });
         }
 
-        // true while an Invoke of the method by name is pending on the script; CancelInvoke drops them
-        internal static bool IsInvoking(MonoBehaviour target, string method, bool cancel)
+        // the script's Invokes of the method by name still to run (IsInvoking, CancelInvoke)
+        internal static List<PendingInvoke> Pending(MonoBehaviour target, string method)
         {
-            bool any = false;
-            foreach (PendingInvoke p in invokes)
-                if (p.target == target && p.method == method && !p.cancelled) { any = true; p.cancelled |= cancel; }
-            return any;
+            return invokes.FindAll(p => p.target == target && p.method == method && !p.cancelled);
         }
 
         internal static void RunInvokes()
