@@ -21,18 +21,18 @@ public class ControlManager : MonoBehaviour
     private void Update()
     {
         Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        if ((double)vector.x > -8.1700000762939453 && (double)vector.x < 8.1700000762939453 && ((double)vector.y > -5.1199998855590820 && (double)vector.y < 4.0900001525878906 && Input.GetMouseButtonDown(0)) && !mt.cliclLock && ((Object)mt.mscript == (Object)null || ((Object)mt.mscript != (Object)null && !chatsystem.Instance.isShow && (!mt.mscript.lobb.gameObject.activeSelf && !mt.mscript.EndLevel.gameObject.activeSelf))))
+        if (vector.x > -8.17f && vector.x < 8.17f && (vector.y > -5.12f && vector.y < 4.09f && Input.GetMouseButtonDown(0)) && !mt.cliclLock && (mt.mscript == null || (mt.mscript != null && !chatsystem.Instance.isShow && (!mt.mscript.lobb.gameObject.activeSelf && !mt.mscript.EndLevel.gameObject.activeSelf))))
         {
             selectPlayer = null;
             startPos = vector;
             float num = float.MaxValue;
             foreach (fishka player in players)
             {
-                float distTouch = Vector2.Distance((Vector2)player.transform.position, (Vector2)vector);
-                if ((double)distTouch < num && (double)distTouch <= minDistToTake)
+                float distTouch = Vector2.Distance(player.transform.position, vector);
+                if (distTouch < num && distTouch <= minDistToTake)
                 {
                     selectPlayer = player;
-                    if ((Object)selectPlayer != (Object)null)
+                    if (selectPlayer != null)
                         startPos = selectPlayer.transform.position;
                     num = distTouch;
                     PlaySound2DPoint.Create("Click", audio_click, 0.5f, false, false);
@@ -41,30 +41,30 @@ public class ControlManager : MonoBehaviour
                     player.UpdateControl();
             }
         }
-        if ((Object)selectPlayer != (Object)null && IsTry(selectPlayer))
+        if (selectPlayer != null && IsTry(selectPlayer))
             selectPlayer.SetActive();
         if (Input.GetMouseButtonUp(0))
         {
-            if ((Object)selectPlayer != (Object)null && IsTry(selectPlayer))
+            if (selectPlayer != null && IsTry(selectPlayer))
             {
-                float distTouch = Vector2.Distance((Vector2)vector, (Vector2)startPos);
+                float distTouch = Vector2.Distance(vector, startPos);
                 if (!selectPlayer.SetKick(distTouch, mt.Angle2(vector, startPos, 0) + 180f))
                 {
                     selectPlayer.DisableSelect();
-                    if ((Object)hintSystem != (Object)null)
+                    if (hintSystem != null)
                         hintSystem.Hide();
                 }
             }
             selectPlayer = null;
         }
-        if ((Object)selectPlayer != (Object)null && IsTry(selectPlayer))
+        if (selectPlayer != null && IsTry(selectPlayer))
         {
-            float distTouch = Vector2.Distance((Vector2)vector, (Vector2)startPos);
+            float distTouch = Vector2.Distance(vector, startPos);
             float angle = mt.Angle2(vector, startPos, 1) + 90f;
             selectPlayer.SetArrow(Mathf.Min(distTouch, maxDistance), angle);
-            if ((Object)hintSystem != (Object)null)
+            if (hintSystem != null)
             {
-                if ((Object)kickButtons != (Object)null && kickButtons.isBack)
+                if (kickButtons != null && kickButtons.isBack)
                     angle += 180f;
                 hintSystem.Hit(distTouch, angle, selectPlayer.transform);
             }
@@ -76,14 +76,14 @@ public class ControlManager : MonoBehaviour
                 if (IsTry(player))
                 {
                     player.DisableSelect();
-                    if ((Object)hintSystem != (Object)null)
+                    if (hintSystem != null)
                         hintSystem.Hide();
                 }
             }
         }
-        else if ((Object)selectPlayer != (Object)null && IsTry(selectPlayer))
+        else if (selectPlayer != null && IsTry(selectPlayer))
         {
-            float distTouch = Vector2.Distance((Vector2)vector, (Vector2)startPos);
+            float distTouch = Vector2.Distance(vector, startPos);
             float angle = mt.Angle2(vector, startPos, 1) + 90f;
             selectPlayer.UpdateSelected(Mathf.Min(distTouch, maxDistance), angle);
         }
@@ -97,14 +97,14 @@ public class ControlManager : MonoBehaviour
 
     public void Turn()
     {
-        if ((Object)hintSystem == (Object)null)
+        if (hintSystem == null)
             return;
         hintSystem.Hide();
     }
 
     private bool IsTry(fishka player)
     {
-        if ((Object)player == (Object)null)
+        if (player == null)
             return false;
         if (mt.player == player.player && mt.player == mt.eplayer.player1 && (!mt.findVel && !mt.kick))
             return true;
