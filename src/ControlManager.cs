@@ -20,21 +20,21 @@ public class ControlManager : MonoBehaviour
 
     private void Update()
     {
-        Vector3 vector = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        if (vector.x > -8.17f && vector.x < 8.17f && (vector.y > -5.12f && vector.y < 4.09f && Input.GetMouseButtonDown(0)) && !mt.cliclLock && (mt.mscript == null || (mt.mscript != null && !chatsystem.Instance.isShow && (!mt.mscript.lobb.gameObject.activeSelf && !mt.mscript.EndLevel.gameObject.activeSelf))))
+        Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        if (mousePos.x > -8.17f && mousePos.x < 8.17f && (mousePos.y > -5.12f && mousePos.y < 4.09f && Input.GetMouseButtonDown(0)) && !mt.cliclLock && (mt.mscript == null || (mt.mscript != null && !chatsystem.Instance.isShow && (!mt.mscript.lobb.gameObject.activeSelf && !mt.mscript.EndLevel.gameObject.activeSelf))))
         {
             selectPlayer = null;
-            startPos = vector;
-            float num = float.MaxValue;
+            startPos = mousePos;
+            float nearest = float.MaxValue;
             foreach (fishka player in players)
             {
-                float distTouch = Vector2.Distance(player.transform.position, vector);
-                if (distTouch < num && distTouch <= minDistToTake)
+                float distTouch = Vector2.Distance(player.transform.position, mousePos);
+                if (distTouch < nearest && distTouch <= minDistToTake)
                 {
                     selectPlayer = player;
                     if (selectPlayer != null)
                         startPos = selectPlayer.transform.position;
-                    num = distTouch;
+                    nearest = distTouch;
                     PlaySound2DPoint.Create("Click", audio_click, 0.5f, false, false);
                 }
                 if (IsTry(player))
@@ -47,8 +47,8 @@ public class ControlManager : MonoBehaviour
         {
             if (selectPlayer != null && IsTry(selectPlayer))
             {
-                float distTouch = Vector2.Distance(vector, startPos);
-                if (!selectPlayer.SetKick(distTouch, mt.Angle2(vector, startPos, 0) + 180f))
+                float distTouch = Vector2.Distance(mousePos, startPos);
+                if (!selectPlayer.SetKick(distTouch, mt.Angle2(mousePos, startPos, 0) + 180f))
                 {
                     selectPlayer.DisableSelect();
                     if (hintSystem != null)
@@ -59,8 +59,8 @@ public class ControlManager : MonoBehaviour
         }
         if (selectPlayer != null && IsTry(selectPlayer))
         {
-            float distTouch = Vector2.Distance(vector, startPos);
-            float angle = mt.Angle2(vector, startPos, 1) + 90f;
+            float distTouch = Vector2.Distance(mousePos, startPos);
+            float angle = mt.Angle2(mousePos, startPos, 1) + 90f;
             selectPlayer.SetArrow(Mathf.Min(distTouch, maxDistance), angle);
             if (hintSystem != null)
             {
@@ -83,8 +83,8 @@ public class ControlManager : MonoBehaviour
         }
         else if (selectPlayer != null && IsTry(selectPlayer))
         {
-            float distTouch = Vector2.Distance(vector, startPos);
-            float angle = mt.Angle2(vector, startPos, 1) + 90f;
+            float distTouch = Vector2.Distance(mousePos, startPos);
+            float angle = mt.Angle2(mousePos, startPos, 1) + 90f;
             selectPlayer.UpdateSelected(Mathf.Min(distTouch, maxDistance), angle);
         }
         foreach (fishka player in players)
