@@ -53,22 +53,22 @@ public class BezierCurve
     public void Invalidate()
     {
         DrawingPoints = new Vector2[N + 1];
-        float num1 = 1f / N;
+        float step = 1f / N;
         float t = 0.0f;
         for (int index = 0; index <= N; ++index)
         {
             DrawingPoints[index] = B(t);
-            t += num1;
+            t += step;
         }
     }
 
     private Vector2 B(float t)
     {
-        float num1 = (float)(1.0 - t) * (1f - t) * (1f - t);
-        float num2 = (float)((1.0 - t) * (1.0 - t) * 3.0) * t;
-        float num3 = (1f - t) * t * 3f * t;
-        float num4 = t * t * t;
-        return new Vector2((float)((double)num1 * dataPoints[0].x + (double)num2 * dataPoints[1].x + (double)num3 * dataPoints[2].x + (double)num4 * dataPoints[3].x), (float)((double)num1 * dataPoints[0].y + (double)num2 * dataPoints[1].y + (double)num3 * dataPoints[2].y + (double)num4 * dataPoints[3].y));
+        float b0 = (float)(1.0 - t) * (1f - t) * (1f - t);
+        float b1 = (float)((1.0 - t) * (1.0 - t) * 3.0) * t;
+        float b2 = (1f - t) * t * 3f * t;
+        float b3 = t * t * t;
+        return new Vector2((float)((double)b0 * dataPoints[0].x + (double)b1 * dataPoints[1].x + (double)b2 * dataPoints[2].x + (double)b3 * dataPoints[3].x), (float)((double)b0 * dataPoints[0].y + (double)b1 * dataPoints[1].y + (double)b2 * dataPoints[2].y + (double)b3 * dataPoints[3].y));
     }
 
     public void Draw()
@@ -78,7 +78,7 @@ public class BezierCurve
             start = DrawingPoints[0];
         foreach (Vector2 drawingPoint in DrawingPoints)
         {
-            Debug.DrawLine((Vector3)start, (Vector3)drawingPoint);
+            Debug.DrawLine(start, drawingPoint);
             start = drawingPoint;
         }
     }
