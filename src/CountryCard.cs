@@ -24,7 +24,7 @@ public class CountryCard : MonoBehaviour {
         }
         if (Input.GetMouseButton(0))
         {
-            if (Vector2.Distance((Vector2)oldMP, (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition)) > 0.2f && !cancelClick)
+            if (Vector2.Distance(oldMP, Camera.main.ScreenToWorldPoint(Input.mousePosition)) > 0.2f && !cancelClick)
             {
                 cancelClick = true;
             }
@@ -33,7 +33,7 @@ public class CountryCard : MonoBehaviour {
         if (Input.GetMouseButtonUp(0)&&mt.cliclLock&&!cancelClick)
         {
             Vector3 mp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            RaycastHit2D s = Physics2D.Raycast((Vector2)mp, Vector3.forward);
+            RaycastHit2D s = Physics2D.Raycast(mp, Vector3.forward);
             if (s.collider != null)
             {
                 if (s.collider.gameObject == gameObject)

@@ -68,7 +68,7 @@ public class Prefs : MonoBehaviour
 				}
 			}
 
-			if (remove!=null as SFSObject) 
+			if (remove!=null) 
 			{
 				prefs.Remove (remove);
 				timeOut = 0;
@@ -128,7 +128,7 @@ public class Prefs : MonoBehaviour
 		lock (prefs) 
 		{
           
-			if (fox.Instance!=null as fox)
+			if (fox.Instance!=null)
             {
                 if (fox.isConnnected)
                 {

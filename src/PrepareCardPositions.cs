@@ -47,7 +47,7 @@ public class PrepareCardPositions : MonoBehaviour
 
 	// загружаем автопозиции
 	void LoadXML() {
-		var xmlScripts = (TextAsset)Resources.Load<TextAsset>("positions");
+		var xmlScripts = Resources.Load<TextAsset>("positions");
 		string xmlScriptsdata = xmlScripts.ToString();
 				
 		XmlDocument xmlDoc = new XmlDocument();

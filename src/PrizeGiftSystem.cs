@@ -66,7 +66,7 @@ public class PrizeGiftSystem : MonoBehaviour
 	{
 		
 		Timer.timer timer = Timer.Instance.GetTimer (timerName);
-		if (timer != null as Timer.timer) 
+		if (timer != null) 
 		{
 
 			if (timer.id == timerName&&!timer.isEnded) 
@@ -123,7 +123,7 @@ public class PrizeGiftSystem : MonoBehaviour
 	void Update () 
 	{
 		Timer.timer timer = Timer.Instance.GetTimer(timerName);
-		if (timer != null as Timer.timer) 
+		if (timer != null) 
 		{
 			if (timer.id == timerName&&!timer.isEnded) 
 			{
@@ -162,7 +162,7 @@ public class PrizeGiftSystem : MonoBehaviour
 		if (Input.GetMouseButtonDown (0) && !mt.cliclLock) {
 			RaycastHit2D[] hits = Physics2D.RaycastAll (Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector3.forward);
 			foreach (RaycastHit2D hit in hits) {
-				if (hit.collider != null as Collider2D) {
+				if (hit.collider != null) {
 					if (hit.collider.gameObject == gameObject) {
 
 						GameObject winobj = Instantiate (Resources.Load ("Gift") as GameObject, Vector3.zero, Quaternion.identity) as GameObject;

@@ -12,7 +12,7 @@ public class SaveToJsonUpgrade : MonoBehaviour
 
 	public static List<PatternUpgradeInfo.Param> GetElementByUID(string uid) {
 		List<PatternUpgradeInfo.Param> patternUpgradesParams = new List<PatternUpgradeInfo.Param>();
-		var script = (TextAsset) Resources.Load<TextAsset>("upgrades");
+		var script = Resources.Load<TextAsset>("upgrades");
 		string json = script.ToString();
 
 		Dictionary<string, PatternUpgradeInfo> patternsUpgradesDict = new Dictionary<string, PatternUpgradeInfo>();
