@@ -74,11 +74,11 @@ public class KickButtons : MonoBehaviour
 
 	void Update ()
 	{
-		if (mt.kick || mt.findVel || (mt.player == mt.eplayer.player2) || mt.user1.accuracy < 10)
+		if (mt.kick || mt.findVel || (mt.player == mt.eplayer.player2) || mt.user1.accuracy < SpecialForces.minAccuracyFromBack)
 		{
             Hide();
         }
-		else if (!mt.kick && !mt.findVel && (mt.player == mt.eplayer.player1) && mt.user1.accuracy >= 10)
+		else if (!mt.kick && !mt.findVel && (mt.player == mt.eplayer.player1) && mt.user1.accuracy >= SpecialForces.minAccuracyFromBack)
 		{
             Show();
         }
