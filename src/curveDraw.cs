@@ -22,7 +22,7 @@ public class curveDraw : MonoBehaviour
             manipulators[index] = new GameObject();
             manipulators[index].name = "manipulator-" + (index + 1);
             manipulators[index].AddComponent<CircleCollider2D>().radius = 0.2f;
-            manipulators[index].transform.position = (Vector3)points[index];
+            manipulators[index].transform.position = points[index];
             manipulators[index].AddComponent<maniID>().id = index;
         }
     }
@@ -32,24 +32,24 @@ public class curveDraw : MonoBehaviour
         bezier.N = countSteps;
         for (int index = 0; index < points.Length; ++index)
         {
-            points[index] = (Vector2)manipulators[index].transform.position;
+            points[index] = manipulators[index].transform.position;
             bezier.DataPoints[index] = points[index];
-            Vector2 vector2_1 = new Vector2(points[index].x - 0.1f, points[index].y - 0.1f);
-            Vector2 vector2_2 = new Vector2(points[index].x + 0.1f, points[index].y + 0.1f);
-            Vector2 vector2_3 = new Vector2(points[index].x + 0.1f, points[index].y - 0.1f);
-            Vector2 vector2_4 = new Vector2(points[index].x - 0.1f, points[index].y + 0.1f);
-            Debug.DrawLine((Vector3)vector2_1, (Vector3)vector2_2, new Color32(255, 50, 50, 255));
-            Debug.DrawLine((Vector3)vector2_3, (Vector3)vector2_4, new Color32(255, 50, 50, 255));
+            Vector2 bottomLeft = new Vector2(points[index].x - 0.1f, points[index].y - 0.1f);
+            Vector2 topRight = new Vector2(points[index].x + 0.1f, points[index].y + 0.1f);
+            Vector2 bottomRight = new Vector2(points[index].x + 0.1f, points[index].y - 0.1f);
+            Vector2 topLeft = new Vector2(points[index].x - 0.1f, points[index].y + 0.1f);
+            Debug.DrawLine(bottomLeft, topRight, new Color32(255, 50, 50, 255));
+            Debug.DrawLine(bottomRight, topLeft, new Color32(255, 50, 50, 255));
         }
         bezier.Invalidate();
         bezier.Draw();
         if (Input.GetMouseButtonDown(0))
         {
-            RaycastHit2D raycastHit2D = Physics2D.Raycast((Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition), (Vector2)Vector3.forward);
-            if ((Object)raycastHit2D.collider != (Object)null && (Object)raycastHit2D.collider.GetComponent<maniID>() != (Object)null)
-                selectedID = raycastHit2D.collider.GetComponent<maniID>();
+            RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector3.forward);
+            if (hit.collider != null && hit.collider.GetComponent<maniID>() != null)
+                selectedID = hit.collider.GetComponent<maniID>();
         }
-        if (Input.GetMouseButton(0) && (Object)selectedID != (Object)null)
+        if (Input.GetMouseButton(0) && selectedID != null)
             selectedID.gameObject.transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         if (!Input.GetMouseButtonUp(0))
             return;
