@@ -32,12 +32,11 @@ public class curvePathSeek : MonoBehaviour
         points[0] = endPoint;
         points[3] = startPoint;
         bezier.Invalidate();
-        Vector2 drawingPoint1 = bezier.DrawingPoints[0];
+        Vector2 previous = bezier.DrawingPoints[0];
         for (int index = 0; index < bezier.DrawingPoints.Length; ++index)
         {
-            allDist += Vector2.Distance(bezier.DrawingPoints[index], drawingPoint1);
-            Vector2 drawingPoint2 = bezier.DrawingPoints[index];
-            drawingPoint1 = drawingPoint2;
+            allDist += Vector2.Distance(bezier.DrawingPoints[index], previous);
+            previous = bezier.DrawingPoints[index];
         }
     }
 
@@ -45,12 +44,11 @@ public class curvePathSeek : MonoBehaviour
     {
         points[0] = point;
         bezier.Invalidate();
-        Vector2 drawingPoint1 = bezier.DrawingPoints[0];
+        Vector2 previous = bezier.DrawingPoints[0];
         for (int index = 0; index < bezier.DrawingPoints.Length; ++index)
         {
-            allDist += Vector2.Distance(bezier.DrawingPoints[index], drawingPoint1);
-            Vector2 drawingPoint2 = bezier.DrawingPoints[index];
-            drawingPoint1 = drawingPoint2;
+            allDist += Vector2.Distance(bezier.DrawingPoints[index], previous);
+            previous = bezier.DrawingPoints[index];
         }
     }
 
@@ -58,12 +56,11 @@ public class curvePathSeek : MonoBehaviour
     {
         points[3] = point;
         bezier.Invalidate();
-        Vector2 drawingPoint1 = bezier.DrawingPoints[0];
+        Vector2 previous = bezier.DrawingPoints[0];
         for (int index = 0; index < bezier.DrawingPoints.Length; ++index)
         {
-            allDist += Vector2.Distance(bezier.DrawingPoints[index], drawingPoint1);
-            Vector2 drawingPoint2 = bezier.DrawingPoints[index];
-            drawingPoint1 = drawingPoint2;
+            allDist += Vector2.Distance(bezier.DrawingPoints[index], previous);
+            previous = bezier.DrawingPoints[index];
         }
     }
 
@@ -71,19 +68,19 @@ public class curvePathSeek : MonoBehaviour
     {
         bezier.Draw();
         this.t = (float)(1.0 - ((double)time - (double)Time.time) / ((double)dist * (double)speed));
-        if ((double)this.t < 0.0)
+        if (this.t < 0.0f)
             this.t = 0.0f;
-        if ((double)this.t > 1.0)
+        if (this.t > 1f)
             this.t = 1f;
-        transform.position = (Vector3)Vector2.Lerp(oldPos, newPos, this.t);
-        if (id - 1 >= 0 && this.t >= (double)1.0)
+        transform.position = Vector2.Lerp(oldPos, newPos, this.t);
+        if (id - 1 >= 0 && this.t >= 1f)
         {
             dist = Vector2.Distance(bezier.DrawingPoints[id], bezier.DrawingPoints[id - 1]);
             speed += 0.005f;
             if ((double)curdist / (double)allDist > 0.600000023841858)
             {
                 speed -= 0.01f;
-                if ((double)speed < 0.0)
+                if (speed < 0.0f)
                     speed = 0.01f;
             }
             time = Time.time + dist * speed;
@@ -94,10 +91,10 @@ public class curvePathSeek : MonoBehaviour
         curdist = 0.0f;
         for (int index = bezier.DrawingPoints.Length - 1; index > id + 1; --index)
             curdist += Vector2.Distance(bezier.DrawingPoints[index], bezier.DrawingPoints[index - 1]);
-        curdist += dist - Vector2.Distance((Vector2)transform.position, newPos);
+        curdist += dist - Vector2.Distance(transform.position, newPos);
         transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, Mathf.Lerp(0.0f, 360f, curdist / allDist)));
         transform.localScale = Vector3.Lerp(Vector3.one, Vector3.zero + new Vector3(0.4f, 0.4f), curdist / allDist);
-        if (id != 0 || (double)this.t != 1.0 || destroy)
+        if (id != 0 || this.t != 1f || destroy)
             return;
         destroy = true;
         starBar.instance.AddStar();
