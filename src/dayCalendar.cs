@@ -21,12 +21,12 @@ public class dayCalendar : MonoBehaviour
         max.SetActive(false);
         num1.text = day.ToString();
         num2.text = day.ToString();
-        GetComponent<SpriteRenderer>().color = (Color) minColor;
-        transform.localScale = (Vector3) new Vector2(0.7f, 0.7f);
+        GetComponent<SpriteRenderer>().color = minColor;
+        transform.localScale = new Vector2(0.7f, 0.7f);
         if (day >= cday)
             return;
-        num1.color = (Color) lostDay;
-        num2.color = (Color) lostDay;
+        num1.color = lostDay;
+        num2.color = lostDay;
     }
 
     public void SetMax(int day)
@@ -35,10 +35,10 @@ public class dayCalendar : MonoBehaviour
         max.SetActive(true);
         num1.text = day.ToString();
         num2.text = day.ToString();
-        GetComponent<SpriteRenderer>().color = (Color) maxColor;
-        transform.localScale = (Vector3) new Vector2(1f, 1f);
-        num1.color = (Color) normalDay;
-        num2.color = (Color) normalDay;
+        GetComponent<SpriteRenderer>().color = maxColor;
+        transform.localScale = new Vector2(1f, 1f);
+        num1.color = normalDay;
+        num2.color = normalDay;
     }
 
     private void Update()
