@@ -271,7 +271,7 @@ public class chatIn : MonoBehaviour
             i++;
         }
 
-        mp = (Vector3)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+        mp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         if (Input.GetMouseButtonDown(0))
         {
             RaycastHit2D hit = Physics2D.Raycast(mp, Vector3.forward);

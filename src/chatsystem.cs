@@ -92,7 +92,7 @@ public class chatsystem : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0) && !mt.cliclLock)
         {
-            Vector3 mp = (Vector3)(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector3 mp = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
 
             RaycastHit2D[] hits = Physics2D.RaycastAll(mp, Vector3.forward);
