@@ -84,11 +84,11 @@ public class champEnd : MonoBehaviour {
 
 		if(pos == 1){
 			if(id == 1){
-				miniBonus = (int)(250000);
+				miniBonus = 250000;
 				carBonus = 0;
 			}
 			if(id == 2){
-				miniBonus = (int)(1500000);
+				miniBonus = 1500000;
 				carBonus = 3;
 			}
 			anyPrize = true;
@@ -97,11 +97,11 @@ public class champEnd : MonoBehaviour {
 		
 		if(pos == 2){
 			if(id == 1){
-				miniBonus = (int)(150000);
+				miniBonus = 150000;
 				carBonus = 1;
 			}
 			if(id == 2){
-				miniBonus = (int)(500000);
+				miniBonus = 500000;
 				carBonus = 4;
 			}
 			anyPrize = true;
@@ -110,11 +110,11 @@ public class champEnd : MonoBehaviour {
 		
 		if(pos == 3){
 			if(id == 1){
-				miniBonus = (int)(50000);
+				miniBonus = 50000;
 				carBonus = 2;
 			}
 			if(id == 2){
-				miniBonus = (int)(250000);
+				miniBonus = 250000;
 				carBonus = 5;
 			}
 			anyPrize = true;
@@ -123,10 +123,10 @@ public class champEnd : MonoBehaviour {
 		
 		if(pos > 3 && pos <= 10){
 			if(id == 1){
-				pearlBonus = (int)(3);
+				pearlBonus = 3;
 			}
 			if(id == 2){
-				pearlBonus = (int)(10);
+				pearlBonus = 10;
 			}
 			anyPrize = true;
 			isBonus = true;
@@ -134,10 +134,10 @@ public class champEnd : MonoBehaviour {
 		
 		if(pos > 10 && pos <= 50){
 			if(id == 1){
-				pearlBonus = (int)(1);
+				pearlBonus = 1;
 			}
 			if(id == 2){
-				pearlBonus = (int)(5);
+				pearlBonus = 5;
 			}
 			anyPrize = true;
 			isBonus = true;
@@ -145,10 +145,10 @@ public class champEnd : MonoBehaviour {
 		
 		if(pos > 50 && pos <= 100){
 			if(id == 1){
-				pearlBonus = (int)(1);
+				pearlBonus = 1;
 			}
 			if(id == 2){
-				pearlBonus = (int)(1);
+				pearlBonus = 1;
 			}
 			anyPrize = true;
 			isBonus = true;
