@@ -38,26 +38,26 @@ public class starBarEndGame : MonoBehaviour
         countCoins = 0;
         if (mt.mode == gameModes.emodes.champ || mt.fmode == gameModes.emodes.champ)
             return;
-        stars[0].color = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
-        stars[1].color = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
-        stars[2].color = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
+        stars[0].color = new Color32(0, 0, 0, 255);
+        stars[1].color = new Color32(0, 0, 0, 255);
+        stars[2].color = new Color32(0, 0, 0, 255);
         if (starBar.instance.starsCount == 1)
         {
             Invoke("FlashStar1", 1f);
-            countCoins = (int) ((double) bid * 0.25);
+            countCoins = (int) (bid * 0.25);
         }
         if (starBar.instance.starsCount == 2)
         {
             Invoke("FlashStar1", 1f);
             Invoke("FlashStar2", 1.5f);
-            countCoins = (int) ((double) bid * 0.5);
+            countCoins = (int) (bid * 0.5);
         }
         if (starBar.instance.starsCount == 3)
         {
             Invoke("FlashStar1", 0.5f);
             Invoke("FlashStar2", 1f);
             Invoke("FlashStar3", 1.5f);
-            countCoins = (int) ((double) bid * 0.75);
+            countCoins = (int) (bid * 0.75);
         }
         if (countCoins > 10000)
             countCoins = 10000;
@@ -67,9 +67,9 @@ public class starBarEndGame : MonoBehaviour
         content.SetActive(true);
     }
 
-    private void FlashStar1() => stars[0].color = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+    private void FlashStar1() => stars[0].color = new Color32(255, 255, 255, 255);
 
-    private void FlashStar2() => stars[1].color = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+    private void FlashStar2() => stars[1].color = new Color32(255, 255, 255, 255);
 
-    private void FlashStar3() => stars[2].color = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+    private void FlashStar3() => stars[2].color = new Color32(255, 255, 255, 255);
 }
