@@ -16,7 +16,7 @@ public class starBar : MonoBehaviour
     public void AddStar()
     {
         if (starsCount <= starsObj.Length - 1 && starsCount >= 0)
-            starsObj[starsCount].color = (Color) new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue);
+            starsObj[starsCount].color = new Color32(255, 255, 255, 255);
         ++starsCount;
         if (starsCount < 3)
             Spawn();
@@ -31,29 +31,28 @@ public class starBar : MonoBehaviour
 
     public Vector3 GetPosition()
     {
-        Vector3 position = starsCount > starsObj.Length - 1 || starsCount < 0 ? Vector3.zero : starsObj[starsCount].gameObject.transform.position;
-        return position;
+        return starsCount > starsObj.Length - 1 || starsCount < 0 ? Vector3.zero : starsObj[starsCount].gameObject.transform.position;
     }
 
     public void Spawn()
     {
-        bool flag = false;
-        Vector3 zero = Vector3.zero;
-        while (!flag)
+        bool farFromBall = false;
+        Vector3 pos = Vector3.zero;
+        while (!farFromBall)
         {
-            zero = new Vector3(Random.Range(p1.x, p2.x), Random.Range(p1.y, p3.y));
-            if ((double) Vector2.Distance((Vector2) zero, (Vector2) mt.mscript.ball.transform.position) > 3.0)
-                flag = true;
+            pos = new Vector3(Random.Range(p1.x, p2.x), Random.Range(p1.y, p3.y));
+            if (Vector2.Distance(pos, mt.mscript.ball.transform.position) > 3f)
+                farFromBall = true;
         }
-        Object.Instantiate(star, zero, Quaternion.identity).name = "starBonus";
+        Object.Instantiate(star, pos, Quaternion.identity).name = "starBonus";
     }
 
     public void ResetSystem()
     {
         starsCount = 0;
-        starsObj[0].color = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
-        starsObj[1].color = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
-        starsObj[2].color = (Color) new Color32((byte) 0, (byte) 0, (byte) 0, byte.MaxValue);
+        starsObj[0].color = new Color32(0, 0, 0, 255);
+        starsObj[1].color = new Color32(0, 0, 0, 255);
+        starsObj[2].color = new Color32(0, 0, 0, 255);
         GameObject[] objectsWithTag = GameObject.FindGameObjectsWithTag("star");
         for (int index = 0; index < objectsWithTag.Length; ++index)
             Object.DestroyObject(objectsWithTag[index]);
@@ -62,10 +61,10 @@ public class starBar : MonoBehaviour
 
     public void PickupStar(GameObject starObj)
     {
-        GameObject gameObject = Object.Instantiate(pickUpStarPref, starObj.transform.position, Quaternion.identity);
-        gameObject.GetComponent<SpriteRenderer>().sortingLayerName = "help";
-        gameObject.GetComponent<curvePathSeek>().Init();
-        gameObject.GetComponent<curvePathSeek>().SetPoints((Vector2)starObj.transform.position, (Vector2)GetPosition());
+        GameObject pickUpStar = Object.Instantiate(pickUpStarPref, starObj.transform.position, Quaternion.identity);
+        pickUpStar.GetComponent<SpriteRenderer>().sortingLayerName = "help";
+        pickUpStar.GetComponent<curvePathSeek>().Init();
+        pickUpStar.GetComponent<curvePathSeek>().SetPoints(starObj.transform.position, GetPosition());
     }
 
     private void Awake() => instance = GetComponent<starBar>();
