@@ -19,7 +19,7 @@ public class pseuodo3D : MonoBehaviour
 	
 		
 		transform.position = transform.parent.transform.position+new Vector3(0,offsetY);
-		if (zp!=null as ZorederSprite) 
+		if (zp!=null) 
 		{
 			zp.OffsetY = transform.position.y - transform.parent.position.y;
 		}

@@ -20,7 +20,7 @@ public class rewardVideo : MonoBehaviour
 		if (Input.GetMouseButtonDown(0)&&!mt.cliclLock) 
 		{
 			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector3.forward);
-			if(hit.collider!=null as Collider2D) 
+			if(hit.collider!=null) 
 			{
 				if(hit.collider.gameObject == gameObject)
 				{

@@ -16,7 +16,7 @@ public class scoreTest : MonoBehaviour
 		if (Input.GetMouseButtonDown(0)) 
 		{
 			RaycastHit2D hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition),Vector3.forward);
-			if(hit.collider!=null as Collider2D) 
+			if(hit.collider!=null) 
 			{
 				if(hit.collider.gameObject == gameObject)
 				{
