@@ -100,9 +100,9 @@ public class startChamp : MonoBehaviour {
     }
     void OnLocation(SFSObject location)
     {
-        string lat = location.GetUtfString("iso");
-        string lon = location.GetUtfString("country");
-        country.SetByISO(lat);
+        string iso = location.GetUtfString("iso");
+        string countryName = location.GetUtfString("country");
+        country.SetByISO(iso);
 
     }
 
