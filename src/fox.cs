@@ -41,7 +41,7 @@ public class fox : MonoBehaviour
 	public event Action OnGetUsersOnline;
 	public event Action<SFSObject> OnGetUserInfo; // a user's card (chatUserInfo)
 
-	public string host = "localhost"; // the game server (this machine's stand-in)
+	public string host = "localhost"; // the game server's machine
 	public int port = 9933;
 	public string zone = "MiniHockey";
 	SmartFox sfs;
